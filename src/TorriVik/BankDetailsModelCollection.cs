@@ -1,0 +1,10 @@
+using System;
+
+namespace TorriVik
+{
+    [Serializable]
+    public class BankDetailsModelCollection
+    {
+        public BankDetailsModel[] Data = new BankDetailsModel[1];
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+namespace TorriVik
+{
+    [Serializable]
+    public class RewardsModelCollection
+    {
+        public RewardsModel[] Data;
+    }
+}

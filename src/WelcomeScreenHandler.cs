@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class WelcomeScreenHandler : MonoBehaviour
+{
+    public void ButtonHide()
+    {
+        this.gameObject.SetActive(false);
+    }
+}
