@@ -576,12 +576,11 @@ public class ScrollSnapping : MonoBehaviour
     }
     #endregion
     /// <summary>
-    /// valueSlider is set to -250 just before the check, so the condition below is never true.
+    /// Moves the strip 250 units left per click, down to -1500.
     /// </summary>
     public void LeftArrow()
     {
-        valueSlider = -250;
-        if (valueSlider != 0 && valueSlider < -1500)
+        if (valueSlider > -1500)
         {
             valueSlider -= 250;
             Obj.localPosition = new Vector3(valueSlider, -50, 0);

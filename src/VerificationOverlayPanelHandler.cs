@@ -24,13 +24,13 @@ public class VerificationOverlayPanelHandler : MonoBehaviour
         bool kycStatus = false;
         bool bankStatus = false;
 
-        if (SingletonMonoBehaviour<JalmeLin.GameController>.Instance.CurrentPlayerData.GetKYCStatus() == KYCStatusState.APPROVED)
+        if (SingletonMonoBehaviour<TorriVik.JalmeLin.GameController>.Instance.CurrentPlayerData.GetKYCStatus() == KYCStatusState.APPROVED)
         {
             kycStatus = true;
             KYC_Btn_Txt.text = "<color=green>Approved</color>";
             KYC_Btn.interactable = false;
         }
-        else if (SingletonMonoBehaviour<JalmeLin.GameController>.Instance.CurrentPlayerData.GetKYCStatus() == KYCStatusState.PENDING_FOR_APPROVAL)
+        else if (SingletonMonoBehaviour<TorriVik.JalmeLin.GameController>.Instance.CurrentPlayerData.GetKYCStatus() == KYCStatusState.PENDING_FOR_APPROVAL)
         {
             KYC_Btn_Txt.text = "<color=yellow>Pending</color>";
             KYC_Btn.interactable = false;
@@ -41,14 +41,14 @@ public class VerificationOverlayPanelHandler : MonoBehaviour
             KYC_Btn_Txt.text = "<color=#414141>Go to KYC</color>";
         }
 
-        if (SingletonMonoBehaviour<JalmeLin.GameController>.Instance.CurrentPlayerData.GetAccountStatus() == true)
+        if (SingletonMonoBehaviour<TorriVik.JalmeLin.GameController>.Instance.CurrentPlayerData.GetAccountStatus() == true)
         {
             bankStatus = true;
             BankDetails_Btn_Txt.text = "<color=green>Approved</color>";
             BankDetails_Btn.interactable = false;
         }
-        else if (SingletonMonoBehaviour<JalmeLin.GameController>.Instance.CurrentPlayerData.GetAccountStatus() != true && 
-        !string.IsNullOrWhiteSpace(SingletonMonoBehaviour<JalmeLin.GameController>.Instance.CurrentPlayerData.GetBankDetails()[SingletonMonoBehaviour<JalmeLin.GameController>.Instance.CurrentPlayerData.GetBankDetails().Length - 1].AccNumber))
+        else if (SingletonMonoBehaviour<TorriVik.JalmeLin.GameController>.Instance.CurrentPlayerData.GetAccountStatus() != true && 
+        !string.IsNullOrWhiteSpace(SingletonMonoBehaviour<TorriVik.JalmeLin.GameController>.Instance.CurrentPlayerData.GetBankDetails()[SingletonMonoBehaviour<TorriVik.JalmeLin.GameController>.Instance.CurrentPlayerData.GetBankDetails().Length - 1].AccNumber))
         {
             BankDetails_Btn_Txt.text = "<color=yellow>Pending</color>";
             BankDetails_Btn.interactable = false;

@@ -23,7 +23,7 @@ namespace TorriVik
     public enum UpdateMode { PLAY_STORE, THIRD_PARTY }
     public enum UpdateType { FLEXIBLE, IMMEDIATE }
     public enum LoginType { None, MobileNo, EmailId, Facebook, DeviceId }
-    public enum KYCProofType { PAN_CARD, AADHAAR_CARD, DRIVING_LICENSE }
+    public enum KYCProofType { PAN_CARD, AADHAAR_CARD, DRIVING_LICENSE, VOTER_ID }
     public enum KYCStatusState { NOT_UPLOADED, PENDING_FOR_APPROVAL, APPROVED, REUPLOAD };
     /// <summary>
     /// CLAIMED is -1, which makes UNCLAIMED_AVAILABLE 0 and UNCLAIMED_UNAVAILABLE 1, so the default

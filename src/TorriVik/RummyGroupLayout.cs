@@ -77,9 +77,11 @@ namespace TorriVik
         protected override void OnDisable()
         {
             base.OnDisable();
-            // StopCoroutine is given a new iterator here, not the Coroutine handle. The routine
-            // started through UpdateHandler can therefore still run after the group is disabled.
-            StopCoroutine(HandleUpdateHolder());
+            if (UpdateHandler != null)
+            {
+                StopCoroutine(UpdateHandler);
+                UpdateHandler = null;
+            }
             rummyGroupInfoLayout?.transform.SetAsLastSibling();
             rummyGroupInfoLayout?.ToggleInfoOption(GrpInfoOptionEnum.HIDE_ALL);
         }

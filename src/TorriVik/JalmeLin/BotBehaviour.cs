@@ -228,9 +228,8 @@ namespace TorriVik.JalmeLin
 			tempMaxCard = group[0].group[count];
 			for (int i = count + 1; i < group[0].group.Count; i++)
 			{
-				// The rank test is on the card held so far, not the candidate, so a lower joker
-				// rank further on can still replace it.
-				if (tempMaxCard.rankCard < group[0].group[i].rankCard && tempMaxCard.rankCard != 14 && tempMaxCard.rankCard != (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard)
+				// The joker test is on the candidate, so a joker never becomes the card to discard.
+				if (tempMaxCard.rankCard < group[0].group[i].rankCard && group[0].group[i].rankCard != 14 && group[0].group[i].rankCard != (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard)
 				{
 					tempMaxCard = group[0].group[i];
 				}

@@ -405,11 +405,10 @@ namespace TorriVik.JalmeLin
 
             else
             {
-                // Turning off hides KycPanel, not the TransactionHistory panel opened above.
                 if (AniamtionObj.Length != 0)
                 {
                     AniamtionObj[4].SetActive(false);
-                    UIController.Instance.KycPanel.HideMe();
+                    UIController.Instance.TransactionHistory.HideMe();
                 }
                 else
                 {

@@ -594,7 +594,7 @@ namespace TorriVik.JalmeLin
                 getCollectParams.Add(new KeyValuePojo("cash_type", "0"));
                 getCollectParams.Add(new KeyValuePojo("gameName", "Cool Cards 13"));
                 getCollectParams.Add(new KeyValuePojo("uniqueId", GameController.Instance.CurrentPlayerData.GetPlayfabID()));
-                getCollectParams.Add(new KeyValuePojo("paymentToken", GameController.Instance.CurrentPlayerData.SetPaymentToken()));
+                getCollectParams.Add(new KeyValuePojo("paymentToken", GameController.Instance.SetPaymentToken()));
                 getCollectParams.Add(new KeyValuePojo("name", GameController.Instance.CurrentPlayerData.GetNickName()));
 
                 yield return new WaitForSeconds(1);

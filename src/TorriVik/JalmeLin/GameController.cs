@@ -332,8 +332,8 @@ namespace TorriVik.JalmeLin
 
             var N = SimpleJSON.JSON.Parse(data);
             PlayerPrefs.SetInt("LoginType", 2);
-            PlayerPrefs.SetString("email", N["username"]);
-            PlayerPrefs.SetString("password", N["password"]);
+            PlayerPrefs.SetString("SavedUserName", N["username"]);
+            PlayerPrefs.SetString("SavedPassword", N["password"]);
 
             CommonFunctions.Instance.SaveCredentailLogin(N["username"], N["password"]);
             // CurrentGameTable is set before CurrentGameMode. Its setter runs while the mode is
@@ -1085,7 +1085,11 @@ namespace TorriVik.JalmeLin
 
         public void Vibrate()
         {
-
+            if (isVibrateReady && CommonFunctions.Instance.GetSavedVibrationPref() == OnOffOption.ON)
+            {
+                Handheld.Vibrate();
+                StartCoroutine(VibrateDevice());
+            }
         }
 
         IEnumerator VibrateDevice()
@@ -1198,7 +1202,7 @@ namespace TorriVik.JalmeLin
             myPlayerData.playerName = "guestUser" + UnityEngine.Random.Range(100, 999);
             CurrentPlayerDetails.name = myPlayerData.playerName;
             myPlayerData.gold = UnityEngine.Random.Range(5000, 10000);
-            myPlayerData.gold = UnityEngine.Random.Range(5000, 10000);
+            myPlayerData.money = UnityEngine.Random.Range(5000, 10000);
             myPlayerData.silver = UnityEngine.Random.Range(5000, 10000);
             CurrentPlayerDetails.funChip = myPlayerData.silver;
             CurrentPlayerDetails.id = SystemInfo.deviceUniqueIdentifier;
@@ -1228,8 +1232,8 @@ namespace TorriVik.JalmeLin
         {
             CurrentPlayerData.ClearDetails();
             PlayerPrefs.SetInt("LoginType", 0);
-            PlayerPrefs.SetString("email", "");
-            PlayerPrefs.SetString("password", "");
+            PlayerPrefs.SetString("SavedUserName", "");
+            PlayerPrefs.SetString("SavedPassword", "");
             CommonFunctions.Instance.ClearLastEnteredRoom();
             SingletonMonoBehaviour<UIController>.Instance.login.ShowMe();
             SingletonMonoBehaviour<UIController>.Instance.mainmenu.HideMe();

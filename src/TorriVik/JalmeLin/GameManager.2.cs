@@ -32,7 +32,7 @@ namespace TorriVik.JalmeLin
             {
                 if (!string.IsNullOrWhiteSpace(gameState.currentMatchToken))
                 {
-                    SingletonMonoBehaviour<GameController>.Instance.SetMatchLogs(matchToken: gameState.currentMatchToken, eventType: "Add Player", newPlayerState.playerData.playerID, amount: "0", gameState.currentDeal, newPlayerState.playerData.isBot, message: GetPlayerState(newPlayerState.playerData.playerID).playerData.playerName + " join this game");
+                    SingletonMonoBehaviour<GameController>.Instance.SetMatchLogs(gameTocken: gameState.currentMatchToken, actionName: "Add Player", newPlayerState.playerData.playerID, amount: "0", gameState.currentDeal, newPlayerState.playerData.isBot, fullLog: GetPlayerState(newPlayerState.playerData.playerID).playerData.playerName + " join this game");
                 }
                 // The seat index is fixed when the player joins. AddPlayersToGame later sorts
                 // players by it, so it decides seat order at the table.
@@ -70,7 +70,7 @@ namespace TorriVik.JalmeLin
 
             foreach (PlayerManager _playerMng in playerManagerList)
             {
-                StartCoroutine(_playerMng.InitPlayerManager(repositionUI: repositionUI));
+                StartCoroutine(_playerMng.InitPlayerManager(reset: repositionUI));
             }
 
             // Seat statuses are only refreshed once the local player appears in the game state.
@@ -84,7 +84,7 @@ namespace TorriVik.JalmeLin
                     if (!playerManagerList.Exists(x => x.playerID == ps.playerData.playerID))
                     {
                         //Update UI for game Ready
-                        GetUI(id: ps.playerData.playerID).UpdateStatus(model: ps, enableSocketText: false);
+                        GetUI(targetPlayfabID: ps.playerData.playerID).UpdateStatus(ps: ps, check: false);
                     }
                 }
 
@@ -93,7 +93,7 @@ namespace TorriVik.JalmeLin
                     if (!playerManagerList.Exists(x => x.playerID == ps.playerData.playerID))
                     {
                         //Update UI for game Ready
-                        GetUI(id: ps.playerData.playerID).UpdateStatus(model: ps, enableSocketText: false);
+                        GetUI(targetPlayfabID: ps.playerData.playerID).UpdateStatus(ps: ps, check: false);
                     }
                 }
             }
@@ -288,7 +288,7 @@ namespace TorriVik.JalmeLin
                             Debug.Log("Bot not added 0.10");
 
                             playerData.gold = UnityEngine.Random.Range(10000, 50000);
-                            if (gameController.CurrentAmountType == CashType.GOLD)
+                            if (gameController.CurrentAmountType == CashType.CASH)
                             {
                                 playerData.money = playerData.gold;
                             }
@@ -349,7 +349,7 @@ namespace TorriVik.JalmeLin
                 pData.gold = UnityEngine.Random.Range(10000, 50000);
                 try
                 {
-                    if (gameController.CurrentAmountType == CashType.GOLD)
+                    if (gameController.CurrentAmountType == CashType.CASH)
                     {
                         pData.money = pData.gold;
                     }
@@ -449,7 +449,7 @@ namespace TorriVik.JalmeLin
                             CheckForRemoveAllBots();
                         }
                         // Clearing the handle lets GameStart start a new countdown.
-                        StartGameTimer = null;
+                        StartGameTimerCoroutine = null;
                         AddPlayersToGame(false);
                         break;
                     case (int)GameFlowStates.GameStart:
@@ -458,25 +458,25 @@ namespace TorriVik.JalmeLin
                         StartCoroutine(methodName: "AddBotIfRequired");
                         AddPlayersToGame(true);
                         // The handle guard stops repeat ticks from starting a second countdown.
-                        if (StartGameTimer == null)
+                        if (StartGameTimerCoroutine == null)
                         {
-                            StartGameTimer = StartCoroutine(methodName: "StartGameTimerServer");
+                            StartGameTimerCoroutine = StartCoroutine(methodName: "StartGameTimerServer");
                         }
-                        isWinnerDisplayed = false;
+                        isWinnerDisplayedServer = false;
                         break;
                     case (int)GameFlowStates.Shuffling:
-                        isWinnerDisplayed = false;
-                        isSufflingCards = false;
+                        isWinnerDisplayedServer = false;
+                        isSufflingCardsServer = false;
                         CheckBotTurn();
                         break;
 
                     case (int)GameFlowStates.Joker:
 
-                        // isToss makes the toss run once per deal. The client side resets it when
-                        // shuffling starts.
-                        if (!isToss)
+                        // isTossServer makes the toss run once per deal. DealCards resets it while
+                        // it waits out the start window.
+                        if (!isTossServer)
                         {
-                            isToss = true;
+                            isTossServer = true;
                             StartCoroutine(methodName: "TossProcessServer");
                         }
 
@@ -486,24 +486,24 @@ namespace TorriVik.JalmeLin
                         // it again.
                         StartCoroutine(ShowWinnerServer());
                         StopCoroutine(methodName: "StartGameTimerServer");
-                        StartGameTimer = null;
+                        StartGameTimerCoroutine = null;
 
                         break;
                     case (int)GameFlowStates.Attendence:
 
-                        // The declare check starts once per Attendence phase. The Shuffling branch
-                        // on the client side clears the handle.
-                        if (CheckForDeclare == null)
+                        // The declare check starts once per Attendence phase. CheckDeclardMaster
+                        // clears the handle when it ends.
+                        if (CheckForDeclareServer == null)
                         {
-                            CheckForDeclare = StartCoroutine(CheckDeclardMaster());
+                            CheckForDeclareServer = StartCoroutine(CheckDeclardMaster());
                         }
                         break;
                     case (int)GameFlowStates.WinnerReward:
                         // The shuffle coroutine starts once for each reward phase. The flag is
                         // reset on the next Shuffling tick.
-                        if (!isSufflingCards)
+                        if (!isSufflingCardsServer)
                         {
-                            isSufflingCards = true;
+                            isSufflingCardsServer = true;
                             StartCoroutine(SufflingCardsServer());
                         }
                         break;
@@ -552,7 +552,7 @@ namespace TorriVik.JalmeLin
                         setGameInfoData();
 
                         GameHUD.instance.declarePannel.SetActive(false);
-                        GameHUD.instance.activateExitButton(val: true);
+                        GameHUD.instance.activateExitButton(exit: true);
                         GameHUD.instance.DiscardBtnGo.SetActive(false);
                         LinkPlayerManagerToUI();
                         GameHUD.instance.ResetHud();
@@ -562,11 +562,11 @@ namespace TorriVik.JalmeLin
                         {
                             // Deal rummy shows seats filled against capacity, for example "( 3 / 6
                             // )", because it starts only at a full table.
-                            GameHUD.instance.setTableNotification(NotiStr: "Waiting for players to join ( " + (gameState.players.Count + gameState.waitingPlayers.Count) + " / " + SingletonMonoBehaviour<GameController>.Instance.CurrentGamePlayerCount + " )");
+                            GameHUD.instance.setTableNotification(msg: "Waiting for players to join ( " + (gameState.players.Count + gameState.waitingPlayers.Count) + " / " + SingletonMonoBehaviour<GameController>.Instance.CurrentGamePlayerCount + " )");
                         }
                         else
                         {
-                            GameHUD.instance.setTableNotification(NotiStr: "Waiting for players to join");
+                            GameHUD.instance.setTableNotification(msg: "Waiting for players to join");
                         }
                         break;
 
@@ -611,7 +611,7 @@ namespace TorriVik.JalmeLin
                         // The exit button is shown only on silver tables, or when the local player
                         // has completed or dropped.
                         GameHUD.instance.activateExitButton(
-                            val: gameState.gameController.CurrentAmountType == CashType.SILVER ||
+                            exit: gameState.gameController.CurrentAmountType == CashType.SILVER ||
                             myPlayerState.currentState == (int)GameplayState.Completed ||
                             myPlayerState.currentState == (int)GameplayState.BeingDropped ||
                             myPlayerState.currentState == (int)GameplayState.Dropped
@@ -631,7 +631,7 @@ namespace TorriVik.JalmeLin
                         {
                             isToss = true;
                             LoggerUtils.Log("TossProcess Client Called 1");
-                            StartCoroutine("TossProcess");
+                            StartCoroutine(TossProcess(0));
                         }
                         break;
 
@@ -643,7 +643,7 @@ namespace TorriVik.JalmeLin
                             GameHUD.instance.scorePannel.activeSelf);
                         StartCoroutine(ShowWinner());
                         GameHUD.instance.DiscardBtnGo.SetActive(false);
-                        GameHUD.instance.activateExitButton(val: true);
+                        GameHUD.instance.activateExitButton(exit: true);
                         GameHUD.instance.HideHud();
                         startGameTimerCoroutineClient = null;
                         StopCoroutine("StartGameTimerClient");
@@ -701,7 +701,7 @@ namespace TorriVik.JalmeLin
             UpdateGameStateToServer();
             if (GetPlayerPUN(playerid).playerID == playerid)
             {
-                GetPlayerPUN(playerid).ServerKick(_message: message);
+                GetPlayerPUN(playerid).ServerKick(message: message);
             }
         }
 
@@ -763,17 +763,6 @@ namespace TorriVik.JalmeLin
             }
         }
 
-        [Command]
-        public void GlobalMessageServer(string _globalInfo)
-        {
-            GlobalMessageClient(_globalInfo);
-        }
-
-        [ClientRpc]
-        public void GlobalMessageClient(string _globalInfo)
-        {
-        }
-
         #region Game Master's Functions
 
         /// <summary>
@@ -831,7 +820,7 @@ namespace TorriVik.JalmeLin
                         if (_tempPlayerState != null)
                         {
                             //Update UI for game Ready
-                            ui.UpdateStatus(model: _tempPlayerState, enableSocketText: false);
+                            ui.UpdateStatus(ps: _tempPlayerState, check: false);
                             ui.SetDisconnected();
                         }
                         else if (_tempPlayerState == null)
@@ -1147,12 +1136,12 @@ namespace TorriVik.JalmeLin
                             // or equal to 0.
                             if (gameState.gameStartTimeLimit > 1  || gameState.gameStartTimeLimit == 0)
                             {
-                                GameHUD.instance.setTableNotification(NotiStr: "Waiting for players to join   ( " + (gameState.players.Count + gameState.waitingPlayers.Count) + " / " + SingletonMonoBehaviour<GameController>.Instance.CurrentGamePlayerCount + " )");
+                                GameHUD.instance.setTableNotification(msg: "Waiting for players to join   ( " + (gameState.players.Count + gameState.waitingPlayers.Count) + " / " + SingletonMonoBehaviour<GameController>.Instance.CurrentGamePlayerCount + " )");
 
                             }
                             else if (gameState.gameStartTimeLimit > 0)
                             {
-                                GameHUD.instance.DisableTableNotification("Starting game in " + _countDuration.ToString("0.##") + " seconds", false);
+                                GameHUD.instance.DisableTableNotification("Starting game in " + _countDuration.ToString("0.##") + " seconds");
                             }
                             else
                             {
@@ -1165,7 +1154,7 @@ namespace TorriVik.JalmeLin
                             if (gameState.gameStartTimeLimit > 1)
                             {
 
-                                GameHUD.instance.DisableTableNotification("Starting game in " + _countDuration.ToString("0.##") + " seconds", false);
+                                GameHUD.instance.DisableTableNotification("Starting game in " + _countDuration.ToString("0.##") + " seconds");
                             }
                             else
                             {
@@ -1180,7 +1169,7 @@ namespace TorriVik.JalmeLin
                 }
                 else
                 {
-                    GameHUD.instance.setTableNotification(NotiStr: "Waiting for players to join   ( " + (gameState.players.Count + gameState.waitingPlayers.Count) + " / " + SingletonMonoBehaviour<GameController>.Instance.CurrentGamePlayerCount + " )");
+                    GameHUD.instance.setTableNotification(msg: "Waiting for players to join   ( " + (gameState.players.Count + gameState.waitingPlayers.Count) + " / " + SingletonMonoBehaviour<GameController>.Instance.CurrentGamePlayerCount + " )");
 
                     // With no players seated, the text refreshes every half second.
                     yield return new WaitForSeconds(0.5f);

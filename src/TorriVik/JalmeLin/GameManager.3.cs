@@ -22,7 +22,8 @@ namespace TorriVik.JalmeLin
             NetworkWriterPooled writer = NetworkWriterPool.Get();
             this.SendRPCInternal("System.Void TorriVik.JalmeLin.GameManager::RpcStartGameTimer()", writer, 0, true);
             NetworkWriterPool.Return(writer);
-            yield break;
+            // The server side of the start countdown: wait out the start window, take the boot and deal.
+            yield return DealCards();
         }
 
         public bool RemovePlayerForInSuffientBalance(PlayerState ps)
@@ -59,21 +60,13 @@ namespace TorriVik.JalmeLin
             return activePlayerManager;
         }
 
-        [ClientRpc]
-        void CheckInactiveClient()
-        {
-            NetworkWriterPooled writer = NetworkWriterPool.Get();
-            this.SendRPCInternal("System.Void TorriVik.JalmeLin.GameManager::CheckInactiveClient()", writer, 0, true);
-            NetworkWriterPool.Return(writer);
-        }
-
         void AddWinningAmount(double amount, string playerId)
         {
             var ps = GetPlayerState(playerId);
             // Commission is taken here, so callers pass the gross pot. With pot 1000 and
             // commission 0.1, the winner gets 900, which is also stored as amountWon.
             var winningAmount = amount * (1 - SingletonMonoBehaviour<GameController>.Instance.CurrentPlayerData.GetCommissionPercentage());
-            if (gameController.CurrentAmountType == CurrencyType.gold)
+            if (gameController.CurrentAmountType == CashType.CASH)
                 ps.playerData.gold += winningAmount;
             else
                 ps.playerData.silver += winningAmount;
@@ -191,7 +184,7 @@ namespace TorriVik.JalmeLin
         void AddRemainingAMount(double point, string playerId)
         {
             var ps = GetPlayerState(playerId);
-            if (gameController.CurrentAmountType == CurrencyType.gold)
+            if (gameController.CurrentAmountType == CashType.CASH)
                 ps.playerData.gold += point;
             else
                 ps.playerData.silver += point;
@@ -273,7 +266,7 @@ namespace TorriVik.JalmeLin
         IEnumerator ShowWinnerServer()
         {
             // The flag makes this settle a round only once. A second start just waits one frame.
-            if (!isWinnerDisplayed)
+            if (!isWinnerDisplayedServer)
             {
                 isFarePlay = !isFarePlay;
                 // The deal number is raised before settling, so every log written below carries
@@ -281,7 +274,7 @@ namespace TorriVik.JalmeLin
                 ++gameState.currentDeal;
                 ++gameState.gameId;
                 gameStart = false;
-                isWinnerDisplayed = true;
+                isWinnerDisplayedServer = true;
                 bool check = true;
                 while (check)
                 {

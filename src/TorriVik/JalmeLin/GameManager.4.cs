@@ -1,7 +1,6 @@
 using UnityEngine;
 using TMPro;
 using DG.Tweening;
-using _7_Cards_UI;
 using System;
 using Mirror;
 using System.Collections;
@@ -248,7 +247,7 @@ namespace TorriVik.JalmeLin
             SingletonMonoBehaviour<GameController>.Instance.CurrentPlayerData.SubtractFromCoinsOpponent(amount, playerId, gameState.currentMatchToken, gameController.CurrentAmountType, GetBotCountInGame(false) > 0 ? 1 : 0);
             state.amountWon = 0;
 
-            if (gameController.CurrentAmountType == AmountType.Coins)
+            if (gameController.CurrentAmountType == CashType.CASH)
             {
                 state.playerData.gold -= amount;
             }
@@ -277,7 +276,7 @@ namespace TorriVik.JalmeLin
 
             SingletonMonoBehaviour<GameController>.Instance.CurrentPlayerData.SubtractFromCoinsOpponent(amount, playerId, gameState.currentMatchToken, gameController.CurrentAmountType, GetBotCountInGame(false) > 0 ? 1 : 0);
             state.amountWon = 0;
-            if (gameController.CurrentAmountType == AmountType.Coins)
+            if (gameController.CurrentAmountType == CashType.CASH)
             {
                 state.playerData.gold -= amount;
             }

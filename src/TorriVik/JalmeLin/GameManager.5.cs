@@ -206,40 +206,6 @@ namespace TorriVik.JalmeLin
             }
         }
 
-        IEnumerator CheckDeclard()
-        {
-            PlayerState declarstate = gameState.players[0];
-            foreach (PlayerState ps in gameState.players)
-            {
-                if (ps.currentState == (int)GameState.STATE.DECLARE)
-                {
-                    declarstate = ps;
-                }
-            }
-            while (declarstate.myTurnTime + 32 > NetworkTime.time
-                && declarstate.currentState == (int)GameState.STATE.DECLARE
-                && gameState.currentState == (int)GameState.STATE.DECLARE)
-            {
-                yield return new WaitForSeconds(1f);
-            }
-
-            if (gameState.currentState == (int)GameState.STATE.DECLARE)
-            {
-                string dd = JsonUtility.ToJson(new DeclareData
-                {
-                    Point = -1,
-                    listdata = declarstate.declaredDeck.ToList(),
-                    takenCard = gameState.FinishCard
-                });
-
-                GetPlayerPUN(declarstate.playerData.playerID).UpdateDeclareFailedMaster(declarstate.playerData.playerID, dd);
-                UpdateGameStateToServer();
-                yield return new WaitForSeconds(1f);
-            }
-            CheckForDeclare = null;
-            yield return new WaitForEndOfFrame();
-        }
-
         IEnumerator CheckDeclardMaster()
         {
             PlayerState declarstate = gameState.players[0];
@@ -275,7 +241,7 @@ namespace TorriVik.JalmeLin
                 UpdateGameStateToServer();
                 yield return new WaitForSeconds(1f);
             }
-            CheckForDeclare = null;
+            CheckForDeclareServer = null;
             yield return new WaitForEndOfFrame();
         }
 
@@ -287,11 +253,6 @@ namespace TorriVik.JalmeLin
         public void SuffleCardsServer()
         {
             SuffleCardsClient();
-        }
-
-        [ClientRpc]
-        public void SuffleCardsClient()
-        {
         }
 
         public void UpdateCheckDeclareMaster(string playerid, int pcurrentState, int gcurrentState, bool drop, bool nextturn)
@@ -761,12 +722,6 @@ namespace TorriVik.JalmeLin
             Exit(true);
         }
 
-        [Command]
-        void Cmd_DenailRejoinServer(string id)
-        {
-            DenailRejoinServer(id);
-        }
-
         public void SplitPriceAccept()
         {
             GameHUD.instance.poolSplitScreen.HideButton();
@@ -787,7 +742,7 @@ namespace TorriVik.JalmeLin
 
         void SubtractLostAMount(double point, PlayerState ps)
         {
-            if (SingletonMonoBehaviour<GameController>.Instance.CurrentAmountType == AmountType.GOLD)
+            if (SingletonMonoBehaviour<GameController>.Instance.CurrentAmountType == CashType.CASH)
             {
                 ps.playerData.gold = (ps.playerData.gold - point);
             }

@@ -28,6 +28,7 @@ namespace TorriVik.JalmeLin
 
 
         [SyncVar] public RummyGameData gameController=new RummyGameData();
+        public RummyGameData NetworkgameController { get { return gameController; } set { gameController = value; } }
         public bool isFarePlay = true;
 
 
@@ -351,6 +352,11 @@ namespace TorriVik.JalmeLin
         }
         public void SendChatMessage(string message)
         {
+            // The seat's PlayerManager sends it to the server, which shows it on that seat for every client.
+            if (myPlayer && !string.IsNullOrWhiteSpace(message))
+            {
+                myPlayer.CmdSendChatMessageMirror(message);
+            }
         }
         public void destroyAllChats()
         {

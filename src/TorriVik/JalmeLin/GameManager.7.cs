@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using DeepLinkModule;
 using Mirror;
 using PlayFab;
 using PlayFab.ClientModels;
@@ -16,6 +15,13 @@ namespace TorriVik.JalmeLin
 {
     public partial class GameManager : NetworkBehaviour
     {
+	    // Sent by StartGameTimerServer: every client shows the start countdown.
+	    [ClientRpc]
+	    public void RpcStartGameTimer()
+	    {
+		    StartCoroutine(StartGameTimer());
+	    }
+
 	    IEnumerator StartGameTimer()
 	    {
 		    isWinnerDisplayed = true;
@@ -95,7 +101,7 @@ namespace TorriVik.JalmeLin
 	    {
 		    // Create all decks with random cards at the beggining of each game----
 
-		    isWinnerDisplayed = true;
+		    isWinnerDisplayedServer = true;
 		    ArrayList PlayingPlayerArrayList = new ArrayList();
 		    // A fresh deck and match token are taken only for point rummy or the first deal. Later
 		    // deals in other modes keep the same match.
@@ -121,7 +127,7 @@ namespace TorriVik.JalmeLin
 		    // wait for players until the start timer runs out
 		    while (gameState.gameStartTime + 12 > NetworkTime.time && gameState.players.Count > (gameController.CurrentGameMode == GameMode.DEALRUMMY ? gameController.CurrentGamePlayerCount - 1 : 1))
 		    {
-			    isToss = false;
+			    isTossServer = false;
 			    if ((int)((gameState.gameStartTime + 12) - NetworkTime.time) < 3)
 			    {
 				    roomInfo.isVisible = false;
@@ -330,9 +336,9 @@ namespace TorriVik.JalmeLin
 				    {
 					    if (!RemovePlayerForInSuffientBalance(GetPlayerState(myPlayerID)))
 					    {
-						    GameHUD.instance.rejoinPopup.ShowRejoinPannel(GetPlayerState(myPlayerID).playerData.money + " " + (SingletonMonoBehaviour<GameController>.Instance.CurrentAmountType == AmountType.Cash ? "Cash" : "Chips"),
+						    GameHUD.instance.rejoinPopup.ShowRejoinPannel(GetPlayerState(myPlayerID).playerData.money + " " + (SingletonMonoBehaviour<GameController>.Instance.CurrentAmountType == CashType.CASH ? "Cash" : "Chips"),
 							"Do you want to rejoin the game at xxx points and".Replace("xxx", gameState.rejoinPoint.ToString()),
-							SingletonMonoBehaviour<GameController>.Instance._GameModeModel.BootAmount + " " + (SingletonMonoBehaviour<GameController>.Instance.CurrentAmountType == AmountType.Cash ? "Cash" : "Chips"));
+							SingletonMonoBehaviour<GameController>.Instance._GameModeModel.BootAmount + " " + (SingletonMonoBehaviour<GameController>.Instance.CurrentAmountType == CashType.CASH ? "Cash" : "Chips"));
 						    // The rejoin and split windows run until 19 seconds after
 						    // gameStartTime, or until the state leaves 4.
 						    while (gameState.gameStartTime + 19.0f >= NetworkTime.time && gameState.currentState == 4)
@@ -447,6 +453,12 @@ namespace TorriVik.JalmeLin
 		    GameHUD.instance.closedCardListCardGo.Clear();
 		    // The fetch refreshes read-only player data after the round, and any error is ignored.
 		    SingletonMonoBehaviour<PlayFabManager>.Instance.FetchPlayerReadOnlyData(new List<string>(), error => { return; });
+	    }
+
+	    // Started after the result screen: the rejoin or split window, then the table is reset for the next deal.
+	    IEnumerator ResetGameClient()
+	    {
+		    yield return GameStatUpdate();
 	    }
     }
 }

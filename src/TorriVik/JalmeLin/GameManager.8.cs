@@ -18,6 +18,20 @@ namespace TorriVik.JalmeLin
         /// collected in winningPlayer and losingPlayer are reused as scratch lists for several
         /// different groups, so a list's name does not always match what it holds.
         /// </summary>
+        // Started by ShowWinnerServer once the results are out: after the delay, the round is settled and
+        // the table is reset for the next deal or game.
+        IEnumerator ResetGameServer(int delay)
+        {
+            yield return new WaitForSeconds(delay);
+            yield return GameEndSequence();
+        }
+
+        // The client side of the DisplayWinner state: the declare countdown, the banners and the result screen.
+        IEnumerator ShowWinner()
+        {
+            yield return LoserSequence();
+        }
+
         private IEnumerator GameEndSequence()
         {
             List<string> winningPlayer = new List<string>();
@@ -186,7 +200,7 @@ namespace TorriVik.JalmeLin
                             foreach (var item in winningPlayer)
                             {
                                 PlayerState player = GetPlayerState(item);
-                                InactiveUserKick(player.playerData.playerID, "Congratulations! You are the winner of this game. Your account will be credited with xxx shortly.".Replace("xxx", SingletonMonoBehaviour<CommonFunctions>.Instance.GetAmountAbreviation(player.amountWon) + (gameController.CurrentAmountType == AmountType.RealMoney ? " cash" : " chips")));
+                                InactiveUserKick(player.playerData.playerID, "Congratulations! You are the winner of this game. Your account will be credited with xxx shortly.".Replace("xxx", SingletonMonoBehaviour<CommonFunctions>.Instance.GetAmountAbreviation(player.amountWon) + (gameController.CurrentAmountType == CashType.CASH ? " cash" : " chips")));
                             }
                             break;
                         }
@@ -222,7 +236,7 @@ namespace TorriVik.JalmeLin
                         if (gameState.players.Count == 1)
                         {
                             SingletonMonoBehaviour<GameController>.Instance.SetMatchLogs(gameState.currentMatchToken, MatchLogType.Winner.ToString(), gameState.players[0].playerData.playerID, gameState.players[0].amountWon + "", gameState.currentDeal, gameState.players[0].playerData.isBot, gameState.players[0].playerData.playerName + " win the game");
-                            InactiveUserKick(gameState.players[0].playerData.playerID, "Congratulations! You are the winner of this game. Your account will be credited with xxx shortly.".Replace("xxx", SingletonMonoBehaviour<CommonFunctions>.Instance.GetAmountAbreviation(gameState.players[0].amountWon) + (gameController.CurrentAmountType == AmountType.RealMoney ? " cash" : " chips")));
+                            InactiveUserKick(gameState.players[0].playerData.playerID, "Congratulations! You are the winner of this game. Your account will be credited with xxx shortly.".Replace("xxx", SingletonMonoBehaviour<CommonFunctions>.Instance.GetAmountAbreviation(gameState.players[0].amountWon) + (gameController.CurrentAmountType == CashType.CASH ? " cash" : " chips")));
                         }
                     }
                 }
@@ -306,7 +320,7 @@ namespace TorriVik.JalmeLin
                         }
                         foreach (var item in winningPlayer)
                         {
-                            string disMessages = "Congratulations! You are the winner of this game. Your account will be credited with xxx shortly.".Replace("xxx", SingletonMonoBehaviour<CommonFunctions>.Instance.GetAmountAbreviation(GetPlayerState(item).amountWon) + (gameController.CurrentAmountType == AmountType.RealMoney ? " cash" : " chips"));
+                            string disMessages = "Congratulations! You are the winner of this game. Your account will be credited with xxx shortly.".Replace("xxx", SingletonMonoBehaviour<CommonFunctions>.Instance.GetAmountAbreviation(GetPlayerState(item).amountWon) + (gameController.CurrentAmountType == CashType.CASH ? " cash" : " chips"));
                             InactiveUserKick(item, disMessages);
                         }
                         foreach (var item in losingPlayer)
@@ -377,7 +391,7 @@ namespace TorriVik.JalmeLin
                         if (gameState.players.Count == 1)
                         {
                             SingletonMonoBehaviour<GameController>.Instance.SetMatchLogs(gameState.currentMatchToken, MatchLogType.Winner.ToString(), gameState.players[0].playerData.playerID, gameState.players[0].amountWon + "", gameState.currentDeal, gameState.players[0].playerData.isBot, gameState.players[0].playerData.playerName + " win the game");
-                            InactiveUserKick(gameState.players[0].playerData.playerID, "Congratulations! You are the winner of this game. Your account will be credited with xxx shortly.".Replace("xxx", SingletonMonoBehaviour<CommonFunctions>.Instance.GetAmountAbreviation(gameState.players[0].amountWon) + (gameController.CurrentAmountType == AmountType.RealMoney ? " cash" : " chips")));
+                            InactiveUserKick(gameState.players[0].playerData.playerID, "Congratulations! You are the winner of this game. Your account will be credited with xxx shortly.".Replace("xxx", SingletonMonoBehaviour<CommonFunctions>.Instance.GetAmountAbreviation(gameState.players[0].amountWon) + (gameController.CurrentAmountType == CashType.CASH ? " cash" : " chips")));
                         }
                     }
 
@@ -435,7 +449,7 @@ namespace TorriVik.JalmeLin
                                 currentResponse++;
                                 continue;
                             }
-                            player.SetAvatharTimer();
+                            player.SetAvatharTimer(true);
                             player.avatharTimer.fillAmount = 1 - percent;
                             Color c = SingletonMonoBehaviour<CommonFunctions>.Instance.ReMapColor(0.5f, 0.8f, Color.green, Color.red, percent);
                             player.avatharTimer.color = c;

@@ -48,6 +48,20 @@ namespace TorriVik.JalmeLin
         [SyncVar]
         public string resultScreenJson;
 
+        // Setters of the synced fields, as Mirror's weaver generates them: they set the field and,
+        // where the [SyncVar] names a hook, call it with the old and new value as the host client does.
+        public string NetworkgameStateJson
+        {
+            get { return gameStateJson; }
+            set { string old = gameStateJson; gameStateJson = value; if (old != value) OnGameStateChanged(old, value); }
+        }
+
+        public string NetworkcurrentDeckJson { get { return currentDeckJson; } set { currentDeckJson = value; } }
+
+        public string NetworkopenDeckJson { get { return openDeckJson; } set { openDeckJson = value; } }
+
+        public string NetworkresultScreenJson { get { return resultScreenJson; } set { resultScreenJson = value; } }
+
         #endregion
 
         /// <summary>
@@ -86,9 +100,13 @@ namespace TorriVik.JalmeLin
         bool isBotAddingInGame;
         bool isAddingBot;
         double lastBotAddingTime;
-        Coroutine StartGameTimer;
+        Coroutine StartGameTimerCoroutine;
         Coroutine CheckForDeclare;
         Coroutine startGameTimerCoroutineClient;
+        // The server loop's own flags. In host mode the server and the host client run on this one object,
+        // so the client tick's isWinnerDisplayed, isToss, isSufflingCards and CheckForDeclare stay its own.
+        bool isWinnerDisplayedServer, isTossServer, isSufflingCardsServer;
+        Coroutine CheckForDeclareServer;
 
         [SyncVar]
         public int AutoGamePlayCount;
@@ -212,38 +230,42 @@ namespace TorriVik.JalmeLin
                 {
                     return;
                 }
-                // This replaces gameState entirely, while the lock was taken on the previous
-                // instance. Code that locks on the new gameState will not be excluded by this
-                // lock.
-                gameState = JsonUtility.FromJson<GameState>(gameStateJson);
-                Debug.Log("Game state data " + gameStateJson);
-                gameState.resultScreen = JsonUtility.FromJson<ResultScreen>(resultScreenJson);
-
-                tempPS = new List<PlayerState>();
-                foreach (string PS in playerStateJson)
+                // On a host the server's own gameState is the live one, so it is not replaced by the copy.
+                if (!isServer)
                 {
-                    tempPS.Add(JsonUtility.FromJson<PlayerState>(PS));
-                    Debug.Log(PS);
-                }
-                // The player lists are sent in the separately synced playerStateJson and
-                // WaitingplayerStateJson lists. The server clears them out of gameStateJson, so
-                // they have to be reattached here.
-                gameState.players = tempPS;
+                    // This replaces gameState entirely, while the lock was taken on the previous
+                    // instance. Code that locks on the new gameState will not be excluded by this
+                    // lock.
+                    gameState = JsonUtility.FromJson<GameState>(gameStateJson);
+                    Debug.Log("Game state data " + gameStateJson);
+                    gameState.resultScreen = JsonUtility.FromJson<ResultScreen>(resultScreenJson);
+
+                    tempPS = new List<PlayerState>();
+                    foreach (string PS in playerStateJson)
+                    {
+                        tempPS.Add(JsonUtility.FromJson<PlayerState>(PS));
+                        Debug.Log(PS);
+                    }
+                    // The player lists are sent in the separately synced playerStateJson and
+                    // WaitingplayerStateJson lists. The server clears them out of gameStateJson, so
+                    // they have to be reattached here.
+                    gameState.players = tempPS;
                
-                tempPS = new List<PlayerState>();
-                LoggerUtils.LogError("Waiting Player count" + WaitingplayerStateJson?.ToString());
-                foreach (string PS in WaitingplayerStateJson)
-                {
-                    tempPS.Add(JsonUtility.FromJson<PlayerState>(PS));
-                    Debug.Log(PS);
+                    tempPS = new List<PlayerState>();
+                    LoggerUtils.LogError("Waiting Player count" + WaitingplayerStateJson?.ToString());
+                    foreach (string PS in WaitingplayerStateJson)
+                    {
+                        tempPS.Add(JsonUtility.FromJson<PlayerState>(PS));
+                        Debug.Log(PS);
+                    }
+                    gameState.waitingPlayers = tempPS;
+
+                    gameState.currentDeck = (JsonUtility.FromJson<CardDetailsClass>(currentDeckJson)).Deck;
+
+                    gameState.opencard = (JsonUtility.FromJson<CardDetailsClass>(openDeckJson)).Deck;
+                    Debug.Log(currentDeckJson);
+                    Debug.Log(openDeckJson);
                 }
-                gameState.waitingPlayers = tempPS;
-
-                gameState.currentDeck = (JsonUtility.FromJson<CardDetailsClass>(currentDeckJson)).Deck;
-
-                gameState.opencard = (JsonUtility.FromJson<CardDetailsClass>(openDeckJson)).Deck;
-                Debug.Log(currentDeckJson);
-                Debug.Log(openDeckJson);
                 myPlayerID = SingletonMonoBehaviour<GameController>.Instance.CurrentPlayerData.GetPlayfabID();
 
                 // The empty string is passed as-is to GetPlayerState. The result must not be null,
@@ -577,7 +599,11 @@ namespace TorriVik.JalmeLin
         public void StopAllCoroutineInGame()
         {
             Debug.Log("<color=aqua>  StopAllCoroutineInGame  </color>");
-            StopAllCoroutines();
+            // On a host this object also runs the server loop, whose coroutines must go on.
+            if (!isServer)
+            {
+                StopAllCoroutines();
+            }
             GameHUD.instance.StopAllCoroutines();
             foreach (var ui in GameHUD.instance.playerUIDetails)
             {
@@ -992,7 +1018,7 @@ namespace TorriVik.JalmeLin
         /// </summary>
         public void UpdateGameStateToServer()
         {
-            if (networkMatch.isClient)
+            if (networkMatch.isClientOnly)
             {
                 return;
             }
@@ -1184,11 +1210,6 @@ namespace TorriVik.JalmeLin
             }
 
             CheckActionRequired();
-        }
-
-        [ClientRpc]
-        private void UpdateClientGameState()
-        {
         }
 
         

@@ -31,11 +31,11 @@ namespace TorriVik.JalmeLin {
     }
 
     [Serializable]
-    public class GameState {
+    public partial class GameState {
         public string GameCreatePlayerID = "";
 
-        public List<PlayerState> players = new List<PlayerState>();
-        public List<PlayerState> waitingPlayers = new List<PlayerState>();
+        public List<JalmeLin.PlayerState> players = new List<JalmeLin.PlayerState>();
+        public List<JalmeLin.PlayerState> waitingPlayers = new List<JalmeLin.PlayerState>();
 
         public int currentState;
         public byte shownState;
@@ -183,8 +183,8 @@ namespace TorriVik.JalmeLin {
                 }
 
                 // Jokers use rank 14. GetJockerCard finds them by that rank.
-                currentDeck.Add(new CardData((int) Suit.Joker, 14, true));
-                currentDeck.Add(new CardData((int) Suit.Joker, 14, true));
+                currentDeck.Add(new CardData((int) CardSuit.Joker, 14, true));
+                currentDeck.Add(new CardData((int) CardSuit.Joker, 14, true));
                 deckIndex++;
             }
 
@@ -302,7 +302,7 @@ namespace TorriVik.JalmeLin {
     }
 
     [Serializable]
-    public class PlayerState {
+    public partial class PlayerState {
         public int myIndex;
         public int lives = 2;
         public int cardStrength = -1;

@@ -290,6 +290,7 @@ namespace TorriVik.JalmeLin
 
         private void OnSortBtnClicked()
         {
+            StartCoroutine(SortCardToGrpUIUpdate());
         }
 
         private void OnAutoDropBtnClicked()
@@ -1303,12 +1304,5 @@ namespace TorriVik.JalmeLin
             }
             return returnDATa;
         }
-    }
-
-    public enum GrpInfoShowEnum
-    {
-        HIDE_ALL,
-        SHOW_INFO_ONLY,
-        SHOW_ALL
     }
 }

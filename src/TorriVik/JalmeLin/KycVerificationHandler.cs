@@ -181,7 +181,7 @@ namespace TorriVik.JalmeLin
             }
             // Submit is enabled only when the overall status still accepts documents: BLANK or
             // REUPLOAD.
-            submitBtn.interactable = GameController.Instance.CurrentPlayerData.GetKYCStatus() == KYCStatusState.BLANK || GameController.Instance.CurrentPlayerData.GetKYCStatus() == KYCStatusState.REUPLOAD;
+            submitBtn.interactable = GameController.Instance.CurrentPlayerData.GetKYCStatus() == KYCStatusState.NOT_UPLOADED || GameController.Instance.CurrentPlayerData.GetKYCStatus() == KYCStatusState.REUPLOAD;
 
             if (GameController.Instance.CurrentPlayerData.GetKYCStatus() == KYCStatusState.PENDING_FOR_APPROVAL)
                 _notfication.text = "<color=#F7E730>Kyc pending for approval</color>";
@@ -199,7 +199,7 @@ namespace TorriVik.JalmeLin
                 if (item.CardType == KYCProofType.PAN_CARD)
                 {
                     panIdTxt.text = item.CardNumber;
-                    if (item.CardStatus == KYCStatusState.BLANK || item.CardStatus == KYCStatusState.REUPLOAD)
+                    if (item.CardStatus == KYCStatusState.NOT_UPLOADED || item.CardStatus == KYCStatusState.REUPLOAD)
                     {
                         panUploadBtn.SetActive(true);
                         if (panCardCam)
@@ -227,7 +227,7 @@ namespace TorriVik.JalmeLin
                 else if (item.CardType == KYCProofType.AADHAAR_CARD)
                 {
                     aadhaarCardTxt.text = item.CardNumber;
-                    if (item.CardStatus == KYCStatusState.BLANK || item.CardStatus == KYCStatusState.REUPLOAD)
+                    if (item.CardStatus == KYCStatusState.NOT_UPLOADED || item.CardStatus == KYCStatusState.REUPLOAD)
                     {
                         aadharUploadBtn.SetActive(true);
                         if (aadhaarCam)
@@ -438,7 +438,7 @@ namespace TorriVik.JalmeLin
                     KYCDetailsModel kYCDetails = models[i];
                     if (kYCDetails.CardType == KYCProofType.PAN_CARD)
                     {
-                        if (kYCDetails.CardStatus == KYCStatusState.BLANK || kYCDetails.CardStatus == KYCStatusState.REUPLOAD)
+                        if (kYCDetails.CardStatus == KYCStatusState.NOT_UPLOADED || kYCDetails.CardStatus == KYCStatusState.REUPLOAD)
                         {
                             LoggerUtils.Log("1", LogLevel.Verbose);
                             if (isPanDone != 1)
@@ -465,7 +465,7 @@ namespace TorriVik.JalmeLin
                     }
                     else if (kYCDetails.CardType == KYCProofType.AADHAAR_CARD)
                     {
-                        if (kYCDetails.CardStatus == KYCStatusState.BLANK || kYCDetails.CardStatus == KYCStatusState.REUPLOAD)
+                        if (kYCDetails.CardStatus == KYCStatusState.NOT_UPLOADED || kYCDetails.CardStatus == KYCStatusState.REUPLOAD)
                         {
                             if (isAadhaarDone != 1)
                             {

@@ -6,7 +6,6 @@ using PlayFab.ClientModels;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using LocationStatusEnum = TorriVik.JalmeLin.LocationStatusEnum;
 
 namespace TorriVik.JalmeLin
 {

@@ -24,6 +24,11 @@ namespace TorriVik.JalmeLin
         public bool isBot;
         public bool isLocalPlayer;
 
+        // Setters of the synced fields, as Mirror's weaver generates them (these fields name no hook).
+        public string NetworkplayerID { get { return playerID; } set { playerID = value; } }
+        public string NetworkroomName { get { return roomName; } set { roomName = value; } }
+        public bool NetworkisBot { get { return isBot; } set { isBot = value; } }
+
         private bool hasRandomUI;
         public PlayerUI myUI;
         public NetworkIdentity gameManagerNetID;
@@ -479,7 +484,7 @@ namespace TorriVik.JalmeLin
             this.roomName = _matchID;
             LoggerUtils.LogError("cmd host");
 
-            if (MirrorManager.instance.HostGame(_matchID, playerID, _gameType, lobbyName, out int curMax, this.gameObject, gameData, out this.gameManagerNetID))
+            if (MirrorManager.instance.HostGame(_matchID, playerID, _gameType, lobbyName, JsonUtility.FromJson<RummyGameData>(gameData).CurrentGamePlayerCount, this.gameObject, gameData, out this.gameManagerNetID))
             {
                 LoggerUtils.Log($"<color=green>Game hosted successfully</color>", LogLevel.Verbose);
                 this.networkMatch.matchId = _matchID.ToGuid();

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using SKILLGAMES;
 using UnityEngine;
 using UnityEngine.UI;
 namespace TorriVik.JalmeLin

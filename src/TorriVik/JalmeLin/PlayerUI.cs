@@ -564,13 +564,13 @@ using UnityEngine.Events;
                               SingletonMonoBehaviour<HandCardManager>.Instance.GetOpenDeckSlot().GetTopCard().DisableThisCard();
                         }
 
-                        if (nextCard.suitCard == CardSuit.NONE || nextCard.rankCard == 0)
+                        if (nextCard.suitCard == CardSuit.None || nextCard.rankCard == 0)
                         {
                                 SingletonMonoBehaviour<HandCardManager>.Instance.GetOpenDeckSlot().GetCardsInThisGroup().ToList().ForEach(x => x.DisableThisCard());
                         }
                         else
                         {
-                                if (SingletonMonoBehaviour<HandCardManager>.Instance.GetOpenDeckSlot().GetTopCard() != null && nextCard.suitCard != CardSuit.NONE)
+                                if (SingletonMonoBehaviour<HandCardManager>.Instance.GetOpenDeckSlot().GetTopCard() != null && nextCard.suitCard != CardSuit.None)
                                 {
                                         var _card2 = SingletonMonoBehaviour<HandCardManager>.Instance.GetOpenDeckSlot().GetTopCard();
                                         // The card model is only replaced when the top card

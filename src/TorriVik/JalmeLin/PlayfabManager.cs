@@ -5,7 +5,6 @@ using UnityEngine;
 using PlayFab;
 using PlayFab.ClientModels;
 using PlayFab.CloudScriptModels;
-using TorriVik.ColorCup;
 using System.Threading.Tasks;
 using SimpleJSON;
 using Random = System.Random;
@@ -416,8 +415,7 @@ namespace TorriVik.JalmeLin
                     LoggerUtils.LogWarning("sssss" + data);
                     LoggerUtils.LogWarning($"ssss{result.ToString()}");
                     
-                    if (data["code"] == 200
-                        && data["success"] == 0) {
+                    if (data["code"] == 200) {
                         onSuccess?.Invoke(data["success"] == 0);
                         LoggerUtils.LogError("Case1");
                     }

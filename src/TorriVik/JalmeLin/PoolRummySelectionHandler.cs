@@ -1,4 +1,3 @@
-using PG.Rummy;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using PG.Rummy;
 using System;
 using System.Collections;
 using System.Collections.Generic;

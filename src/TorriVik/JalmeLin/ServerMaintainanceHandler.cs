@@ -1,4 +1,3 @@
-using TorriVik.CSharpUtils;
 using System.Timers;
 using UnityEngine;
 using UnityEngine.Events;

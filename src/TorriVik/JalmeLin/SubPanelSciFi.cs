@@ -1,4 +1,3 @@
-using TorriVik.CSharpUtils;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;

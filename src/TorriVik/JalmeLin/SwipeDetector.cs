@@ -1,10 +1,8 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using TorriVik.CSharpUtils;
 using DG.Tweening;
 using TMPro;
 using TorriVik.JalmeLin;
-using JambaHattu;
 
 namespace TorriVik.JalmeLin
 {

@@ -40,7 +40,7 @@ namespace TorriVik.JalmeLin
                     foreach (CardData data in GameManager.instance.gameState.players[0].currentCards)
                     {
                         // Rank 0 or an UNKOWN suit marks an empty slot and is skipped.
-                        if (data.rankCard != 0 && data.suitCard != CardSuit.UNKOWN)
+                        if (data.rankCard != 0 && data.suitCard != CardSuit.None)
                         {
                             if (cards.Exists(x => x.rankCard == data.rankCard && x.suitCard == data.suitCard))
                             {
@@ -67,7 +67,7 @@ namespace TorriVik.JalmeLin
                     }
                     foreach (CardData data in GameManager.instance.gameState.players[1].currentCards)
                     {
-                        if (data.rankCard != 0 && data.suitCard != CardSuit.UNKOWN)
+                        if (data.rankCard != 0 && data.suitCard != CardSuit.None)
                         {
                             if (cards.Exists(x => x.rankCard == data.rankCard && x.suitCard == data.suitCard))
                             {
@@ -90,7 +90,7 @@ namespace TorriVik.JalmeLin
                     }
                     foreach (CardData data in GameManager.instance.gameState.opencard)
                     {
-                        if (data.rankCard != 0 && data.suitCard != CardSuit.UNKOWN)
+                        if (data.rankCard != 0 && data.suitCard != CardSuit.None)
                         {
                             if (cards.Exists(x => x.rankCard == data.rankCard && x.suitCard == data.suitCard))
                             {
@@ -113,7 +113,7 @@ namespace TorriVik.JalmeLin
                     }
                     foreach (CardData data in GameManager.instance.gameState.currentDeck)
                     {
-                        if (data.rankCard != 0 && data.suitCard != CardSuit.UNKOWN)
+                        if (data.rankCard != 0 && data.suitCard != CardSuit.None)
                         {
                             if (cards.Exists(x => x.rankCard == data.rankCard && x.suitCard == data.suitCard))
                             {

@@ -55,7 +55,7 @@ namespace TorriVik.JalmeLin
             getHistoryParams.Clear();
             getHistoryParams.Add(new KeyValuePojo("uniqueId", SingletonMonoBehaviour<GameController>.Instance.CurrentPlayerData.GetPlayfabID()));
             getHistoryParams.Add(new KeyValuePojo("gameName", "Cool Cards 13"));
-            getHistoryParams.Add(new KeyValuePojo("paymentToken", SingletonMonoBehaviour<GameController>.Instance.CurrentPlayerData.SetPaymentToken()));
+            getHistoryParams.Add(new KeyValuePojo("paymentToken", SingletonMonoBehaviour<GameController>.Instance.SetPaymentToken()));
             SingletonMonoBehaviour<UIController>.Instance.ShowLoading();
             // Delays the first request by 1.5 seconds while the loading overlay is shown; HideMe
             // cancels it by this same method name, so a rename must change both strings.

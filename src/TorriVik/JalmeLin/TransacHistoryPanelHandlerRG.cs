@@ -90,7 +90,7 @@ namespace TorriVik.JalmeLin
             getHistoryParams.Clear();
             getHistoryParams.Add(new KeyValuePojo("uniqueId", SingletonMonoBehaviour<GameController>.Instance.CurrentPlayerData.GetPlayfabID()));
             getHistoryParams.Add(new KeyValuePojo("gameName", "Cool Cards 13"));
-            getHistoryParams.Add(new KeyValuePojo("paymentToken", SingletonMonoBehaviour<GameController>.Instance.CurrentPlayerData.SetPaymentToken()));
+            getHistoryParams.Add(new KeyValuePojo("paymentToken", SingletonMonoBehaviour<GameController>.Instance.SetPaymentToken()));
             LoggerUtils.Log("run trans", LogLevel.Verbose);
             
             i = 1;

@@ -385,7 +385,7 @@ namespace TorriVik.JalmeLin
             getCollectParams.Add(new KeyValuePojo("isGame", "1"));
             getCollectParams.Add(new KeyValuePojo("gameName", "Cool Cards 13"));
             getCollectParams.Add(new KeyValuePojo("uniqueId", SingletonMonoBehaviour<GameController>.Instance.CurrentPlayerData.GetPlayfabID()));
-            getCollectParams.Add(new KeyValuePojo("paymentToken", SingletonMonoBehaviour<GameController>.Instance.CurrentPlayerData.SetPaymentToken()));
+            getCollectParams.Add(new KeyValuePojo("paymentToken", SingletonMonoBehaviour<GameController>.Instance.SetPaymentToken()));
             getCollectParams.Add(new KeyValuePojo("name*", SingletonMonoBehaviour<GameController>.Instance.CurrentPlayerData.GetNickName()));
 
             string url = SingletonMonoBehaviour<GameController>.Instance.CurrentPlayerData.GetPaymentWithdrawUrl();
