@@ -20,7 +20,6 @@ namespace PlayFab.ClientModels
     {
         public string StatisticName;
         public int Value;
-        public uint Version;
     }
 
     public class ContactEmailInfoModel : PlayFabBaseModel
@@ -33,10 +32,8 @@ namespace PlayFab.ClientModels
     public class PlayerProfileModel : PlayFabBaseModel
     {
         public string PlayerId;
-        public string TitleId;
         public string DisplayName;
         public string AvatarUrl;
-        public DateTime? Created;
         public DateTime? LastLogin;
         public List<ContactEmailInfoModel> ContactEmailAddresses;
     }
@@ -49,22 +46,9 @@ namespace PlayFab.ClientModels
         public bool ShowLastLogin;
         public bool ShowLocations;
         public bool ShowStatistics;
-        public bool ShowCreated;
     }
 
-    public class UserPrivateAccountInfo : PlayFabBaseModel
-    {
-        public string Email;
-    }
-
-    public class UserTitleInfo : PlayFabBaseModel
-    {
-        public string DisplayName;
-        public string AvatarUrl;
-        public DateTime Created;
-        public DateTime? LastLogin;
-        public bool? isBanned;
-    }
+    public class UserPrivateAccountInfo : PlayFabBaseModel { public string Email; }
 
     public class UserAccountInfo : PlayFabBaseModel
     {
@@ -72,7 +56,6 @@ namespace PlayFab.ClientModels
         public DateTime Created;
         public string Username;
         public UserPrivateAccountInfo PrivateInfo;
-        public UserTitleInfo TitleInfo;
     }
 
     public class PlayerLeaderboardEntry : PlayFabBaseModel
@@ -101,35 +84,30 @@ namespace PlayFab.ClientModels
         public string PlayFabId;
         public string SessionTicket;
         public bool NewlyCreated;
-        public DateTime? LastLoginTime;
     }
 
     public class LoginWithCustomIDRequest : PlayFabRequestCommon
     {
         public string CustomId;
         public bool? CreateAccount;
-        public string TitleId;
     }
 
     public class LoginWithEmailAddressRequest : PlayFabRequestCommon
     {
         public string Email;
         public string Password;
-        public string TitleId;
     }
 
     public class LoginWithAndroidDeviceIDRequest : PlayFabRequestCommon
     {
         public string AndroidDeviceId;
         public bool? CreateAccount;
-        public string TitleId;
     }
 
     public class LoginWithFacebookRequest : PlayFabRequestCommon
     {
         public string AccessToken;
         public bool? CreateAccount;
-        public string TitleId;
     }
 
     public class RegisterPlayFabUserRequest : PlayFabRequestCommon
@@ -139,7 +117,6 @@ namespace PlayFab.ClientModels
         public string Email;
         public string Password;
         public bool? RequireBothUsernameAndEmail;
-        public string TitleId;
     }
 
     public class RegisterPlayFabUserResult : PlayFabResultCommon
@@ -149,45 +126,25 @@ namespace PlayFab.ClientModels
         public string Username;
     }
 
-    public class LinkCustomIDRequest : PlayFabRequestCommon
-    {
-        public string CustomId;
-        public bool? ForceLink;
-    }
+    public class LinkCustomIDRequest : PlayFabRequestCommon { public string CustomId; public bool? ForceLink; }
 
     public class LinkCustomIDResult : PlayFabResultCommon { }
 
-    public class LinkFacebookAccountRequest : PlayFabRequestCommon
-    {
-        public string AccessToken;
-        public bool? ForceLink;
-    }
+    public class LinkFacebookAccountRequest : PlayFabRequestCommon { public string AccessToken; public bool? ForceLink; }
 
     public class LinkFacebookAccountResult : PlayFabResultCommon { }
 
-    public class UnlinkAndroidDeviceIDRequest : PlayFabRequestCommon
-    {
-        public string AndroidDeviceId;
-    }
+    public class UnlinkAndroidDeviceIDRequest : PlayFabRequestCommon { public string AndroidDeviceId; }
 
     public class UnlinkAndroidDeviceIDResult : PlayFabResultCommon { }
 
-    public class AddOrUpdateContactEmailRequest : PlayFabRequestCommon
-    {
-        public string EmailAddress;
-    }
+    public class AddOrUpdateContactEmailRequest : PlayFabRequestCommon { public string EmailAddress; }
 
     public class AddOrUpdateContactEmailResult : PlayFabResultCommon { }
 
-    public class UpdateUserTitleDisplayNameRequest : PlayFabRequestCommon
-    {
-        public string DisplayName;
-    }
+    public class UpdateUserTitleDisplayNameRequest : PlayFabRequestCommon { public string DisplayName; }
 
-    public class UpdateUserTitleDisplayNameResult : PlayFabResultCommon
-    {
-        public string DisplayName;
-    }
+    public class UpdateUserTitleDisplayNameResult : PlayFabResultCommon { public string DisplayName; }
 
     public class SendAccountRecoveryEmailRequest : PlayFabRequestCommon
     {
@@ -198,10 +155,7 @@ namespace PlayFab.ClientModels
 
     public class SendAccountRecoveryEmailResult : PlayFabResultCommon { }
 
-    public class UpdateAvatarUrlRequest : PlayFabRequestCommon
-    {
-        public string ImageUrl;
-    }
+    public class UpdateAvatarUrlRequest : PlayFabRequestCommon { public string ImageUrl; }
 
     // ---- combined info and profile ----
     public class GetPlayerCombinedInfoRequestParams : PlayFabBaseModel
@@ -219,11 +173,7 @@ namespace PlayFab.ClientModels
         public PlayerProfileViewConstraints ProfileConstraints;
     }
 
-    public class GetPlayerCombinedInfoRequest : PlayFabRequestCommon
-    {
-        public GetPlayerCombinedInfoRequestParams InfoRequestParameters;
-        public string PlayFabId;
-    }
+    public class GetPlayerCombinedInfoRequest : PlayFabRequestCommon { public GetPlayerCombinedInfoRequestParams InfoRequestParameters; public string PlayFabId; }
 
     public class GetPlayerCombinedInfoResultPayload : PlayFabBaseModel
     {
@@ -237,22 +187,11 @@ namespace PlayFab.ClientModels
         public List<StatisticValue> PlayerStatistics;
     }
 
-    public class GetPlayerCombinedInfoResult : PlayFabResultCommon
-    {
-        public string PlayFabId;
-        public GetPlayerCombinedInfoResultPayload InfoResultPayload;
-    }
+    public class GetPlayerCombinedInfoResult : PlayFabResultCommon { public string PlayFabId; public GetPlayerCombinedInfoResultPayload InfoResultPayload; }
 
-    public class GetPlayerProfileRequest : PlayFabRequestCommon
-    {
-        public string PlayFabId;
-        public PlayerProfileViewConstraints ProfileConstraints;
-    }
+    public class GetPlayerProfileRequest : PlayFabRequestCommon { public string PlayFabId; public PlayerProfileViewConstraints ProfileConstraints; }
 
-    public class GetPlayerProfileResult : PlayFabResultCommon
-    {
-        public PlayerProfileModel PlayerProfile;
-    }
+    public class GetPlayerProfileResult : PlayFabResultCommon { public PlayerProfileModel PlayerProfile; }
 
     // ---- data ----
     public class UpdateUserDataRequest : PlayFabRequestCommon
@@ -262,50 +201,24 @@ namespace PlayFab.ClientModels
         public UserDataPermission? Permission;
     }
 
-    public class UpdateUserDataResult : PlayFabResultCommon
-    {
-        public uint DataVersion;
-    }
+    public class UpdateUserDataResult : PlayFabResultCommon { public uint DataVersion; }
 
-    public class GetUserDataRequest : PlayFabRequestCommon
-    {
-        public List<string> Keys;
-        public string PlayFabId;
-    }
+    public class GetUserDataRequest : PlayFabRequestCommon { public List<string> Keys; public string PlayFabId; }
 
-    public class GetUserDataResult : PlayFabResultCommon
-    {
-        public Dictionary<string, UserDataRecord> Data;
-        public uint DataVersion;
-    }
+    public class GetUserDataResult : PlayFabResultCommon { public Dictionary<string, UserDataRecord> Data; public uint DataVersion; }
 
-    public class GetTitleDataRequest : PlayFabRequestCommon
-    {
-        public List<string> Keys;
-    }
+    public class GetTitleDataRequest : PlayFabRequestCommon { public List<string> Keys; }
 
-    public class GetTitleDataResult : PlayFabResultCommon
-    {
-        public Dictionary<string, string> Data;
-    }
+    public class GetTitleDataResult : PlayFabResultCommon { public Dictionary<string, string> Data; }
 
     public class GetTimeRequest : PlayFabRequestCommon { }
 
-    public class GetTimeResult : PlayFabResultCommon
-    {
-        public DateTime Time;
-    }
+    public class GetTimeResult : PlayFabResultCommon { public DateTime Time; }
 
     // ---- statistics and leaderboards ----
-    public class GetPlayerStatisticsRequest : PlayFabRequestCommon
-    {
-        public List<string> StatisticNames;
-    }
+    public class GetPlayerStatisticsRequest : PlayFabRequestCommon { public List<string> StatisticNames; }
 
-    public class GetPlayerStatisticsResult : PlayFabResultCommon
-    {
-        public List<StatisticValue> Statistics;
-    }
+    public class GetPlayerStatisticsResult : PlayFabResultCommon { public List<StatisticValue> Statistics; }
 
     public class GetLeaderboardRequest : PlayFabRequestCommon
     {
@@ -324,23 +237,12 @@ namespace PlayFab.ClientModels
         public PlayerProfileViewConstraints ProfileConstraints;
     }
 
-    public class GetLeaderboardResult : PlayFabResultCommon
-    {
-        public List<PlayerLeaderboardEntry> Leaderboard;
-        public int Version;
-    }
+    public class GetLeaderboardResult : PlayFabResultCommon { public List<PlayerLeaderboardEntry> Leaderboard; public int Version; }
 
     // ---- friends ----
-    public class GetFriendsListRequest : PlayFabRequestCommon
-    {
-        public bool? IncludeFacebookFriends;
-        public PlayerProfileViewConstraints ProfileConstraints;
-    }
+    public class GetFriendsListRequest : PlayFabRequestCommon { public bool? IncludeFacebookFriends; public PlayerProfileViewConstraints ProfileConstraints; }
 
-    public class GetFriendsListResult : PlayFabResultCommon
-    {
-        public List<FriendInfo> Friends;
-    }
+    public class GetFriendsListResult : PlayFabResultCommon { public List<FriendInfo> Friends; }
 
     public class AddFriendRequest : PlayFabRequestCommon
     {
@@ -350,15 +252,9 @@ namespace PlayFab.ClientModels
         public string FriendTitleDisplayName;
     }
 
-    public class AddFriendResult : PlayFabResultCommon
-    {
-        public bool Created;
-    }
+    public class AddFriendResult : PlayFabResultCommon { public bool Created; }
 
-    public class RemoveFriendRequest : PlayFabRequestCommon
-    {
-        public string FriendPlayFabId;
-    }
+    public class RemoveFriendRequest : PlayFabRequestCommon { public string FriendPlayFabId; }
 
     public class RemoveFriendResult : PlayFabResultCommon { }
 }

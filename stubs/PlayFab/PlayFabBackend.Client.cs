@@ -164,10 +164,9 @@ namespace PlayFab
         static PlayerProfileModel Profile(Account a, PlayerProfileViewConstraints c)
         {
             c = c ?? new PlayerProfileViewConstraints { ShowDisplayName = true };
-            var p = new PlayerProfileModel { PlayerId = a.PlayFabId, TitleId = PlayFabSettings.TitleId };
+            var p = new PlayerProfileModel { PlayerId = a.PlayFabId };
             if (c.ShowDisplayName) p.DisplayName = a.DisplayName;
             if (c.ShowAvatarUrl) p.AvatarUrl = a.AvatarUrl;
-            if (c.ShowCreated) p.Created = a.Created;
             if (c.ShowLastLogin) p.LastLogin = a.LastLogin;
             if (c.ShowContactEmailAddresses)
             {
@@ -202,8 +201,7 @@ namespace PlayFab
                 payload.AccountInfo = new UserAccountInfo
                 {
                     PlayFabId = a.PlayFabId, Created = a.Created, Username = a.Username,
-                    PrivateInfo = other ? null : new UserPrivateAccountInfo { Email = a.Email },
-                    TitleInfo = new UserTitleInfo { DisplayName = a.DisplayName, AvatarUrl = a.AvatarUrl, Created = a.Created, LastLogin = a.LastLogin, isBanned = a.Banned }
+                    PrivateInfo = other ? null : new UserPrivateAccountInfo { Email = a.Email }
                 };
             if (q.GetPlayerProfile) payload.PlayerProfile = Profile(a, q.ProfileConstraints);
             if (q.GetTitleData) payload.TitleData = PickTitle(q.TitleDataKeys);

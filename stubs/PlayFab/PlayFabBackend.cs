@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using Newtonsoft.Json;
@@ -162,23 +161,15 @@ namespace PlayFab
             }
         }
 
-        // Title data comes from stubs/PlayFab/TitleData.json ("TitleData" for clients, "TitleInternalData" for
-        // the functions): an embedded copy when the build embeds it, else the file found above the running
-        // program. Object values are kept as their JSON text, as PlayFab keeps every value as a string.
+        // Title data comes from stubs/PlayFab/TitleData.json, embedded in the build ("TitleData" for clients,
+        // "TitleInternalData" for the functions). Object values are kept as their JSON text, as PlayFab keeps
+        // every value as a string.
         static void LoadTitleData()
         {
-            string text = null;
+            string text;
             var asm = typeof(PlayFabBackend).Assembly;
-            string res = asm.GetManifestResourceNames().FirstOrDefault(n => n.EndsWith("TitleData.json", StringComparison.Ordinal));
-            if (res != null)
-                using (var reader = new StreamReader(asm.GetManifestResourceStream(res))) text = reader.ReadToEnd();
-            foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
-                for (var dir = new DirectoryInfo(start); dir != null && text == null; dir = dir.Parent)
-                {
-                    string path = Path.Combine(dir.FullName, "stubs", "PlayFab", "TitleData.json");
-                    if (File.Exists(path)) text = File.ReadAllText(path);
-                }
-            if (text == null) Console.WriteLine("PlayFab stand-in: TitleData.json not found; title data is empty");
+            string res = asm.GetManifestResourceNames().First(n => n.EndsWith("TitleData.json", StringComparison.Ordinal));
+            using (var reader = new StreamReader(asm.GetManifestResourceStream(res))) text = reader.ReadToEnd();
             JToken all = ParseJson(text ?? "{}");
             titleData = Strings(all["TitleData"] as JObject);
             internalData = Strings(all["TitleInternalData"] as JObject);
@@ -287,7 +278,6 @@ namespace PlayFab
 
         static LoginResult StartSession(Account a, bool created)
         {
-            DateTime? last = a.LastLogin;
             a.LastLogin = DateTime.UtcNow;
             string ticket = a.PlayFabId + "-" + NewId(24);
             string token = NewId(48);
@@ -299,7 +289,7 @@ namespace PlayFab
             p.EntityToken = token;
             p.EntityId = a.EntityId;
             p.EntityType = "title_player_account";
-            return new LoginResult { PlayFabId = a.PlayFabId, SessionTicket = ticket, NewlyCreated = created, LastLoginTime = last };
+            return new LoginResult { PlayFabId = a.PlayFabId, SessionTicket = ticket, NewlyCreated = created };
         }
 
         static LoginResult LoginBy(Func<Account, bool> match, bool? createAccount, Action<Account> link)

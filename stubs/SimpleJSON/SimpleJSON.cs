@@ -314,7 +314,6 @@ namespace SimpleJSON
     {
         double data;
         public JSONNumber(double aData) { data = aData; }
-        public JSONNumber(string aData) { double.TryParse(aData, NumberStyles.Float, CultureInfo.InvariantCulture, out data); }
         public override double AsDouble { get { return data; } }
         public override long AsLong { get { return (long)data; } }
         public override bool AsBool { get { return data != 0; } }
@@ -334,7 +333,6 @@ namespace SimpleJSON
     {
         bool data;
         public JSONBool(bool aData) { data = aData; }
-        public JSONBool(string aData) { bool.TryParse(aData, out data); }
         public override bool AsBool { get { return data; } }
         public override double AsDouble { get { return data ? 1 : 0; } }
         public override string Value { get { return data ? "true" : "false"; } set { bool.TryParse(value, out data); } }

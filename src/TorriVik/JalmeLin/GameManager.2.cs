@@ -427,13 +427,19 @@ namespace TorriVik.JalmeLin
                 }
 
 
-                // Every queued request runs, and its ID is recorded as completed.
-                foreach (SWEvent _event in requestList)
+                // Every queued request runs, and its ID is recorded as completed. A copy is walked and
+                // each request is marked before it runs: its action can push the state, which runs this
+                // check again, and a request must not run twice.
+                foreach (SWEvent _event in requestList.ToList())
                 {
-                    // Just invoke the event action
-                    _event.eventAction.Invoke();
+                    if (!requestList.Contains(_event) || completedRequests.Contains(_event.GetEventID()))
+                    {
+                        continue;
+                    }
                     // Add processes requests and make sure they aren't serviced again.
                     completedRequests.Add(_event.GetEventID());
+                    // Just invoke the event action
+                    _event.eventAction.Invoke();
                 }
 
                 switch (gameState.currentState)

@@ -9,13 +9,7 @@ namespace UnityEngine.Networking
     {
         public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
 
-        public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbPOST = "POST";
-        public const string kHttpVerbPUT = "PUT";
-        public const string kHttpVerbDELETE = "DELETE";
-
         readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        readonly Dictionary<string, string> responseHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         UnityWebRequestAsyncOperation operation;
 
         public string method { get; set; }
@@ -29,11 +23,8 @@ namespace UnityEngine.Networking
         public bool isDone { get; private set; }
         public bool isNetworkError { get { return result == Result.ConnectionError; } }
         public bool isHttpError { get { return result == Result.ProtocolError; } }
-        public float downloadProgress { get { return isDone ? 1f : 0f; } }
-        public float uploadProgress { get { return isDone ? 1f : 0f; } }
 
-        public UnityWebRequest() : this(null, kHttpVerbGET) { }
-        public UnityWebRequest(string url) : this(url, kHttpVerbGET) { }
+        public UnityWebRequest(string url) : this(url, "GET") { }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
         {
@@ -45,14 +36,12 @@ namespace UnityEngine.Networking
 
         public static UnityWebRequest Get(string uri)
         {
-            return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
+            return new UnityWebRequest(uri, "GET", new DownloadHandlerBuffer(), null);
         }
-
-        public static UnityWebRequest Delete(string uri) { return new UnityWebRequest(uri, kHttpVerbDELETE); }
 
         public static UnityWebRequest Post(string uri, WWWForm formData)
         {
-            var r = new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), null);
+            var r = new UnityWebRequest(uri, "POST", new DownloadHandlerBuffer(), null);
             if (formData != null)
             {
                 r.uploadHandler = new UploadHandlerRaw(formData.data);
@@ -68,25 +57,13 @@ namespace UnityEngine.Networking
 
         public static UnityWebRequest Post(string uri, string postData, string contentType)
         {
-            var r = new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(Encoding.UTF8.GetBytes(postData ?? "")));
+            var r = new UnityWebRequest(uri, "POST", new DownloadHandlerBuffer(), new UploadHandlerRaw(Encoding.UTF8.GetBytes(postData ?? "")));
             r.SetRequestHeader("Content-Type", contentType);
             return r;
         }
 
-        public static UnityWebRequest Put(string uri, string bodyData) { return Put(uri, Encoding.UTF8.GetBytes(bodyData ?? "")); }
-
-        public static UnityWebRequest Put(string uri, byte[] bodyData)
-        {
-            return new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
-        }
-
-        public static string EscapeURL(string s) { return s == null ? null : Uri.EscapeDataString(s).Replace("%20", "+"); }
-        public static string UnEscapeURL(string s) { return s == null ? null : Uri.UnescapeDataString(s.Replace('+', ' ')); }
-
         public void SetRequestHeader(string name, string value) { requestHeaders[name] = value; }
         public string GetRequestHeader(string name) { string v; return requestHeaders.TryGetValue(name, out v) ? v : null; }
-        public string GetResponseHeader(string name) { string v; return responseHeaders.TryGetValue(name, out v) ? v : null; }
-        public Dictionary<string, string> GetResponseHeaders() { return new Dictionary<string, string>(responseHeaders); }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -102,7 +79,7 @@ namespace UnityEngine.Networking
         {
             if (isDone) return;
             string contentType = GetRequestHeader("Content-Type") ?? (uploadHandler != null ? uploadHandler.contentType : null);
-            var response = WebServiceStandIn.Send(method ?? kHttpVerbGET, url, contentType, uploadHandler != null ? uploadHandler.data : null);
+            var response = WebServiceStandIn.Send(method ?? "GET", url, contentType, uploadHandler != null ? uploadHandler.data : null);
             if (response.connectionError)
             {
                 result = Result.ConnectionError;
@@ -115,20 +92,10 @@ namespace UnityEngine.Networking
                 result = response.code >= 400 ? Result.ProtocolError : Result.Success;
                 if (result == Result.ProtocolError) error = "HTTP/1.1 " + response.code + " " + (response.error ?? "Error");
                 byte[] data = response.data ?? (response.text != null ? Encoding.UTF8.GetBytes(response.text) : new byte[0]);
-                responseHeaders["Content-Length"] = data.Length.ToString();
                 if (downloadHandler != null) downloadHandler.Receive(data);
             }
             isDone = true;
             operation.Complete();
-        }
-
-        public void Abort()
-        {
-            if (isDone) return;
-            result = Result.ConnectionError;
-            error = "Request aborted";
-            isDone = true;
-            if (operation != null) operation.Complete();
         }
 
         public void Dispose()

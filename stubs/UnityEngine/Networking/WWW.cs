@@ -54,7 +54,7 @@ namespace UnityEngine
                 {
                     var parts = new List<string>();
                     foreach (var f in fields)
-                        parts.Add(UnityWebRequest.EscapeURL(f.name) + "=" + UnityWebRequest.EscapeURL(Encoding.UTF8.GetString(f.value)));
+                        parts.Add(Uri.EscapeDataString(f.name) + "=" + Uri.EscapeDataString(Encoding.UTF8.GetString(f.value)));
                     return Encoding.UTF8.GetBytes(string.Join("&", parts));
                 }
                 var ms = new MemoryStream();
