@@ -3,16 +3,11 @@
 using System;
 using UnityEngine;
 
-namespace Host
-{
-    public static class Program
-    {
-        public static int Main(string[] args)
-        {
+namespace Host {
+    public static class Program {
+        public static int Main(string[] args) {
             Scene.Build();
-            Engine.Run(2f);
-            string line;
-            while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+            for (string line; !Engine.QuitRequested && (line = Console.ReadLine()) != null;)
                 if (!Commands.Execute(line)) break;
             return 0;
         }

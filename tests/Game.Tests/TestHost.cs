@@ -1,0 +1,40 @@
+using System;
+using System.IO;
+using Host;
+using PlayFab;
+using UnityEngine;
+
+namespace Game.Tests
+{
+    // Starts the scene as the program does, on a fresh data folder and a fresh backend, and runs typed actions,
+    // returning what the program printed meanwhile.
+    public static class TestHost
+    {
+        static readonly StringWriter output = new StringWriter();
+
+        public static void Start(bool freshData = true)
+        {
+            if (freshData)
+            {
+                Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+                PlayFabBackend.Reset();
+            }
+            else
+            {
+                PlayFabBackend.Unload();
+            }
+            Console.SetOut(output);
+            output.GetStringBuilder().Clear();
+            Scene.Build();
+        }
+
+        /// <summary>Runs each action line as typed on the host's standard input; returns the output since the last call.</summary>
+        public static string Run(params string[] lines)
+        {
+            foreach (string line in lines) Commands.Execute(line);
+            string text = output.ToString();
+            output.GetStringBuilder().Clear();
+            return text;
+        }
+    }
+}
