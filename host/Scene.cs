@@ -37,29 +37,44 @@ namespace Host {
             "DepositPanel:DepositHandeler Deposit:DepositHandeler WalletScreen:WalletHandeler WalletPanel:WalletHandeler wallletPanel:WalletHandeler " +
             "homePanel:HomePanel GameModeSelectionPanel:GameModeSelection updateAppPopup:UpdateVersionPopup Settings:SettingsHandler " +
             "practiceRummySelectionHandler:PracticeHandler cityBottomTab:");
+        static readonly string[] Demos = { "TorriVik.Demo.Demo", "TorriVik.Demo.PaymentDemo", "TorriVik.PoolManager_Demo.BulletSpawner", "UniWebViewSafeBrowingComponent" };
         // UIController fields with a panel object of their own although the class is shared (LodingHandiler tells them apart).
         static readonly string[] OwnPanel = { "BlurLoad", "reconnectionPanel" };
         static readonly Dictionary<string, string> ConcreteFor = Pairs(null, "TMP_Text:TMPro.TextMeshProUGUI Graphic:UnityEngine.UI.Image " +
             "MaskableGraphic:UnityEngine.UI.Image Selectable:UnityEngine.UI.Button");
         // Static-instance helpers that live inside a panel (the panel's code calls them while it shows).
         static readonly Dictionary<string, string> HomeOf = Pairs(null, "GameTypeSelectionClubRummy:mainmenu MenuTab:mainmenu " +
-            "BottomTabRummyportrait:mainmenu ChangeBottomAnimation:mainmenu OTPPanel:login GameHUD:rummygame HandCardManager:rummygame");
+            "BottomTabRummyportrait:mainmenu ChangeBottomAnimation:mainmenu OTPPanel:login GameHUD:rummygame HandCardManager:rummygame " +
+            // The skins' helpers, each in the panel (field or class) it serves, else on the canvas.
+            "OrientationManager: SafeAreaDetection: Safearea: TouchDetection: InvertedMaskUI: SceneInGameManager: WelcomeScreenHandler: audioplay: " +
+            "SoftRummyTabsHandler: ScrollbarSnappingManager:mainmenu DotweenMovements:mainmenu DoTweenMoves:mainmenu DoTweenTransitionRMP9:mainmenu " +
+            "PortraitToggleGroupFade:mainmenu ColorRummyAnimation:mainmenu ShineEffectHorizontal:mainmenu ShineRotation:mainmenu " +
+            "KYCInfoDisplayRMP9:KycPanel BankDetailsDisplayRMP9:bankPanel BankDropdown:bankPanel GameModeControllerRMP9:GameModeSelectionPanel " +
+            "Transacationhistory52:TransacNewHandler TransacRowItemRMP2:TransacNewHandler ChatListItemRow:ChatHandler VolumeController:SettingsHandler " +
+            "PanelAnimationController:walletShieldRummy ResultScreenReset:rummygame ReconnectionAutoLoginCheck:reconnectionPanel");
         // Fields holding prefabs (templates the code instantiates) beside those named "...Prefab".
         static readonly string[] PrefabFields = { "MirrorManager.gameManagerPrefab", "MirrorManager.botPlayerManager", "NetworkManager.playerPrefab",
             "TransacHistoryPanelHandler.transacHistoryRowItem", "TransacHistoryPanelHandlerRG.transacHistoryRowItem", "TouchDetection.particleEffect" };
+        // Fields the code fills at run time (a scene leaves them empty).
+        static readonly string[] RunTimeFields = { "PlayerUI._tempDealCard" };
         // What the object behind a field carries, as the code's GetComponent calls on it expect (a panel class: that panel's object).
-        static readonly Dictionary<string, string> Parts = Pairs(null, "MirrorManager.gameManagerPrefab:TorriVik.JalmeLin.GameManager " +
+        static readonly Dictionary<string, string> Parts = Pairs(null, "MirrorManager.gameManagerPrefab:TorriVik.JalmeLin.GameManager/botLimit=2 " +
             "MirrorManager.botPlayerManager:TorriVik.JalmeLin.PlayerManager,TorriVik.JalmeLin.BotBehaviour NetworkManager.playerPrefab:TorriVik.JalmeLin.PlayerManager " +
             "LoginHandler.OTP:OTPVerificationHandler ScrollSnapping.PointValues:ScrollSnapping/Type=Value ScrollSnapping.PoolValues:ScrollSnapping/Type=Value " +
             "ScrollSnapping.DealValues:ScrollSnapping/Type=Value PlayerScore.cardHolder:UnityEngine.UI.HorizontalLayoutGroup ProfileHandeler.bankBtn:UnityEngine.UI.Button " +
             "UpdateVersionPopup.buttonHolder:UnityEngine.UI.ContentSizeFitter ToggleBehaviour.OtherToggle:ToggleBehaviour " +
             "PointRummySelectionHandler.scrollSnapping:ScrollSnapping/Type=Value PoolRummySelectionHandler.scrollSnapping:ScrollSnapping/Type=Value " +
-            "DealRummySelectionHandler.scrollSnapping:ScrollSnapping/Type=Value");
+            "DealRummySelectionHandler.scrollSnapping:ScrollSnapping/Type=Value PlayerSelectionManager.buttons:UnityEngine.UI.Button " +
+            "MainMenuHandler.SpinButton:TorriVik.JalmeLin.SpinButton WithdrawHandeler.submitGo:ButtonTextDisable GameModeControllerRMP9.amount:TMPro.TextMeshProUGUI " +
+            "LoginHandler.emailField:HighlightCheck LoginHandler.passwordField:HighlightCheck LoginHandler.usernameFieldRegister:HighlightCheck " +
+            "LoginHandler.passwordFieldRegister:HighlightCheck LoginHandler.emailFieldRegister:HighlightCheck,InputFieldHandler " +
+            "LoginHandler.mobileFieldRegister:HighlightCheck,InputFieldSpriteManager OTPPanel.register_OtpValEnterField:OTPLengthManager");
         // Components beside a class on its object, as the class's own GetComponent calls expect.
         static readonly Dictionary<string, string> Companions = Pairs(null, "RummyCardBehaviour:CardDesign,UnityEngine.CanvasGroup GameTypeSelectionClubRummy:ScrollSnapping " +
             "CardDesign:PoolObjects,UnityEngine.UI.LayoutElement RummyGroupLayout:PoolObjects,UnityEngine.UI.HorizontalLayoutGroup,UnityEngine.UI.LayoutElement " +
             "PlayerScore:UnityEngine.UI.Image Button:UnityEngine.UI.Image Toggle:UnityEngine.UI.Image OpenDeckSlotBehaviour:UnityEngine.CanvasGroup " +
-            "FinishSlotBehaviour:UnityEngine.CanvasGroup ClosedDeckBehaviour:UnityEngine.CanvasGroup");
+            "FinishSlotBehaviour:UnityEngine.CanvasGroup ClosedDeckBehaviour:UnityEngine.CanvasGroup ChangeBottomAnimation:UnityEngine.Animator " +
+            "SoftRummyTabsHandler:TorriVik.JalmeLin.SwipeDetector AlertPopuphandler:PopUpAnimation AlertDialogPopupAction:AnimateNDisablePopup");
         // The pools the code asks PoolManager for, and the component its code takes from each pooled object.
         static readonly Dictionary<string, string> Pools = Pairs(null, "Cards:RummyCardBehaviour CardDesign:CardDesign ScoreCardRow:PlayerScore " +
             "GrpLayout:RummyGroupLayout BotCards:UnityEngine.UI.Image SplitAmountRow:SplitPlayerAmount");
@@ -72,6 +87,7 @@ namespace Host {
             "GameTypeSelectionClubRummy.PoolRummyMode:2 PlayerSelectionManager.buttons:3 PlayerSelectionManager.position:3 AvatharHandelar.listToggle:8 " +
             "AvatharPortrait.listToggle:8 GameController.avatharPicture:8 GameController.avatharColourCode:8 GameController.IngamePlayerProfiles:8 " +
             "PlayerUI.PlayerStatusimg:3 GameHUD.PingMeter:4 PointRummySelectionHandler.val:3 PoolRummySelectionHandler.val:3 DealRummySelectionHandler.val:3 " +
+            "VolumeController.Controls:8 PortraitToggleGroupFade.toggleElement:3 GameModeControllerRMP9.amount:4 GameModeControllerRMP9.panels:3 " +
             // Inspector numbers the code reads as table data: the stakes the selection screens offer.
             "PointRummySelectionHandler.ValuePoint:0.5,1,2,5,10 GameModeSelection.ValuePoint:0.5,1,2,5,10 DealRummySelectionHandler.ValueDealPool:80,160,400,800 " +
             "PoolRummySelectionHandler.ValueDealPool:80,160,400,800 GameModeSelection.ValueDealPool:80,160,400,800");
@@ -184,6 +200,11 @@ namespace Host {
                 }
             foreach (var t in AllTypes.Where(x => IsPanel(x) && !x.IsAbstract && IsProject(x) && !one.ContainsKey(x)).OrderBy(x => x.FullName))
                 Panel(t, t.Name);
+            // The demos, each on an object of its own, hidden with the panels until the host shows one
+            // (`call TorriVik.Demo.Demo.gameObject.SetActive true`); the inspector values a scene would have given them.
+            foreach (var d in Demos.Select(T).Where(x => x != null)) Panel(d, d.Name);
+            if (Get(T("TorriVik.PoolManager_Demo.BulletSpawner")) is Component spawner) Set(spawner, "fireRate", 0.5f);
+            if (Get(T("UniWebViewSafeBrowingComponent")) is Component browse) Set(browse, "url", "https://www.gameportal.example/");
             // The table: the in-game panel holding the client's GameManager, the HUD and the hand (UIController.rummyInGame).
             Component game = Field(ui, "rummygame") as Component;
             if (game) {
@@ -193,13 +214,14 @@ namespace Host {
                 Set(ui, "gameSceanParent", Canvas.transform);
             }
             foreach (var h in HomeOf.Where(h => T(h.Key) != null && !one.ContainsKey(T(h.Key)))) {
-                var home = Field(ui, h.Value) as Component;
+                var home = (Field(ui, h.Value) ?? Get(T(h.Value))) as Component;
                 Place(T(h.Key), home ? home.transform : Canvas.transform, h.Key, 1);
             }
             MakePools();
 
             while (toWire.Count > 0) { var w = toWire.Dequeue(); Wire(w.Key, w.Value); }
             AfterWire();
+            HelperData();
 
             foreach (var c in panels.Where(c => c)) c.gameObject.SetActive(c.GetType().FullName == "TorriVik.JalmeLin.LoginHandler");
             foreach (var r in Roots) if (r != Prefabs) r.SetActive(true);
@@ -294,7 +316,7 @@ namespace Host {
 
         // A value for an unset reference field, as the scene would have assigned it.
         static object Make(Type ft, Component owner, FieldInfo f, int depth, bool lib, string name, bool element) {
-            if (owner == null) return null;
+            if (owner == null || RunTimeFields.Contains(owner.GetType().Name + "." + f.Name)) return null;
             string parts = Lookup(Parts, owner.GetType(), f);
             Type pt = parts == null ? null : T(parts.Split(',', '/')[0]);
             if (!element && (PrefabFields.Any(p => p == owner.GetType().Name + "." + f.Name) || (!lib && f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0))) {
@@ -388,10 +410,103 @@ namespace Host {
             if (cur != null && cur.CanWrite && cur.GetValue(null) == null) cur.SetValue(null, Get(cur.DeclaringType));
         }
 
+        // The skins' helpers' scene data: the carousels' snap points, cards and value labels, the wallet's header tabs, the
+        // mode panels, toggle groups, and the listeners their controls called in the scene; then their new parts are wired.
+        static void HelperData() {
+            foreach (Component s in FindAll(T("ScrollSnapping")).ToList().Where(s => s)) {
+                string at = s.name + "/" + s.transform.parent.name;
+                bool value = Field(s, "Type").ToString() == "Value", pool = at.Contains("Pool") || at.Contains("Deal");
+                foreach (var f in value ? new[] { "PointValues", "PoolValues", "DealValues" } : new string[0]) {   // only Selection and Option carousels hold the value lists
+                    if (Field(s, f) is GameObject g) Object.DestroyImmediate(g);
+                    Set(s, f, null);
+                }
+                Set(s, "SnapPoints", new List<float> { 0f, 1f / 3, 2f / 3, 1f });
+                var values = new List<Transform>();
+                var cards = (IList)Activator.CreateInstance(s.GetType().GetField("SelectionCardsData").FieldType);
+                for (int i = 0; i < 4; i++) {
+                    if (value) { var label = Child("Value" + i, s.transform); values.Add(label.transform); label.AddComponent<TMPro.TextMeshProUGUI>().text = (pool ? new[] { "80", "160", "400", "800" } : new[] { "1", "2", "5", "10" })[i]; continue; }
+                    object card = Fill(cards.GetType().GetGenericArguments()[0], s, "Card" + i);
+                    Set(card, "Type", Enum.ToObject(card.GetType().GetField("Type").FieldType, i));   // Practice, Point, Pool, Deal
+                    ((TMPro.TMP_Text)Field(card, "GameOption")).text = Field(card, "Type").ToString();
+                    var control = ((Transform)Field(card, "Card")).gameObject.AddComponent(T("GameModeControl"));   // the card's button: focus, else play its mode
+                    Set(control, "ButtonIndex", i);
+                    Set(control, new[] { "PracticeController", "PointController", "PoolController", "DealController" }[i],
+                        Get(new[] { "GameModeSelection", "PointRummySelectionHandler", "PoolRummySelectionHandler", "DealRummySelectionHandler" }[i]));
+                    cards.Add(card);
+                }
+                Set(s, "Values", values);
+                Set(s, "SelectionCardsData", cards);
+                foreach (var f in value ? new string[0] : new[] { "OtherOptions", "PoolOptions" })
+                    if (Field(s, f) is Transform options) Add(Child("Option", options), typeof(UnityEngine.UI.Toggle));
+            }
+            // walletShieldRummy's header tabs in the order its ResetPanels names: deposit, bank, withdraw, history.
+            if (Get("walletShieldRummy") is Component wallet) {
+                var tabs = (IList)Activator.CreateInstance(wallet.GetType().GetField("HeaderToggleData").FieldType);
+                foreach (var p in new[] { "DepositHandeler", "BankHandeler", "WithdrawHandeler", "TransacHistoryPanelHandlerRG" }) {
+                    object tab = Fill(tabs.GetType().GetGenericArguments()[0], wallet, p + "Tab");
+                    Set(tab, "wallletPanel", Get(p));
+                    var toggle = (UnityEngine.UI.Toggle)Field(tab, "headerToggle");
+                    Set(toggle.gameObject.AddComponent(T("ToggleBGManager")), "ToggleBG", toggle.GetComponent<UnityEngine.UI.Image>());
+                    Set(toggle.gameObject.AddComponent(T("ToggleTextManager")), "ToggleText", toggle.GetComponentInChildren<TMPro.TMP_Text>(true));
+                    Listen(toggle, "ToggleBGManager.ToggleState ToggleTextManager.ToggleState");
+                    tabs.Add(tab);
+                }
+                Set(wallet, "HeaderToggleData", tabs);
+            }
+            if (Get("ScrollbarSnappingManager") is Component modes)
+                foreach (var f in new[] { "PointPanelData", "PoolPanelData", "DealPanelData" }) Set(modes, f, Fill(modes.GetType().GetField(f).FieldType, modes, f));
+            foreach (var g in Pairs(null, "Toggle_RummyKnight.toggroup:Deposit,Withdraw,TransactionHistory SoftRummyTabsHandler.val:Deposit,Withdraw,History " +
+                    "GameTypeSelectionClubRummy.playerCountGroup:PlayersCount GameTypeSelectionClubRummy.PoolRummyModeGroup:PoolRummyMode")) {
+                var owner = Get(g.Key.Split('.')[0]);
+                foreach (var f in g.Value.Split(','))
+                    foreach (var toggle in Field(owner, f) is Array a ? a.Cast<UnityEngine.UI.Toggle>() : new[] { (UnityEngine.UI.Toggle)Field(owner, f) })
+                        toggle.group = (UnityEngine.UI.ToggleGroup)Field(owner, g.Key.Split('.')[1]);
+            }
+            // The input fields' helpers read the field they sit on and follow its typing.
+            foreach (var h in FindAll(T("HighlightCheck")).Concat(FindAll(T("InputFieldSpriteManager"))))
+                Set(h, h.GetType().GetField("TextInput") != null ? "TextInput" : "MyInputField", h.GetComponent<TMPro.TMP_InputField>());
+            foreach (var field in new[] { "LoginHandler.emailFieldRegister", "LoginHandler.mobileFieldRegister", "OTPPanel.register_OtpValEnterField" })
+                if (Field(Get(field.Split('.')[0]), field.Split('.')[1]) is Component c)
+                    Listen(c, "InputFieldHandler.MailIDErrorCheck InputFieldSpriteManager.CheckMobileNo OTPLengthManager.OnOTPValueChange");
+            if (Get("SoftRummyTabsHandler") is Component sheet) { Set(sheet, "Bank", Get("BankTabSoftRummy")); Set(sheet.GetComponent(T("SwipeDetector")), "discard", null); sheet.gameObject.SetActive(false); }
+            if (Get("TouchDetection") is Component touch) Set(touch, "canvas", Canvas.GetComponent<Canvas>());
+            while (toWire.Count > 0) { var w = toWire.Dequeue(); Wire(w.Key, w.Value); }
+        }
+
+        // A [Serializable] data object whose scene references each get a child of the owner holding that part (panels are set by the caller).
+        static object Fill(Type type, Component owner, string name) {
+            object data = Activator.CreateInstance(type);
+            foreach (var f in type.GetFields().Where(f => typeof(Object).IsAssignableFrom(f.FieldType) && !IsPanel(f.FieldType))) {
+                var go = Child(name + "." + f.Name, owner.transform);
+                f.SetValue(data, typeof(Transform).IsAssignableFrom(f.FieldType) ? go.transform : f.FieldType == typeof(GameObject) ? go : (object)Add(go, Concrete(f.FieldType)));
+            }
+            return data;
+        }
+
+        // The scene's listeners on a control's onValueChanged: each "Helper.Method" whose helper sits on the control's object
+        // (a method taking the control gets the control, else the new value).
+        static void Listen(Component control, string methods) {
+            foreach (var hm in methods.Split(' ')) {
+                var helper = T(hm.Split('.')[0]) == null ? null : control.GetComponent(T(hm.Split('.')[0]));
+                var m = helper?.GetType().GetMethod(hm.Split('.')[1]);
+                if (m == null) continue;
+                Func<object, object> arg = v => m.GetParameters()[0].ParameterType.IsInstanceOfType(control) ? control : v;
+                if (control is UnityEngine.UI.Toggle t) t.onValueChanged.AddListener(v => m.Invoke(helper, new[] { arg(v) }));
+                else if (control is TMPro.TMP_InputField i) i.onValueChanged.AddListener(v => m.Invoke(helper, new[] { arg(v) }));
+            }
+        }
+
         // Unity runs `await` continuations on the main thread between frames: here they join the frame loop's queue.
+        // Unity's frames take real time, so a Task.Delay the game awaits ends within as many frames as its seconds:
+        // while an async method of the game is in flight, each frame here takes its game time in real time too.
         sealed class FrameContext : SynchronizationContext {
+            static int inFlight;
+            public FrameContext() { inFlight = 0; Engine.OnFrame -= Pace; Engine.OnFrame += Pace; }
             public override void Post(SendOrPostCallback d, object state) => Engine.Post(() => d(state));
             public override SynchronizationContext CreateCopy() => this;
+            public override void OperationStarted() => Interlocked.Increment(ref inFlight);
+            public override void OperationCompleted() => Interlocked.Decrement(ref inFlight);
+            static void Pace() { if (Volatile.Read(ref inFlight) > 0) Thread.Sleep((int)(Engine.FrameStep * 1000)); }
         }
 
         // Host mode in one process: the server half runs here; the game's own code starts the client when it joins a table.

@@ -40,7 +40,7 @@ public class OrientationManager : MonoBehaviour
     private void Awake()
     {
         Instance = this;
-
+        StartCoroutine(ScreenOrientationCheck());
 
     }
 

@@ -184,8 +184,29 @@ namespace Mirror
     {
         // The server's clock; in one process it is the game time.
         public static double time { get { return Time.timeAsDouble; } }
-        // Round-trip time in seconds; nothing travels between processes here.
-        public static double rtt { get { return 0; } }
+        // Round-trip time in seconds, measured as Mirror does over a local connection: the client's ping goes out when it
+        // connects, the server answers on its next frame and the client reads the answer on the frame after, so the
+        // sample is the game time of those two frames; 0 until it has come back.
+        public static double rtt { get; private set; }
+        static double pingSentAt;
+        static int pingFrame;
+
+        internal static void SendPing()
+        {
+            rtt = 0;
+            pingSentAt = Time.unscaledTimeAsDouble;
+            pingFrame = Engine.Frame;
+            Engine.OnFrame -= ReadPong;
+            Engine.OnFrame += ReadPong;
+        }
+
+        static void ReadPong()
+        {
+            if (!NetworkClient.isConnected) { Engine.OnFrame -= ReadPong; return; }
+            if (Engine.Frame < pingFrame + 2) return;
+            rtt = Time.unscaledTimeAsDouble - pingSentAt;
+            Engine.OnFrame -= ReadPong;
+        }
     }
 
     // A list that Mirror keeps in step from server to clients; here server and host client share the one list.

@@ -237,6 +237,7 @@ namespace Mirror
             connection = new NetworkConnectionToServer();
             NetworkServer.AddLocalConnection();
             isConnected = true;
+            NetworkTime.SendPing();
             Ready();
         }
 

@@ -23,7 +23,7 @@ public class UniWebView : MonoBehaviour
 
     public Rect Frame { get; set; }
     public bool Visible { get; private set; }
-    bool showSpinner;
+    bool showSpinner, closed;
 
     public void SetShowSpinnerWhileLoading(bool flag) { showSpinner = flag; }
 
@@ -39,7 +39,7 @@ public class UniWebView : MonoBehaviour
     {
         Engine.Post(() =>
         {
-            if (this == null) return;
+            if (this == null || closed) return;   // a closed view loads nothing
             if (OnPageStarted != null) OnPageStarted(this, url);
             WebServiceStandIn.Response response = WebServiceStandIn.Send("GET", url, null, null);
             if (this == null) return;
@@ -59,7 +59,7 @@ public class UniWebView : MonoBehaviour
     public bool PressBack()
     {
         bool close = OnShouldClose == null || OnShouldClose(this);
-        if (close && this != null) Visible = false;
+        if (close && this != null) { Visible = false; closed = true; }
         return close;
     }
 

@@ -137,13 +137,16 @@ namespace UnityEngine
             return result;
         }
 
+        // As Unity does, the object asked is searched whether or not it is active; below it, inactive children are left out
+        // unless includeInactive.
         void Collect(Type type, bool includeInactive, List<Component> into, bool firstOnly)
         {
-            if (destroyed || (!includeInactive && !activeInHierarchy)) return;
+            if (destroyed) return;
             foreach (var c in components)
                 if (!c.destroyed && type.IsInstanceOfType(c)) { into.Add(c); if (firstOnly) return; }
             foreach (var child in ownTransform.children.ToArray())
             {
+                if (!includeInactive && !child.gameObject.activeSelf) continue;
                 child.gameObject.Collect(type, includeInactive, into, firstOnly);
                 if (firstOnly && into.Count > 0) return;
             }

@@ -117,7 +117,13 @@ namespace UnityEngine
 
         public static string temporaryCachePath { get { return persistentDataPath; } }
 
-        public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
+        // The device's browser takes the screen (the app loses focus) and the player comes back on the next frame.
+        public static void OpenURL(string url)
+        {
+            Console.WriteLine("OpenURL: " + url);
+            Engine.SendApplicationMessage("OnApplicationFocus", false);
+            Engine.Post(() => Engine.SendApplicationMessage("OnApplicationFocus", true));
+        }
 
         public static void Quit() { Quit(0); }
         public static void Quit(int exitCode)

@@ -74,15 +74,18 @@ public static partial class WebServiceStandIn
         return Json(200, new { code = 200, success = url, message = "File uploaded" });
     }
 
-    // ---- payments: collect records an unpaid deposit; nothing here pays ----
+    // ---- payments: collect records an unpaid deposit and reports its state; nothing here pays ----
     static Response Collect(Request r)
     {
         string token = r["paymentToken"];
         double amount = Amount(r["amount"]);
         if (string.IsNullOrEmpty(token) || amount <= 0 || PlayFabBackend.FindAccount(r["uniqueId"] ?? "") == null)
             return Json(200, new { message = "payment-result", isSuccess = false, eDesc = "Invalid payment request", pId = "", oId = token ?? "" });
-        if (PlayFabBackend.FindPayment(token) == null)
+        var payment = PlayFabBackend.FindPayment(token);
+        if (payment == null)
             PlayFabBackend.RecordPayment("Deposit", r["uniqueId"], token, amount, r["email"], r["phone"], r["name"], null);
+        else if (payment.Status == "paid")   // only a test marks a payment paid
+            return Json(200, new { message = "payment-result", isSuccess = true, eDesc = "", pId = payment.Id, oId = token });
         return Json(200, new { message = "payment-result", isSuccess = false, eDesc = "Payment not completed", pId = "", oId = token });
     }
 

@@ -347,6 +347,12 @@ namespace TorriVik.JalmeLin
             GameController.Instance.onPlayerDataChanged -= UpdatePlayerData;
         }
 
+        // Back from the payment page in the browser: read the payment's result.
+        private void OnApplicationFocus(bool focus)
+        {
+            if (focus && isPaymentAttemp) StartCoroutine(validatePayment());
+        }
+
         public void UpdatePlayerData()
         {
             if (isNeedCashAmountsymbool)
@@ -559,7 +565,7 @@ namespace TorriVik.JalmeLin
         private void SetSubmitBtn(bool state)
         {
             submitGo.interactable = state;
-            submitGo.GetComponentInChildren<TMP_Text>().color = state ? Color.white : Color.gray;
+            submitGo.GetComponentInChildren<TMP_Text>(true).color = state ? Color.white : Color.gray;
         }
 
         #endregion

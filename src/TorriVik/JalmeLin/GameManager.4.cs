@@ -183,7 +183,8 @@ namespace TorriVik.JalmeLin
             {
                 return gameState.waitingPlayers.Find(x => x.playerData.playerID == playerID);
             }
-            return new PlayerState();
+            // Not seated: an empty player, whose ID the callers test and whose name they log.
+            return new PlayerState { playerData = new PlayerData() };
         }
 
         public int GetCurrentPlayingPlayerIndex()

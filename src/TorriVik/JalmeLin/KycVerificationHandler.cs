@@ -271,12 +271,13 @@ namespace TorriVik.JalmeLin
         #endregion
 
         /// <summary>
-        /// Only records which card the next image is for. The image itself arrives later through
-        /// OnImagePicked, OnGetBase64JS or the camera callback.
+        /// Records which card the next image is for and opens the phone's picker. The image itself
+        /// arrives later through OnImagePicked (or OnGetBase64JS on the web build).
         /// </summary>
         public void UploadCameraBtnClicked(bool value)
         {
             PanType = value;
+            MobileNativeManager.Instance.PickImage(ImagePickerType.CHOICE);
         }
 
         /// <summary>
@@ -446,14 +447,14 @@ namespace TorriVik.JalmeLin
                                 LoggerUtils.Log("2", LogLevel.Verbose);
                                 kYCDetails.CardNumber = panIdTxt.text.ToUpper();
                                 UploadImageAndPushData(kYCDetails, panBase64);
-                                // The wait ends only when the flag becomes 1 or -1. If the upload
-                                // is skipped, for example because the image is empty, or if it
-                                // fails without setting -1, this coroutine waits forever with the
-                                // loading panel hidden.
+                                // The wait ends when the flag becomes 1, or -1 on a failed
+                                // upload. If the upload is skipped because the image is empty,
+                                // this coroutine waits forever.
                                 yield return new WaitUntil(() => isPanDone == 1 || isPanDone == -1);
                                 if (isPanDone == -1)
                                 {
                                     LoggerUtils.Log("error in upload pan card", LogLevel.Verbose);
+                                    isPanDone = 0;
                                     yield break;
                                 }
                                 // Overwrites the array in place. count never passes i, so no entry
@@ -476,6 +477,7 @@ namespace TorriVik.JalmeLin
                                 if (isAadhaarDone == -1)
                                 {
                                     LoggerUtils.Log("error in upload Aadhaar card", LogLevel.Verbose);
+                                    isAadhaarDone = 0;
                                     yield break;
                                 }
                                 models[count] = kYCDetails;
@@ -555,7 +557,6 @@ namespace TorriVik.JalmeLin
                     if (!isSuccess)
                     {
                         LoggerUtils.LogError("failed");
-                        // Failure paths only hide the loading panel. They never set a flag to -1.
                         ShowErrorMessage(kYCDetails, error);
                         return;
                     }
@@ -583,6 +584,9 @@ namespace TorriVik.JalmeLin
         {
             UIController.Instance.HideLoading();
             LoggerUtils.Log(errorMsg, LogLevel.Verbose);
+            _notfication.text = "<color=red>" + errorMsg;
+            if (kYCDetails != null && kYCDetails.CardType == KYCProofType.PAN_CARD) isPanDone = -1;
+            else if (kYCDetails != null) isAadhaarDone = -1;
         }
 
         private IEnumerator NoficationTextMadeEmpty()

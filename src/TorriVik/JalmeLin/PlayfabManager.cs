@@ -214,6 +214,7 @@ namespace TorriVik.JalmeLin
 
         private void OnFBLoginCreateNew(FacebookDetailsRequest facebookDetails,Action successAction)
         {
+            successAction?.Invoke();
         }
     
         /// <summary>
