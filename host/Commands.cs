@@ -55,13 +55,14 @@ namespace Host {
 
         static object SceneObject(Type t) => (object)Scene.Get(t) ?? throw new ArgumentException("no " + t.Name + " in the scene");
 
-        /// <summary>Follows Type.field[.field…] from the scene's object of Type; [n] indexes arrays and lists, a child's name finds a child.</summary>
+        /// <summary>Follows Type.field[.field…] from the scene's object of Type; [n] indexes arrays and lists (and a scene object's
+        /// children), a child's name finds a child.</summary>
         public static object Resolve(string path) {
             object cur = SceneObject(TypeOf(path, out var rest));
             foreach (var part in rest) {
                 var m = Regex.Match(part, @"^(\w+)(?:\[(\d+)\])?$");
                 object next = Member(cur, m.Groups[1].Value);
-                if (m.Groups[2].Success) next = ((IList)next)[int.Parse(m.Groups[2].Value)];
+                if (m.Groups[2].Success) next = next is IList list ? list[int.Parse(m.Groups[2].Value)] : ObjectOf(next).transform.GetChild(int.Parse(m.Groups[2].Value)).gameObject;
                 if (next == null || (next is UnityEngine.Object uo && !uo)) throw new ArgumentException(part + " is not set");
                 cur = next;
             }

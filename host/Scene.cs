@@ -44,7 +44,7 @@ namespace Host {
             "MaskableGraphic:UnityEngine.UI.Image Selectable:UnityEngine.UI.Button");
         // Static-instance helpers that live inside a panel (the panel's code calls them while it shows).
         static readonly Dictionary<string, string> HomeOf = Pairs(null, "GameTypeSelectionClubRummy:mainmenu MenuTab:mainmenu " +
-            "BottomTabRummyportrait:mainmenu ChangeBottomAnimation:mainmenu OTPPanel:login GameHUD:rummygame HandCardManager:rummygame " +
+            "BottomTabRummyportrait:mainmenu ChangeBottomAnimation:mainmenu OTPPanel:login LoginPannel:login RegisterPannel:login GameHUD:rummygame HandCardManager:rummygame " +
             // The skins' helpers, each in the panel (field or class) it serves, else on the canvas.
             "OrientationManager: SafeAreaDetection: Safearea: TouchDetection: InvertedMaskUI: SceneInGameManager: WelcomeScreenHandler: audioplay: " +
             "SoftRummyTabsHandler: ScrollbarSnappingManager:mainmenu DotweenMovements:mainmenu DoTweenMoves:mainmenu DoTweenTransitionRMP9:mainmenu " +
@@ -55,10 +55,16 @@ namespace Host {
         // Fields holding prefabs (templates the code instantiates) beside those named "...Prefab".
         static readonly string[] PrefabFields = { "MirrorManager.gameManagerPrefab", "MirrorManager.botPlayerManager", "NetworkManager.playerPrefab",
             "TransacHistoryPanelHandler.transacHistoryRowItem", "TransacHistoryPanelHandlerRG.transacHistoryRowItem", "TouchDetection.particleEffect" };
-        // Fields the code fills at run time (a scene leaves them empty).
-        static readonly string[] RunTimeFields = { "PlayerUI._tempDealCard" };
+        // Fields a scene leaves empty: the code fills them at run time, or tests them for null (the debug card panel, E15).
+        static readonly string[] RunTimeFields = { "PlayerUI._tempDealCard", "BaseDraggable.draggingHandlerParent", "FinishSlotBehaviour.rummyCardInGroup",
+            "GameHUD.testingPannel" };
+        // Objects that sit beside their owner, not under it: a card pile's children are its cards (GetTopCard, childCount).
+        static readonly string[] BesideFields = { "OpenDeckSlotBehaviour.highlightImage", "FinishSlotBehaviour.highlightImage", "ClosedDeckBehaviour.highlightImage" };
+        // Components on the owner's own object: a card group's children are its cards (the group's image is its background).
+        static readonly string[] OnSelfFields = { "RummyGroupLayout.grpImage" };
         // What the object behind a field carries, as the code's GetComponent calls on it expect (a panel class: that panel's object).
         static readonly Dictionary<string, string> Parts = Pairs(null, "MirrorManager.gameManagerPrefab:TorriVik.JalmeLin.GameManager/botLimit=2 " +
+            "HandCardManager.groupLayoutParentTrans:UnityEngine.CanvasGroup DiscardCardList.DiscardCards:CardDesign " +
             "MirrorManager.botPlayerManager:TorriVik.JalmeLin.PlayerManager,TorriVik.JalmeLin.BotBehaviour NetworkManager.playerPrefab:TorriVik.JalmeLin.PlayerManager " +
             "LoginHandler.OTP:OTPVerificationHandler ScrollSnapping.PointValues:ScrollSnapping/Type=Value ScrollSnapping.PoolValues:ScrollSnapping/Type=Value " +
             "ScrollSnapping.DealValues:ScrollSnapping/Type=Value PlayerScore.cardHolder:UnityEngine.UI.HorizontalLayoutGroup ProfileHandeler.bankBtn:UnityEngine.UI.Button " +
@@ -74,12 +80,13 @@ namespace Host {
             "CardDesign:PoolObjects,UnityEngine.UI.LayoutElement RummyGroupLayout:PoolObjects,UnityEngine.UI.HorizontalLayoutGroup,UnityEngine.UI.LayoutElement " +
             "PlayerScore:UnityEngine.UI.Image Button:UnityEngine.UI.Image Toggle:UnityEngine.UI.Image OpenDeckSlotBehaviour:UnityEngine.CanvasGroup " +
             "FinishSlotBehaviour:UnityEngine.CanvasGroup ClosedDeckBehaviour:UnityEngine.CanvasGroup ChangeBottomAnimation:UnityEngine.Animator " +
-            "SoftRummyTabsHandler:TorriVik.JalmeLin.SwipeDetector AlertPopuphandler:PopUpAnimation AlertDialogPopupAction:AnimateNDisablePopup");
+            "SoftRummyTabsHandler:TorriVik.JalmeLin.SwipeDetector AlertPopuphandler:PopUpAnimation AlertDialogPopupAction:AnimateNDisablePopup " +
+            "UpdateVersionPopup:UnityEngine.UI.Image");
         // The pools the code asks PoolManager for, and the component its code takes from each pooled object.
         static readonly Dictionary<string, string> Pools = Pairs(null, "Cards:RummyCardBehaviour CardDesign:CardDesign ScoreCardRow:PlayerScore " +
             "GrpLayout:RummyGroupLayout BotCards:UnityEngine.UI.Image SplitAmountRow:SplitPlayerAmount");
-        // Array/list sizes the code indexes (literal indices, six seats, eight avatars); others start empty.
-        static readonly Dictionary<string, string> Sizes = Pairs(null, "GameHUD.playerUIDetails:6 DiscardCardList.playerToggle:6 " +
+        // Array/list sizes the code indexes (literal indices, six seats, eight avatars, the discard history's card slots); others start empty.
+        static readonly Dictionary<string, string> Sizes = Pairs(null, "GameHUD.playerUIDetails:6 DiscardCardList.playerToggle:6 DiscardCardList.DiscardCards:40 " +
             "DiscardCardList.playerName:6 BottomTabRummyportrait.Buttons:5 BottomTabRummyportrait.ButtonClips:5 BottomTabRummyportrait.text:5 " +
             "BottomTabRummyportrait.AniamtionObj:5 BottomTabRummyportrait.Bg:5 BankTabSoftRummy.togs:3 DepositHandeler.Amount:6 WithdrawHandeler.Amount:6 " +
             "SubPanelSciFi._pic:2 SoftRummyTabsHandler.pics:6 SoftRummyTabsHandler.BottomIcons:3 GameTypeSelectionClubRummy.Options:3 " +
@@ -209,7 +216,10 @@ namespace Host {
             Component game = Field(ui, "rummygame") as Component;
             if (game) {
                 game.gameObject.name = "RummyInGame";
-                if (T("TorriVik.JalmeLin.GameManager") != null) Place(T("TorriVik.JalmeLin.GameManager"), game.transform, "GameManager", 1);
+                // A networked scene object stays disabled on the client until the server spawns it (as Mirror keeps it); the
+                // table's live GameManager is the one MirrorManager spawns for the room, so this copy stays off and unnamed.
+                Type gm = T("TorriVik.JalmeLin.GameManager");
+                if (gm != null) { Place(gm, game.transform, "GameManager", 1).gameObject.SetActive(false); one.Remove(gm); }
                 Set(ui, "rummyInGame", game.gameObject);
                 Set(ui, "gameSceanParent", Canvas.transform);
             }
@@ -221,6 +231,7 @@ namespace Host {
 
             while (toWire.Count > 0) { var w = toWire.Dequeue(); Wire(w.Key, w.Value); }
             AfterWire();
+            while (toWire.Count > 0) { var w = toWire.Dequeue(); Wire(w.Key, w.Value); }
             HelperData();
 
             foreach (var c in panels.Where(c => c)) c.gameObject.SetActive(c.GetType().FullName == "TorriVik.JalmeLin.LoginHandler");
@@ -316,7 +327,7 @@ namespace Host {
 
         // A value for an unset reference field, as the scene would have assigned it.
         static object Make(Type ft, Component owner, FieldInfo f, int depth, bool lib, string name, bool element) {
-            if (owner == null || RunTimeFields.Contains(owner.GetType().Name + "." + f.Name)) return null;
+            if (owner == null || RunTimeFields.Contains(f.DeclaringType.Name + "." + f.Name)) return null;
             string parts = Lookup(Parts, owner.GetType(), f);
             Type pt = parts == null ? null : T(parts.Split(',', '/')[0]);
             if (!element && (PrefabFields.Any(p => p == owner.GetType().Name + "." + f.Name) || (!lib && f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0))) {
@@ -333,6 +344,7 @@ namespace Host {
             bool plain = ft == typeof(GameObject) || typeof(Transform).IsAssignableFrom(ft);
             Type ct = plain ? null : IsPanel(ft) ? PanelType(ft, name) : Concrete(ft);
             if (ct == null && !plain) return null;
+            if (ct != null && OnSelfFields.Contains(f.DeclaringType.Name + "." + f.Name)) return owner.GetComponent(ct) ?? Add(owner.gameObject, ct);
             if (ct != null && !typeof(Component).IsAssignableFrom(ct)) return Asset(ct, name, lib);
             if (ct != null && IsProject(ct)) {
                 // A prefab refers only to its own parts; the code links it to other objects when it makes a copy.
@@ -346,7 +358,7 @@ namespace Host {
                 if (ct.Namespace == "Mirror" || (lib && ct.Name == "ToggleGroup")) return null;
                 if (lib && owner.GetComponent(ct) != null) return owner.GetComponent(ct);
             }
-            var child = Child(name, owner.transform);
+            var child = Child(name, BesideFields.Contains(f.DeclaringType.Name + "." + f.Name) ? owner.transform.parent : owner.transform);
             if (parts != null) foreach (var n in parts.Split(',')) Add(child, n);
             if (lib) libMade.Add(child);
             if (ct == null) { QueueAll(child.transform, depth + 1); return ft == typeof(GameObject) ? (object)child : child.transform; }
@@ -373,6 +385,15 @@ namespace Host {
 
         // Scene data no generic rule can guess: the seat map, one sound per Audio value, the networked prefabs, the event system.
         static void AfterWire() {
+            // A seat's status badge holds its icon as its first child (PlayerUI.InitUI sets GetChild(0)'s sprite); the first seat
+            // is the local player's (playerUiPosition puts "mine" at slot 0), whose cards go to the hand (isMine).
+            foreach (var ui in T("PlayerUI") == null ? new Component[0] : FindAll(T("PlayerUI")))
+                if (Field(ui, "playerstatus") is Component badge && badge && badge.transform.childCount == 0) Add(Child("icon", badge.transform), T("UnityEngine.UI.Image"));
+            if (Field(Get(T("GameHUD")), "playerUIDetails") is IList seats && seats.Count > 0 && seats[0] != null) Set(seats[0], "isMine", true);
+            // The hand's dummy cards for the deal animation: one per slot of a hand with a drawn card (cardCount + 1).
+            Component hand = Get(T("HandCardManager")), gc = Get(T("TorriVik.JalmeLin.GameController"));
+            if (hand != null && gc != null && Field(hand, "dummyGrpForAnimGo") is GameObject dummies && dummies.transform.childCount == 0)
+                for (int i = 0; i <= (int)Field(gc, "cardCount"); i++) Add(Place(T("CardDesign"), dummies.transform, "dummyCard" + i, 1).gameObject, T("UnityEngine.CanvasGroup"));
             Type gmt = T("TorriVik.JalmeLin.GameManager");
             foreach (var gm in gmt == null ? new Component[0] : FindAll(gmt).Concat(prefabParts.Where(c => gmt.IsInstanceOfType(c)))) {
                 var f = gm.GetType().GetField("playerUiPosition");
@@ -428,7 +449,9 @@ namespace Host {
                     object card = Fill(cards.GetType().GetGenericArguments()[0], s, "Card" + i);
                     Set(card, "Type", Enum.ToObject(card.GetType().GetField("Type").FieldType, i));   // Practice, Point, Pool, Deal
                     ((TMPro.TMP_Text)Field(card, "GameOption")).text = Field(card, "Type").ToString();
-                    var control = ((Transform)Field(card, "Card")).gameObject.AddComponent(T("GameModeControl"));   // the card's button: focus, else play its mode
+                    var cardObject = ((Transform)Field(card, "Card")).gameObject;
+                    var control = cardObject.AddComponent(T("GameModeControl"));   // the card's button: focus, else play its mode
+                    ((UnityEngine.UI.Button)Add(cardObject, typeof(UnityEngine.UI.Button))).onClick.AddListener(() => control.GetType().GetMethod("ButtonStateCheck").Invoke(control, null));
                     Set(control, "ButtonIndex", i);
                     Set(control, new[] { "PracticeController", "PointController", "PoolController", "DealController" }[i],
                         Get(new[] { "GameModeSelection", "PointRummySelectionHandler", "PoolRummySelectionHandler", "DealRummySelectionHandler" }[i]));
@@ -470,6 +493,22 @@ namespace Host {
                     Listen(c, "InputFieldHandler.MailIDErrorCheck InputFieldSpriteManager.CheckMobileNo OTPLengthManager.OnOTPValueChange");
             if (Get("SoftRummyTabsHandler") is Component sheet) { Set(sheet, "Bank", Get("BankTabSoftRummy")); Set(sheet.GetComponent(T("SwipeDetector")), "discard", null); sheet.gameObject.SetActive(false); }
             if (Get("TouchDetection") is Component touch) Set(touch, "canvas", Canvas.GetComponent<Canvas>());
+            // The confirm dialog's title pictures from the sprite atlas, one for each header word its code looks for.
+            if (Get("AlertDialogPopupAction") is Component dialog && Field(dialog, "SpriteData") is IList titles)
+                foreach (var word in new[] { "alert", "exit", "logout", "previous" }) {
+                    object title = Fill(titles.GetType().GetGenericArguments()[0], dialog, word);
+                    Set(title, "SpriteName", word);
+                    titles.Add(title);
+                }
+            // Each selection panel holds an amount slider of its own (the one whose Awake runs last is AmountSelectionSlider.Instance).
+            foreach (var sel in new[] { "PointRummySelectionHandler", "PoolRummySelectionHandler", "DealRummySelectionHandler" }.Select(Get).Where(c => c))
+                if (Field(sel, "AmountSelection") is Component slider && !slider.transform.IsChildOf(sel.transform)) {
+                    var own = Add(Child("AmountSelection", sel.transform), slider.GetType());
+                    Set(sel, "AmountSelection", own);
+                    Queue(own, 1);
+                }
+            // The sci-fi wallet's KYC-and-bank strip sits in the wallet page, which its buttons hide (transform.parent's UIHandler).
+            if (Get("SubPanelSciFi") is Component strip && Get("WalletHandeler") is Component walletPage) strip.transform.SetParent(walletPage.transform, false);
             while (toWire.Count > 0) { var w = toWire.Dequeue(); Wire(w.Key, w.Value); }
         }
 

@@ -62,7 +62,7 @@ namespace TorriVik
         static string Cut(double value, int decimals)
         {
             double scale = Math.Pow(10, decimals);
-            return (Math.Truncate(value * scale + Math.Sign(value) * 1e-7) / scale).ToString("0.##", CultureInfo.InvariantCulture);
+            return (Math.Truncate(Math.Round(value * scale, 4)) / scale).ToString("0.##", CultureInfo.InvariantCulture);   // rounded first: amounts that passed through a float (the commission) land a hair under
         }
 
         /// <summary>

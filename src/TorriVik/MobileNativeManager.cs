@@ -35,6 +35,24 @@ namespace TorriVik
 
         #region Update
         /// <summary>
+        /// Asks the store whether a newer version exists: the version code, the days it has been
+        /// out, then whether it is available (it is: the backend asked for the update).
+        /// </summary>
+        public void CheckForUpdate(UpdateType type, UpdateMode mode)
+        {
+            LoggerUtils.Log("Native: check for update " + type + " from " + mode, LogLevel.Normal);
+            StartCoroutine(AnswerUpdateCheck());
+        }
+
+        IEnumerator AnswerUpdateCheck()
+        {
+            yield return null;
+            OnUpdateVersionCode?.Invoke(2);
+            OnUpdateStalenessDays?.Invoke(0);
+            OnUpdateAvailable?.Invoke(true);
+        }
+
+        /// <summary>
         /// Starts downloading the available update: DOWNLOADING, progress, DOWNLOADED.
         /// </summary>
         public void StartUpdate()

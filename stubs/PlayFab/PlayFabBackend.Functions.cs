@@ -199,7 +199,8 @@ namespace PlayFab
             string to = Str(p, "EmailMobile");
             if (string.IsNullOrWhiteSpace(to)) return Answer(201, "Mobile number or email is required", new { otp_next_allow_at = 0 });
             SendOtp(to, Str(p, "IsMobileOtp") == "1");
-            return Answer(200, "OTP sent", new { otp_next_allow_at = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 90 });
+            // otp_next_allow_at: the seconds until a resend is allowed, as the game's countdowns read it.
+            return Answer(200, "OTP sent", new { otp_next_allow_at = 90 });
         }
 
         static JToken ValidateOtp(Account caller, JObject p)

@@ -49,10 +49,11 @@ namespace UnityEngine
 
             ForLive("FixedUpdate");
             ForLive("Update");
-            RunRoutines(false);
-            RunInvokes();
+            // Tweens run in the Update phase, so a coroutine resuming after `yield return null` sees this frame's values.
             Action onFrame = OnFrame;
             if (onFrame != null) foreach (Action handler in onFrame.GetInvocationList()) Guard(handler);
+            RunRoutines(false);
+            RunInvokes();
             ForLive("LateUpdate");
             RunRoutines(true);
             RunDestroys();

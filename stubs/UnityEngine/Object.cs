@@ -143,16 +143,17 @@ namespace UnityEngine
             Type t = v.GetType();
             if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType) return v;
             if (v is Delegate || IsEventType(t)) { keepFresh = true; return null; }
+            // Unity's serializer holds no null element of a [Serializable] class: the copy has a new one in its place.
             if (v is Array arr)
             {
                 var copy = Array.CreateInstance(t.GetElementType(), arr.Length);
-                for (int i = 0; i < arr.Length; i++) copy.SetValue(CloneValue(arr.GetValue(i), t.GetElementType(), map, out _), i);
+                for (int i = 0; i < arr.Length; i++) copy.SetValue(CloneValue(arr.GetValue(i) ?? NewSerialized(t.GetElementType()), t.GetElementType(), map, out _), i);
                 return copy;
             }
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
                 var list = (IList)Activator.CreateInstance(t);
-                foreach (var item in (IList)v) list.Add(CloneValue(item, t.GetGenericArguments()[0], map, out _));
+                foreach (var item in (IList)v) list.Add(CloneValue(item ?? NewSerialized(t.GetGenericArguments()[0]), t.GetGenericArguments()[0], map, out _));
                 return list;
             }
             if (t.Assembly != typeof(object).Assembly && t.IsDefined(typeof(SerializableAttribute), false))
@@ -165,6 +166,14 @@ namespace UnityEngine
             }
             keepFresh = true;
             return null;
+        }
+
+        // A new object of a [Serializable] class of the project, as Unity's serializer makes one; null for any other type.
+        internal static object NewSerialized(Type t)
+        {
+            if (!t.IsClass || t.IsAbstract || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.Assembly == typeof(object).Assembly
+                || !t.IsDefined(typeof(SerializableAttribute), false) || t.GetConstructor(Type.EmptyTypes) == null) return null;
+            return Activator.CreateInstance(t);
         }
 
         // ---- Destroy ----

@@ -565,7 +565,7 @@ namespace TorriVik.JalmeLin
         private void SetSubmitBtn(bool state)
         {
             submitGo.interactable = state;
-            submitGo.GetComponentInChildren<TMP_Text>(true).color = state ? Color.white : Color.gray;
+            submitGo.GetComponentInChildren<TMP_Text>().color = state ? Color.white : Color.gray;
         }
 
         #endregion
@@ -773,7 +773,7 @@ namespace TorriVik.JalmeLin
             {
                 // First deposit adds the bonus percentage; e.g. a 10% bonus on 500 gives 0.1 × 500
                 // + 500 = 550.
-                depositedAmount = ((GameController.Instance.CurrentPlayerData.GetFirstGoldDepositBonusPercentage() / 100f) * depositAmount + depositAmount).ToString();
+                depositedAmount = ((GameController.Instance.CurrentPlayerData.GetFirstGoldDepositBonusPercentage() / 100d) * depositAmount + depositAmount).ToString();
             }
             else
             {

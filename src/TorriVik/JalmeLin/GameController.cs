@@ -192,8 +192,23 @@ namespace TorriVik.JalmeLin
                 });
         }
 
+        // The report button's problem report goes to the match's logs under Alert, the one log type nothing
+        // else writes: the player's screen and the table as their client held it.
         public void SetReportLogs(string gameTocken, string imageBase64, string reportData, string gameState, string openDeck, string closeDeck, List<string> playerList, List<string> waitingPlayerList, string playerData)
         {
+            JSONObject report = new JSONObject();
+            report.Add("reportData", reportData);
+            report.Add("screenshot", imageBase64);
+            report.Add("gameState", gameState);
+            report.Add("openDeck", openDeck);
+            report.Add("closeDeck", closeDeck);
+            JSONArray players = new JSONArray(), waiting = new JSONArray();
+            playerList.ForEach(p => players.Add(p));
+            waitingPlayerList.ForEach(p => waiting.Add(p));
+            report.Add("players", players);
+            report.Add("waitingPlayers", waiting);
+            report.Add("playerData", playerData);
+            SetMatchLogs(gameTocken, MatchLogType.Alert.ToString(), CurrentPlayerData.GetPlayfabID(), "0", GameManager.instance ? GameManager.instance.gameState.currentDeal : 0, false, report.ToString());
         }
 
         #region Singleton Variables
@@ -1381,11 +1396,14 @@ namespace TorriVik.JalmeLin
 
                     LoggerUtils.LogError("Azure" + playerProfile.ToString());
 
+                    // The maintenance flag is title data, like the keys copied below.
+                    if (dummyJson["TitleData"].HasKey("IsServerUnderMaintenance"))
+                        resultJson.Add("IsServerUnderMaintenance", dummyJson["TitleData"]["IsServerUnderMaintenance"]);
                     if (resultJson.HasKey("IsServerUnderMaintenance"))
                     {
                         // The key is removed after it is parsed, so the status is not also stored
                         // in the player details string.
-                        string isServerMaintenance = JsonUtility.FromJson<string>(resultJson["IsServerUnderMaintenance"]);
+                        string isServerMaintenance = resultJson["IsServerUnderMaintenance"];
                         CurrentPlayerData.SetServerStatus(isServerMaintenance);
                         resultJson.Remove("IsServerUnderMaintenance");
                     }

@@ -394,12 +394,12 @@ namespace TorriVik.JalmeLin
             //================ Added for database mangement ===================//
             SingletonMonoBehaviour<GameController>.Instance.SetMatchLogs(
              gameState.currentMatchToken,
-              GetPlayerState(playerid).turnCount > 1 ? MatchLogType.First_Drop.ToString() : MatchLogType.Mid_Drop.ToString(),
+              GetPlayerState(playerid).turnCount > 1 ? MatchLogType.Mid_Drop.ToString() : MatchLogType.First_Drop.ToString(),
               state.playerData.playerID,
               "0",
               gameState.currentDeal,
               state.playerData.isBot,
-              state.playerData.playerName + " Perform " + (GetPlayerState(playerid).turnCount > 1 ? "First" : "Mid") + " Drop"
+              state.playerData.playerName + " Perform " + (GetPlayerState(playerid).turnCount > 1 ? "Mid" : "First") + " Drop"
               );
 
             state.hasDrop = true;

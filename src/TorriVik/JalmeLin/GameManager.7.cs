@@ -244,6 +244,8 @@ namespace TorriVik.JalmeLin
 							    // slot stays empty. Spectators get no new array, so their
 							    // declaredDeck wraps whatever currentCards already held.
 							    player.currentCards = new CardData[SingletonMonoBehaviour<GameController>.Instance.cardCount+1];
+							    // The empty slot holds an empty card, as after each discard (UpdateSetCardAsDiscardMaster).
+							    player.currentCards[SingletonMonoBehaviour<GameController>.Instance.cardCount] = new CardData();
 							    player.tossCard = gameState.GetRandomTossCard();
 						    }
 

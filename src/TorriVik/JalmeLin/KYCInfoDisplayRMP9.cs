@@ -77,11 +77,9 @@ namespace TorriVik.JalmeLin
 
         public void OnDOBBtnClicked()
         {
-#if UNITY_EDITOR_OSX
             MobileNativeManager.OnSelectedAction += OnSelectedAction;
             MobileNativeManager.iOSDateTimePicker(DateTime.Now.ToString("MM/dd/yyyy"));
             StartCoroutine(UpdateDate());
-#endif
         }
 
         /// <summary>

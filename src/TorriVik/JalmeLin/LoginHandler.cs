@@ -712,6 +712,7 @@ namespace TorriVik.JalmeLin
             {
                 SetRegisterrrorText("Fetching location, Please wait!");
                 UIController.Instance.HideLoading();
+                registerUser = true;
                 GameController.Instance.StartLocationFetch();
             }
             else

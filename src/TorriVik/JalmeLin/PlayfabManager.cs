@@ -1524,7 +1524,7 @@ namespace TorriVik.JalmeLin
 
                         //Handle the Maintainance record Status Here
                         if (data.HasKey("IsServerUnderMaintenance")) {
-                            var maintainanceVal = JsonUtility.FromJson<string>(data["IsServerUnderMaintenance"]);
+                            string maintainanceVal = data["IsServerUnderMaintenance"];
                             GameController.Instance.CurrentPlayerData.SetServerStatus(maintainanceVal);
                             data.Remove("IsServerUnderMaintenance");
                         }

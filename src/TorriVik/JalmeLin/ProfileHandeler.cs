@@ -384,6 +384,9 @@ namespace TorriVik.JalmeLin {
 
         public void OnDOBBtnClicked() 
         {
+            MobileNativeManager.OnSelectedAction += OnSelectedAction;
+            MobileNativeManager.iOSDateTimePicker(DateTime.Now.ToString("MM/dd/yyyy"));
+            StartCoroutine("UpdateDate");
         }
 
         #region DOB Validation

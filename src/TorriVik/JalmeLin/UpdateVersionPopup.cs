@@ -84,8 +84,8 @@ namespace TorriVik.JalmeLin
 
         public void OnUpdateAppBtnClicked()
         {
-            // Disabling also unsubscribes every update event through OnDisable.
-            this.gameObject.SetActive(false);
+            // The popup stays up: the phone's answers come back through the update events.
+            SingletonMonoBehaviour<MobileNativeManager>.Instance.CheckForUpdate(updateType, updateMode);
         }
 
         private void OnUpdateError(int code, string error)

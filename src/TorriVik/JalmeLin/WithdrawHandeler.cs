@@ -464,7 +464,7 @@ namespace TorriVik.JalmeLin
         {
             submitGo.interactable = state;
             // The label colour follows the state, which assumes the button has one child TMP_Text.
-            submitGo.GetComponentInChildren<TMP_Text>(true).color = state ? Color.white : Color.gray;
+            submitGo.GetComponentInChildren<TMP_Text>().color = state ? Color.white : Color.gray;
         }
 
         /// <summary>

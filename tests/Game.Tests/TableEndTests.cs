@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Mirror;
+using PlayFab;
+using TorriVik;
+using TorriVik.JalmeLin;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The end of a hand: drop, settlement with the title data's commission, and the pool split.
+    public class TableEndTests
+    {
+        // A table the server hosts with its seats placed in the turns (state 2): the logged-in guest
+        // (a real backend account) first, then bots; the match token comes from the backend.
+        static GameManager Table(GameMode mode, int boot, int seats, out string guest)
+        {
+            TestHost.Start();
+            TestHost.Run("call LoginHandler.OnGuestLoginBtnClicked", "wait 5");
+            guest = GameController.Instance.CurrentPlayerData.PlayfabID;
+            RummyGameData data = new RummyGameData();
+            data.CurrentGameMode = mode;
+            data.CurrentAmountType = CashType.CASH;
+            data.CurrentGamePlayerCount = 6;
+            data.poolPoint = 101;
+            data._GameModeModel = new GameTableModel { BootAmount = boot, Name = mode.ToString() };
+            MirrorManager.instance.HostGame("Room_test", guest, (int)mode, "lobby", 6, MirrorManager.instance.gameObject,
+                JsonUtility.ToJson(data), out NetworkIdentity id);
+            GameManager gm = id.GetComponent<GameManager>();
+            gm.gameController = data;
+            gm.gameState.gameController = data;
+            gm.gameState.poolPoint = 101;
+            gm.gameState.currentState = 2;
+            for (int i = 0; i < seats; i++)
+            {
+                PlayerState ps = new PlayerState();
+                ps.ResetState();
+                ps.currentState = 1;
+                ps.playerData = new PlayerData { playerID = i == 0 ? guest : "bot " + i, playerName = i == 0 ? "You" : "bot " + i, isBot = i > 0, gold = 10000, money = 10000 };
+                gm.gameState.players.Add(ps);
+            }
+            gm.gameState.players[0].isMyTurn = true;
+            GameManager table = gm;
+            PlayFabManager.Instance.GetMatchToken(mode, 6, boot, CashType.CASH, 101, (token, win) => table.gameState.currentMatchToken = token, e => { });
+            Engine.Run(1);
+            return gm;
+        }
+
+        static double Cash(string id) => new[] { "GoldDepositVal", "GoldWinningVal", "GoldBonusVal" }
+            .Sum(k => double.TryParse(PlayFabBackend.GetUserDataValue(id, k, true), out double v) ? v : 0);
+
+        static List<string> Logs(string action) => PlayFabBackend.Matches.Last().Logs
+            .Where(l => (string)l["Action"] == action).Select(l => (string)Newtonsoft.Json.Linq.JObject.Parse((string)l["ActionDetails"])["details"]).ToList();
+
+        [Fact]
+        public void A_drop_costs_20_points_on_the_first_turn_and_40_later_and_point_rummy_refunds_the_rest()
+        {
+            GameManager gm = Table(GameMode.POINTRUMMY, 10, 3, out string guest);
+            double before = Cash(guest);
+            gm.gameState.totalPot = 3 * 800;
+            gm.gameState.players[0].turnCount = 1;
+            gm.gameState.players[1].turnCount = 2;
+            gm.gameState.players[2].turnCount = 3;
+            gm.UpdateSetPlayerAsDropUpdate(guest, 0);
+            gm.UpdateSetPlayerAsDropUpdate("bot 1", 0);
+            gm.gameController.CurrentGameMode = GameMode.POOLRUMMY;   // pool rummy: points only, no refund
+            gm.UpdateSetPlayerAsDropUpdate("bot 2", 0);
+            Engine.Run(1);
+
+            List<PlayerState> p = gm.gameState.players;
+            Assert.Equal(new[] { 20, 40, 40 }, p.Select(x => x.point));
+            Assert.Equal(new[] { 8, 9, 9 }, p.Select(x => x.currentState));
+            Assert.True(p.All(x => x.hasDrop));
+            Assert.Equal(new double[] { 200, 400, 0 }, p.Select(x => x.amountLost));
+            Assert.Equal(2400 - 600 - 400, gm.gameState.totalPot);
+            Assert.Equal(before + 600, Cash(guest));
+            Assert.Contains("You Perform First Drop", Assert.Single(Logs("First_Drop")));
+            Assert.Equal(2, Logs("Mid_Drop").Count);
+        }
+
+        [Fact]
+        public void The_point_rummy_winner_gets_the_stake_back_and_the_others_losses_less_the_title_datas_commission()
+        {
+            GameManager gm = Table(GameMode.POINTRUMMY, 10, 3, out string guest);
+            double before = Cash(guest);
+            gm.gameState.totalPot = 3 * 800;
+            string hand = JsonUtility.ToJson(new GameManager.DeclareData { Point = -1, listdata = new List<GroupCardData>() });
+            gm.gameState.players[2].turnCount = 1;
+            gm.UpdateSetPlayerAsDropUpdate("bot 2", 0);        // loses 20 x 10
+            gm.UpdateDeclareSuccessMaster(guest, hand);
+            gm.UpdateDeclareLossMaster("bot 1", 30, hand);      // loses 30 x 10
+            gm.UpdateGameStateToServer();
+            Assert.True(Engine.RunUntil(() => gm.gameState.isResultUpdated, 20));
+            Engine.Run(1);
+
+            Dictionary<string, ResultScreenData> rows = gm.gameState.resultScreen.playerResult.ToDictionary(r => r.playerId);
+            Assert.True(rows[guest].isWinner);
+            Assert.Equal(500 * 0.9, rows[guest].amountWon, 3);  // WinCommissionPercentage 10
+            Assert.Equal(new double[] { 300, 200 }, new[] { rows["bot 1"].amountLost, rows["bot 2"].amountLost });
+            Assert.Contains("\"totalEarning\":50", Assert.Single(Logs("GameEnd")));
+            // The backend gets the stake back and the pot the game sends (gross; its own record keeps the net).
+            Assert.Equal(before + 800 + 500, Cash(guest));
+        }
+
+        [Fact]
+        public void The_pool_prize_splits_by_the_survivors_totals()
+        {
+            GameManager gm = Table(GameMode.POOLRUMMY, 80, 3, out string guest);
+            gm.gameState.totalPot = 1000;
+            float[] Split(params int[] totals)
+            {
+                List<PlayerState> list = gm.gameState.players.Take(totals.Length).ToList();
+                for (int i = 0; i < totals.Length; i++) list[i].totalPoints = totals[i];
+                gm.SplitPoolPrice(list);
+                Assert.True(gm.gameState.hasSplitAmount);
+                return gm.gameState.players.Select(x => x.splitAmount).ToArray();
+            }
+            Assert.Equal(new float[] { 500, 500, 0 }, Split(10, 39));        // within 30 points: halves
+            Assert.Equal(new float[] { 700, 300, 0 }, Split(10, 40));        // else 70/30
+            Assert.Equal(new float[] { 333, 333, 333 }, Split(10, 39, 40));  // all within 30: thirds
+            Assert.Equal(new float[] { 400, 350, 250 }, Split(10, 50, 81));  // the last far behind: 40/35/25
+            Assert.Equal(new float[] { 400, 300, 300 }, Split(10, 50, 80));  // else 40/30/30
+        }
+    }
+}
