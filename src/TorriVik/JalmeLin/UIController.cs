@@ -268,6 +268,7 @@ namespace TorriVik.JalmeLin {
                 SingletonMonoBehaviour<GameController>.Instance.CurrentGameMode = GameMode.POOLRUMMY;
                 SingletonMonoBehaviour<GameController>.Instance._GameModeModel.BootAmount = 80;
                 SingletonMonoBehaviour<GameController>.Instance._GameModeModel.Name = "101 Pool";
+                SingletonMonoBehaviour<GameController>.Instance.poolPoint = 101;
             } else {
                 SingletonMonoBehaviour<GameController>.Instance.CurrentGameMode = GameMode.POINTRUMMY;
                 SingletonMonoBehaviour<GameController>.Instance._GameModeModel.BootAmount = 1;
