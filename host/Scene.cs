@@ -62,7 +62,8 @@ namespace Host {
         static readonly string[] BesideFields = { "OpenDeckSlotBehaviour.highlightImage", "FinishSlotBehaviour.highlightImage", "ClosedDeckBehaviour.highlightImage" };
         // Components on the owner's own object: a card group's children are its cards (the group's image is its background).
         static readonly string[] OnSelfFields = { "RummyGroupLayout.grpImage" };
-        // What the object behind a field carries, as the code's GetComponent calls on it expect (a panel class: that panel's object).
+        // What the object behind a field carries, as the code's GetComponent calls on it expect (a panel class: that panel's object);
+        // the room template's bot limit is the one its code states ("not more then two bot in a single game", AddBotIfRequired).
         static readonly Dictionary<string, string> Parts = Pairs(null, "MirrorManager.gameManagerPrefab:TorriVik.JalmeLin.GameManager/botLimit=2 " +
             "HandCardManager.groupLayoutParentTrans:UnityEngine.CanvasGroup DiscardCardList.DiscardCards:CardDesign " +
             "MirrorManager.botPlayerManager:TorriVik.JalmeLin.PlayerManager,TorriVik.JalmeLin.BotBehaviour NetworkManager.playerPrefab:TorriVik.JalmeLin.PlayerManager " +

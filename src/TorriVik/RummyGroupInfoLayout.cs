@@ -114,6 +114,8 @@ namespace TorriVik
 
         public void OnAddHereBtnClicked()
         {
+            // The selected cards move into this group.
+            parentMainLayout.AddSelectedItemToGrp(rummyGroupLayout);
         }
 
         public bool CanUpdateHandler()

@@ -123,5 +123,87 @@ namespace Game.Tests
             Assert.Equal(new float[] { 400, 350, 250 }, Split(10, 50, 81));  // the last far behind: 40/35/25
             Assert.Equal(new float[] { 400, 300, 300 }, Split(10, 50, 80));  // else 40/30/30
         }
+
+        // From the start: a guest logs in, quick-joins a table (UIController.JoinDefaultGame) and plays until their turn.
+        static string Seat(int table)
+        {
+            TestHost.Start();
+            TestHost.Run("call LoginHandler.OnGuestLoginBtnClicked", "wait 5", "call UIController.JoinDefaultGame " + table);
+            Assert.True(Engine.RunUntil(() => GameManager.instance && GameManager.instance.GetPlayerState().isMyTurn
+                && GameHUD.instance.tableNotiText.text == "Your turn to pick a card", 180));
+            return GameController.Instance.CurrentPlayerData.PlayfabID;
+        }
+
+        static PlayFabBackend.Match MatchOf(string guest) => PlayFabBackend.Matches.Last(m => m.Players.Contains(guest));
+
+        static IEnumerable<string> Actions(string guest) => MatchOf(guest).Logs.Select(l => (string)l["Action"]);
+
+        [Fact]
+        public void At_the_table_chat_shows_on_the_senders_seat_the_info_and_report_answer_and_leave_and_switch_are_refused()
+        {
+            string guest = Seat(1);
+            string shown = TestHost.Run("call GameManager.SendChatMessage \"hello table\"", "call GameHUD.DiscardButtonClick",
+                "call GameHUD.GameInfoHandler.ShowMe", "call GameManager.ReportProblem", "show");
+            Assert.Contains("GameHUD/playerUIDetails0/_chat: hello table", shown);
+            Assert.Contains("[DiscardCardList] DiscardCardList", shown);
+            Assert.Contains("playerName1: bot 1", shown);
+            Assert.Contains("GameTitle: Point Rummy", shown);
+            Assert.Contains("Alert", Actions(guest));
+            Assert.Contains("buy-in amount has been locked", TestHost.Run("call RummyGameUIHandler.ExitGame", "show"));
+            Assert.Contains("alertMessage: Previous game not found", TestHost.Run("call AlertPopuphandler.CloseAlert", "call GameHUD.SwithTable", "wait 2", "show"));
+        }
+
+        [Fact]
+        public void A_drop_ends_in_the_result_screen_the_backend_settles_and_the_player_can_leave()
+        {
+            string guest = Seat(1);   // cash point rummy, boot 1: 80 taken from the sign-up 100
+            TestHost.Run("click HandCardManager.dropBtn", "call AlertDialogPopupAction.OnPositiveBtnClicked");
+            Assert.True(Engine.RunUntil(() => GameHUD.instance.scorePannel.activeInHierarchy, 900));
+            string shown = TestHost.Run("show");
+            Assert.Contains("playerUIDetails0/_playerLosserTxt: Lost at 20", shown);
+            Assert.Contains("ScoreCardRow(Clone)/playerStatusTxt: Dropped", shown);
+            Assert.Contains("ScoreCardRow(Clone)/playerAmountLost: -20", shown);
+            Assert.Equal(3, shown.Split('\n').Count(l => l.Contains("ScoreCardRow(Clone)/playername:")));
+            Assert.Equal(100 - 80 + 60, Cash(guest));
+            Assert.Equal(new[] { guest, "bot 1", "bot 2" }, MatchOf(guest).Players.OrderBy(p => p != guest).ThenBy(p => p));
+            Assert.Subset(new HashSet<string>(Actions(guest)), new HashSet<string> { "Transaction", "First_Drop", "Winner", "GameEnd" });
+            shown = TestHost.Run("call RummyGameUIHandler.ExitGame", "call AlertDialogPopupAction.OnPositiveBtnClicked", "wait 5", "show");
+            Assert.Contains("[mainmenu] MainMenuHandler", shown);
+            Assert.Contains("ProfileAmount: 80", shown);
+        }
+
+        [Fact]
+        public void Pool_rummy_offers_the_split_and_pays_each_share_less_the_commission()
+        {
+            string guest = Seat(3);   // 101 pool, boot 80: three players left after the first deal
+            TestHost.Run("click HandCardManager.dropBtn", "call AlertDialogPopupAction.OnPositiveBtnClicked");
+            Assert.True(Engine.RunUntil(() => GameHUD.instance.poolSplitScreen.gameObject.activeInHierarchy, 900));
+            Assert.Contains("By clicking on 'Split' you agree to split the prize money.", TestHost.Run("show"));
+            float share = GameManager.instance.GetPlayerState(guest).splitAmount;
+            Assert.True(share > 0);
+            TestHost.Run("call GameHUD.OnClickSplitPrize");
+            Assert.True(Engine.RunUntil(() => GameController.Instance.alertWindow.gameObject.activeInHierarchy, 60));
+            Assert.Contains("credited with " + CommonFunctions.Instance.GetAmountAbreviation(share * 0.9) + " cash", TestHost.Run("show"));
+            Assert.Equal(20 + share, Cash(guest));   // the backend is sent the share (gross)
+            Assert.Equal(3, Actions(guest).Count(a => a == "Accept_Split"));
+        }
+
+        [Fact]
+        public void Pool_rummy_offers_an_eliminated_player_the_rejoin_and_takes_the_boot_again()
+        {
+            string guest = Seat(3);
+            PlayFabBackend.SetUserData(guest, "GoldDepositVal", "500", true);
+            GameManager.instance.GetPlayerState(guest).totalPoints = 100;   // as after earlier deals: the drop's 20 puts the player out
+            TestHost.Run("click HandCardManager.dropBtn", "call AlertDialogPopupAction.OnPositiveBtnClicked");
+            Assert.True(Engine.RunUntil(() => GameHUD.instance.rejoinPopup.gameObject.activeInHierarchy, 900));
+            Assert.Contains("Do you want to rejoin the game at", TestHost.Run("show"));
+            int rejoinPoint = GameManager.instance.gameState.rejoinPoint;
+            TestHost.Run("call GameHUD.OnClickRejoinYes", "wait 2");
+            Assert.Equal(500 - 80, Cash(guest));
+            Assert.Equal(rejoinPoint, GameManager.instance.GetPlayerState(guest).totalPoints);
+            Assert.Contains("Accept_Rejoin", Actions(guest));
+            Assert.True(Engine.RunUntil(() => GameManager.instance.gameState.currentState == 2, 120));   // the next deal, with the player in it
+            Assert.Contains(GameManager.instance.gameState.players, p => p.playerData.playerID == guest && !p.hasDrop);
+        }
     }
 }

@@ -143,7 +143,7 @@ namespace TorriVik.JalmeLin
                                 if (player.playerData.isBot)
                                 {
                                     player.hasAccept = true;
-                                    SingletonMonoBehaviour<GameController>.Instance.SetMatchLogs(gameState.currentMatchToken, MatchLogType.Accept_Rejoin.ToString(), player.playerData.playerID, 0 + "", gameState.currentDeal, player.playerData.isBot, player.playerData.playerName + " Accept Rejoin");
+                                    SingletonMonoBehaviour<GameController>.Instance.SetMatchLogs(gameState.currentMatchToken, MatchLogType.Accept_Split.ToString(), player.playerData.playerID, 0 + "", gameState.currentDeal, player.playerData.isBot, player.playerData.playerName + " Accept Split");
                                     // The state is pushed after each bot auto-accepts so that
                                     // clients can see the acceptance.
                                     UpdateGameStateToServer();
