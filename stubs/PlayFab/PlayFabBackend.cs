@@ -394,7 +394,7 @@ namespace PlayFab
 
         public static string GetUserDataValue(string playFabId, string key, bool readOnly = false) { lock (gate) return GetData(ById(playFabId), key, readOnly); }
 
-        public static void SetUserData(string playFabId, string key, string value, bool readOnly = false)
+        internal static void SetUserData(string playFabId, string key, string value, bool readOnly = false)
         {
             lock (gate)
             {
@@ -452,7 +452,7 @@ namespace PlayFab
         }
 
         /// <summary>For tests only: nothing in the stand-ins pays. Credits the deposit (with the first-deposit bonus) and sets LatestPaymentStatus "1".</summary>
-        public static bool MarkPaymentPaid(string paymentToken)
+        internal static bool MarkPaymentPaid(string paymentToken)
         {
             lock (gate)
             {

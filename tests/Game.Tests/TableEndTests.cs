@@ -125,10 +125,16 @@ namespace Game.Tests
         }
 
         // From the start: a guest logs in, quick-joins a table (UIController.JoinDefaultGame) and plays until their turn.
-        static string Seat(int table)
+        static string Seat(int table, int cash = 0)
         {
             TestHost.Start();
-            TestHost.Run("call LoginHandler.OnGuestLoginBtnClicked", "wait 5", "call UIController.JoinDefaultGame " + table);
+            TestHost.Run("call LoginHandler.OnGuestLoginBtnClicked", "wait 5");
+            if (cash > 0)
+            {
+                PlayFabBackend.SetUserData(GameController.Instance.CurrentPlayerData.PlayfabID, "GoldDepositVal", cash.ToString(), true);
+                TestHost.Run("call GameController.FetchPlayerData", "wait 3");
+            }
+            TestHost.Run("call UIController.JoinDefaultGame " + table);
             Assert.True(Engine.RunUntil(() => GameManager.instance && GameManager.instance.GetPlayerState().isMyTurn
                 && GameHUD.instance.tableNotiText.text == "Your turn to pick a card", 180));
             return GameController.Instance.CurrentPlayerData.PlayfabID;
@@ -188,22 +194,33 @@ namespace Game.Tests
             Assert.Equal(3, Actions(guest).Count(a => a == "Accept_Split"));
         }
 
-        [Fact]
-        public void Pool_rummy_offers_an_eliminated_player_the_rejoin_and_takes_the_boot_again()
+        // The seat's total is set as after earlier deals, so that this deal's first drop (20) puts the player out.
+        static void DropToElimination(string guest)
         {
-            string guest = Seat(3);
-            PlayFabBackend.SetUserData(guest, "GoldDepositVal", "500", true);
-            GameManager.instance.GetPlayerState(guest).totalPoints = 100;   // as after earlier deals: the drop's 20 puts the player out
+            GameManager.instance.GetPlayerState(guest).totalPoints = 100;
             TestHost.Run("click HandCardManager.dropBtn", "call AlertDialogPopupAction.OnPositiveBtnClicked");
             Assert.True(Engine.RunUntil(() => GameHUD.instance.rejoinPopup.gameObject.activeInHierarchy, 900));
             Assert.Contains("Do you want to rejoin the game at", TestHost.Run("show"));
+        }
+
+        [Fact]
+        public void Pool_rummy_offers_an_eliminated_player_the_rejoin_for_the_boot_again_and_eliminates_one_who_cannot_pay()
+        {
+            string guest = Seat(3, 500);
+            DropToElimination(guest);
             int rejoinPoint = GameManager.instance.gameState.rejoinPoint;
             TestHost.Run("call GameHUD.OnClickRejoinYes", "wait 2");
-            Assert.Equal(500 - 80, Cash(guest));
+            Assert.Equal(500 - 80 - 80, Cash(guest));
             Assert.Equal(rejoinPoint, GameManager.instance.GetPlayerState(guest).totalPoints);
             Assert.Contains("Accept_Rejoin", Actions(guest));
             Assert.True(Engine.RunUntil(() => GameManager.instance.gameState.currentState == 2, 120));   // the next deal, with the player in it
             Assert.Contains(GameManager.instance.gameState.players, p => p.playerData.playerID == guest && !p.hasDrop);
+
+            guest = Seat(3);   // 20 left after the boot: less than the rejoin boot
+            DropToElimination(guest);
+            Assert.True(Engine.RunUntil(() => GameController.Instance.alertWindow.gameObject.activeInHierarchy, 60));
+            Assert.Contains("alertMessage: You have been eliminated from the game.", TestHost.Run("show"));
+            Assert.Contains("Elimination", Actions(guest));
         }
     }
 }

@@ -60,9 +60,9 @@ namespace TorriVik.JalmeLin
                     foreach (var item in winningPlayer)
                     {
                         PlayerState player = GetPlayerState(item);
-                        // This check passes only when the player ID is null, empty or whitespace.
-                        // So the kick and log below run only for entries with no usable ID.
-                        if (string.IsNullOrWhiteSpace(player.playerData.playerID))
+                        // Only a player still seated (GetPlayerState finds an ID); one who cannot pay
+                        // the rejoin boot is eliminated at once.
+                        if (!string.IsNullOrWhiteSpace(player.playerData.playerID))
                         {
                             // The elimination here also requires the player's money to be below
                             // the boot amount.
@@ -93,7 +93,7 @@ namespace TorriVik.JalmeLin
                     foreach (var item in winningPlayer)
                     {
                         PlayerState player = GetPlayerState(item);
-                        if (string.IsNullOrWhiteSpace(player.playerData.playerID))
+                        if (!string.IsNullOrWhiteSpace(player.playerData.playerID))
                         {
                             if (player.totalPoints >= gameState.poolPoint)
                             {
