@@ -538,15 +538,20 @@ namespace Host {
 
         // Unity runs `await` continuations on the main thread between frames: here they join the frame loop's queue.
         // Unity's frames take real time, so a Task.Delay the game awaits ends within as many frames as its seconds:
-        // while an async method of the game is in flight, each frame here takes its game time in real time too.
+        // for a few seconds after an async method of the game starts, while it is in flight, each frame here takes its game
+        // time in real time too (the game's delays are of a second or two; a method that polls without end is not paced).
         sealed class FrameContext : SynchronizationContext {
+            const float PacedSeconds = 3f;
             static int inFlight;
-            public FrameContext() { inFlight = 0; Engine.OnFrame -= Pace; Engine.OnFrame += Pace; }
+            static float startedAt;
+            public FrameContext() { inFlight = 0; startedAt = -PacedSeconds; Engine.OnFrame -= Pace; Engine.OnFrame += Pace; }
             public override void Post(SendOrPostCallback d, object state) => Engine.Post(() => d(state));
             public override SynchronizationContext CreateCopy() => this;
-            public override void OperationStarted() => Interlocked.Increment(ref inFlight);
-            public override void OperationCompleted() => Interlocked.Decrement(ref inFlight);
-            static void Pace() { if (Volatile.Read(ref inFlight) > 0) Thread.Sleep((int)(Engine.FrameStep * 1000)); }
+            public override void OperationStarted() { Interlocked.Increment(ref inFlight); startedAt = Time.time; }
+            public override void OperationCompleted() { if (Interlocked.Decrement(ref inFlight) < 0) Interlocked.Exchange(ref inFlight, 0); }   // one of a scene before
+            static void Pace() {
+                if (Volatile.Read(ref inFlight) > 0 && Time.time - startedAt < PacedSeconds) Thread.Sleep((int)(Engine.FrameStep * 1000));
+            }
         }
 
         // Host mode in one process: the server half runs here; the game's own code starts the client when it joins a table.

@@ -10,7 +10,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The end of a hand: drop, settlement with the title data's commission, and the pool split.
+    // The end of a hand: first the rules on a table the server hosts (drop penalties, settlement with the title
+    // data's commission, the pool split), then the jobs from the start at a quick-joined table with bots.
     public class TableEndTests
     {
         // A table the server hosts with its seats placed in the turns (state 2): the logged-in guest
@@ -124,8 +125,9 @@ namespace Game.Tests
             Assert.Equal(new float[] { 400, 300, 300 }, Split(10, 50, 80));  // else 40/30/30
         }
 
-        // From the start: a guest logs in, quick-joins a table (UIController.JoinDefaultGame) and plays until their turn.
-        static string Seat(int table, int cash = 0)
+        // From the start: a guest logs in, quick-joins a table (UIController.JoinDefaultGame n, or DefaultGame with "2p")
+        // and plays until their turn.
+        static string Seat(string table, int cash = 0)
         {
             TestHost.Start();
             TestHost.Run("call LoginHandler.OnGuestLoginBtnClicked", "wait 5");
@@ -134,10 +136,20 @@ namespace Game.Tests
                 PlayFabBackend.SetUserData(GameController.Instance.CurrentPlayerData.PlayfabID, "GoldDepositVal", cash.ToString(), true);
                 TestHost.Run("call GameController.FetchPlayerData", "wait 3");
             }
-            TestHost.Run("call UIController.JoinDefaultGame " + table);
+            TestHost.Run(table == "2p" ? "call UIController.DefaultGame 1" : "call UIController.JoinDefaultGame " + table);
             Assert.True(Engine.RunUntil(() => GameManager.instance && GameManager.instance.GetPlayerState().isMyTurn
                 && GameHUD.instance.tableNotiText.text == "Your turn to pick a card", 180));
             return GameController.Instance.CurrentPlayerData.PlayfabID;
+        }
+
+        // The bots' own end game can run very long (their hands stall short of a show), so the bot on turn drops and
+        // the last one left wins the deal, as the server settles it.
+        static void EndDeal()
+        {
+            GameManager gm = GameManager.instance;
+            Assert.True(Engine.RunUntil(() => gm.GetPlayerState(gm.GetCurrentPlayingPlayerID()).playerData.isBot, 60));
+            gm.UpdateSetPlayerAsDropUpdate(gm.GetCurrentPlayingPlayerID(), -1);
+            gm.UpdateGameStateToServer();
         }
 
         static PlayFabBackend.Match MatchOf(string guest) => PlayFabBackend.Matches.Last(m => m.Players.Contains(guest));
@@ -147,12 +159,14 @@ namespace Game.Tests
         [Fact]
         public void At_the_table_chat_shows_on_the_senders_seat_the_info_and_report_answer_and_leave_and_switch_are_refused()
         {
-            string guest = Seat(1);
+            string guest = Seat("1");
             string shown = TestHost.Run("call GameManager.SendChatMessage \"hello table\"", "call GameHUD.DiscardButtonClick",
                 "call GameHUD.GameInfoHandler.ShowMe", "call GameManager.ReportProblem", "show");
             Assert.Contains("GameHUD/playerUIDetails0/_chat: hello table", shown);
             Assert.Contains("[DiscardCardList] DiscardCardList", shown);
             Assert.Contains("playerName1: bot 1", shown);
+            Assert.Contains("DiscardCards0/mCardRankTxt:", TestHost.Run("call DiscardCardList.onPlayerChange 0", "show",
+                "call DiscardCardList.onPlayerChange 1", "show", "call DiscardCardList.onPlayerChange 2", "show"));   // the open card's seat
             Assert.Contains("GameTitle: Point Rummy", shown);
             Assert.Contains("Alert", Actions(guest));
             Assert.Contains("buy-in amount has been locked", TestHost.Run("call RummyGameUIHandler.ExitGame", "show"));
@@ -162,28 +176,29 @@ namespace Game.Tests
         [Fact]
         public void A_drop_ends_in_the_result_screen_the_backend_settles_and_the_player_can_leave()
         {
-            string guest = Seat(1);   // cash point rummy, boot 1: 80 taken from the sign-up 100
+            string guest = Seat("2p", 5000);   // two-player cash point rummy, boot 50: 80 x 50 taken
             TestHost.Run("click HandCardManager.dropBtn", "call AlertDialogPopupAction.OnPositiveBtnClicked");
-            Assert.True(Engine.RunUntil(() => GameHUD.instance.scorePannel.activeInHierarchy, 900));
+            Assert.True(Engine.RunUntil(() => GameHUD.instance.scorePannel.activeInHierarchy, 60));
             string shown = TestHost.Run("show");
             Assert.Contains("playerUIDetails0/_playerLosserTxt: Lost at 20", shown);
             Assert.Contains("ScoreCardRow(Clone)/playerStatusTxt: Dropped", shown);
-            Assert.Contains("ScoreCardRow(Clone)/playerAmountLost: -20", shown);
-            Assert.Equal(3, shown.Split('\n').Count(l => l.Contains("ScoreCardRow(Clone)/playername:")));
-            Assert.Equal(100 - 80 + 60, Cash(guest));
-            Assert.Equal(new[] { guest, "bot 1", "bot 2" }, MatchOf(guest).Players.OrderBy(p => p != guest).ThenBy(p => p));
+            Assert.Contains("ScoreCardRow(Clone)/playerAmountLost: -1K", shown);
+            Assert.Contains("ScoreCardRow(Clone)/playerAmountLost: 4.9K", shown);   // the bot: its stake and 1000 less 10%
+            Assert.Equal(5000 - 4000 + 3000, Cash(guest));
+            Assert.Equal(new[] { guest, "bot 1" }, MatchOf(guest).Players.OrderBy(p => p != guest));
             Assert.Subset(new HashSet<string>(Actions(guest)), new HashSet<string> { "Transaction", "First_Drop", "Winner", "GameEnd" });
             shown = TestHost.Run("call RummyGameUIHandler.ExitGame", "call AlertDialogPopupAction.OnPositiveBtnClicked", "wait 5", "show");
             Assert.Contains("[mainmenu] MainMenuHandler", shown);
-            Assert.Contains("ProfileAmount: 80", shown);
+            Assert.Contains("ProfileAmount: 4K", shown);
         }
 
         [Fact]
         public void Pool_rummy_offers_the_split_and_pays_each_share_less_the_commission()
         {
-            string guest = Seat(3);   // 101 pool, boot 80: three players left after the first deal
+            string guest = Seat("3");   // 101 pool, boot 80: three players left after the first deal
             TestHost.Run("click HandCardManager.dropBtn", "call AlertDialogPopupAction.OnPositiveBtnClicked");
-            Assert.True(Engine.RunUntil(() => GameHUD.instance.poolSplitScreen.gameObject.activeInHierarchy, 900));
+            EndDeal();
+            Assert.True(Engine.RunUntil(() => GameHUD.instance.poolSplitScreen.gameObject.activeInHierarchy, 60));
             Assert.Contains("By clicking on 'Split' you agree to split the prize money.", TestHost.Run("show"));
             float share = GameManager.instance.GetPlayerState(guest).splitAmount;
             Assert.True(share > 0);
@@ -199,14 +214,15 @@ namespace Game.Tests
         {
             GameManager.instance.GetPlayerState(guest).totalPoints = 100;
             TestHost.Run("click HandCardManager.dropBtn", "call AlertDialogPopupAction.OnPositiveBtnClicked");
-            Assert.True(Engine.RunUntil(() => GameHUD.instance.rejoinPopup.gameObject.activeInHierarchy, 900));
+            EndDeal();
+            Assert.True(Engine.RunUntil(() => GameHUD.instance.rejoinPopup.gameObject.activeInHierarchy, 60));
             Assert.Contains("Do you want to rejoin the game at", TestHost.Run("show"));
         }
 
         [Fact]
         public void Pool_rummy_offers_an_eliminated_player_the_rejoin_for_the_boot_again_and_eliminates_one_who_cannot_pay()
         {
-            string guest = Seat(3, 500);
+            string guest = Seat("3", 500);
             DropToElimination(guest);
             int rejoinPoint = GameManager.instance.gameState.rejoinPoint;
             TestHost.Run("call GameHUD.OnClickRejoinYes", "wait 2");
@@ -216,10 +232,11 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => GameManager.instance.gameState.currentState == 2, 120));   // the next deal, with the player in it
             Assert.Contains(GameManager.instance.gameState.players, p => p.playerData.playerID == guest && !p.hasDrop);
 
-            guest = Seat(3);   // 20 left after the boot: less than the rejoin boot
+            guest = Seat("3");   // 20 left after the boot: less than the rejoin boot
             DropToElimination(guest);
-            Assert.True(Engine.RunUntil(() => GameController.Instance.alertWindow.gameObject.activeInHierarchy, 60));
-            Assert.Contains("alertMessage: You have been eliminated from the game.", TestHost.Run("show"));
+            // put out as the rejoin window opens, not when it closes
+            Assert.True(Engine.RunUntil(() => GameController.Instance.alertWindow.gameObject.activeInHierarchy, 5));
+            Assert.Contains("alertMessage: You have been eliminated from the game.", TestHost.Run("wait 1", "show"));
             Assert.Contains("Elimination", Actions(guest));
         }
     }
