@@ -12,8 +12,6 @@ namespace Game.Tests
     // then the gates and rules these rest on.
     public class SkinTests
     {
-        const string ApprovedKyc = "{\"Data\":[{\"CardNumber\":\"ABCDE1234F\",\"CardType\":0,\"CardStatus\":2},{\"CardNumber\":\"234567890123\",\"CardType\":1,\"CardStatus\":2}]}";
-        const string ApprovedBank = "{\"Data\":[{\"AccName\":\"RAVI KUMAR\",\"AccNumber\":\"123456789012\",\"IfscCode\":\"EXBK0000001\",\"BankName\":\"Example Bank\",\"IsDefault\":1,\"BankStatus\":true}]}";
 
         static string Login()
         {
@@ -25,8 +23,7 @@ namespace Game.Tests
         static void ApproveAndLoginAgain()
         {
             string id = GameController.Instance.CurrentPlayerData.GetPlayfabID();
-            PlayFabBackend.SetUserData(id, "KYCDetails", ApprovedKyc, true);
-            PlayFabBackend.SetUserData(id, "BankDetails", ApprovedBank, true);
+            TestHost.ApproveKycAndBank(id);
             TestHost.Start(freshData: false);
             TestHost.Run("call LoginHandler.OnGuestLoginBtnClicked", "wait 5");
         }

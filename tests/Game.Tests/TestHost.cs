@@ -28,6 +28,15 @@ namespace Game.Tests
             Scene.Build();
         }
 
+        /// <summary>The backend's operator approves the player's KYC documents and bank account (nothing in the game does).</summary>
+        public static void ApproveKycAndBank(string playFabId)
+        {
+            PlayFabBackend.SetUserData(playFabId, "KYCDetails", "{\"Data\":[{\"CardNumber\":\"ABCDE1234F\",\"CardType\":0,\"CardStatus\":2},"
+                + "{\"CardNumber\":\"234567890123\",\"CardType\":1,\"CardStatus\":2}]}", true);
+            PlayFabBackend.SetUserData(playFabId, "BankDetails", "{\"Data\":[{\"AccName\":\"RAVI KUMAR\",\"AccNumber\":\"123456789012\","
+                + "\"IfscCode\":\"EXBK0000001\",\"BankName\":\"Example Bank\",\"IsDefault\":1,\"BankStatus\":true}]}", true);
+        }
+
         /// <summary>Runs each action line as typed on the host's standard input; returns the output since the last call.</summary>
         public static string Run(params string[] lines)
         {

@@ -11,8 +11,6 @@ namespace Game.Tests
     // rules they rest on (amount ranges and steps, the gates, the IFSC and card number patterns, paging).
     public class WalletTests
     {
-        const string ApprovedKyc = "{\"Data\":[{\"CardNumber\":\"ABCDE1234F\",\"CardType\":0,\"CardStatus\":2},{\"CardNumber\":\"234567890123\",\"CardType\":1,\"CardStatus\":2}]}";
-        const string ApprovedBank = "{\"Data\":[{\"AccName\":\"RAVI KUMAR\",\"AccNumber\":\"123456789012\",\"IfscCode\":\"EXBK0000001\",\"BankName\":\"Example Bank\",\"IsDefault\":1,\"BankStatus\":true}]}";
 
         static string Login()
         {
@@ -23,8 +21,7 @@ namespace Game.Tests
         // The backend's operator approves KYC and bank and the player has winnings; the player logs in again.
         static void ApproveAndLoginAgain(string id)
         {
-            PlayFabBackend.SetUserData(id, "KYCDetails", ApprovedKyc, true);
-            PlayFabBackend.SetUserData(id, "BankDetails", ApprovedBank, true);
+            TestHost.ApproveKycAndBank(id);
             PlayFabBackend.SetUserData(id, "GoldWinningVal", "500", true);
             TestHost.Start(freshData: false);
             Login();
