@@ -55,7 +55,7 @@ namespace Host {
         // Fields holding prefabs (templates the code instantiates) beside those named "...Prefab".
         static readonly string[] PrefabFields = { "MirrorManager.gameManagerPrefab", "MirrorManager.botPlayerManager", "NetworkManager.playerPrefab",
             "TransacHistoryPanelHandler.transacHistoryRowItem", "TransacHistoryPanelHandlerRG.transacHistoryRowItem", "TouchDetection.particleEffect" };
-        // Fields a scene leaves empty: the code fills them at run time, or tests them for null (the debug card panel, E15).
+        // Fields a scene leaves empty: the code fills them at run time, or tests them for null (GameHUD.testingPannel, the debug card panel).
         static readonly string[] RunTimeFields = { "PlayerUI._tempDealCard", "BaseDraggable.draggingHandlerParent", "FinishSlotBehaviour.rummyCardInGroup",
             "GameHUD.testingPannel" };
         // Objects that sit beside their owner, not under it: a card pile's children are its cards (GetTopCard, childCount).

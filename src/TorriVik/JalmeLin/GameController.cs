@@ -347,8 +347,8 @@ namespace TorriVik.JalmeLin
 
             var N = SimpleJSON.JSON.Parse(data);
             PlayerPrefs.SetInt("LoginType", 2);
-            PlayerPrefs.SetString("SavedUserName", N["username"]);
-            PlayerPrefs.SetString("SavedPassword", N["password"]);
+            PlayerPrefs.SetString("email", N["username"]);
+            PlayerPrefs.SetString("password", N["password"]);
 
             CommonFunctions.Instance.SaveCredentailLogin(N["username"], N["password"]);
             // CurrentGameTable is set before CurrentGameMode. Its setter runs while the mode is

@@ -12,12 +12,6 @@ namespace TorriVik.JalmeLin
 {
     public partial class GameManager : NetworkBehaviour
     {
-        /// <summary>
-        /// Server-side coroutine for the GAME_END state. It settles the round (rejoin, split or
-        /// pool eliminations), then loops until InitNewRoundState moves the state on. The IDs
-        /// collected in winningPlayer and losingPlayer are reused as scratch lists for several
-        /// different groups, so a list's name does not always match what it holds.
-        /// </summary>
         // Started by ShowWinnerServer once the results are out: after the delay, the round is settled and
         // the table is reset for the next deal or game.
         IEnumerator ResetGameServer(int delay)
@@ -32,6 +26,12 @@ namespace TorriVik.JalmeLin
             yield return LoserSequence();
         }
 
+        /// <summary>
+        /// Server-side coroutine for the GAME_END state. It settles the round (rejoin, split or
+        /// pool eliminations), then loops until InitNewRoundState moves the state on. The IDs
+        /// collected in winningPlayer and losingPlayer are reused as scratch lists for several
+        /// different groups, so a list's name does not always match what it holds.
+        /// </summary>
         private IEnumerator GameEndSequence()
         {
             List<string> winningPlayer = new List<string>();

@@ -179,7 +179,7 @@ namespace TorriVik.JalmeLin
             {
                 ProfileAmount.text = CommonFunctions.Instance.GetAmountAbreviation(GameController.Instance.CurrentPlayerData.GetGoldVal(), true);
             }
-            // Submit is enabled only when the overall status still accepts documents: BLANK or
+            // Submit is enabled only when the overall status still accepts documents: NOT_UPLOADED or
             // REUPLOAD.
             submitBtn.interactable = GameController.Instance.CurrentPlayerData.GetKYCStatus() == KYCStatusState.NOT_UPLOADED || GameController.Instance.CurrentPlayerData.GetKYCStatus() == KYCStatusState.REUPLOAD;
 
@@ -191,7 +191,7 @@ namespace TorriVik.JalmeLin
 
 
             // Rebuilds each card's row from the stored details. A card in any status other than
-            // BLANK or REUPLOAD is locked and marked done, so submit skips its checks and upload.
+            // NOT_UPLOADED or REUPLOAD is locked and marked done, so submit skips its checks and upload.
             KYCDetailsModel[] mList = GameController.Instance.CurrentPlayerData.GetKYCDetails();
             Debug.Log(mList.Length + "TOTAL MODELS");
             foreach (var item in mList)

@@ -39,7 +39,7 @@ namespace TorriVik.JalmeLin
 
                     foreach (CardData data in GameManager.instance.gameState.players[0].currentCards)
                     {
-                        // Rank 0 or an UNKOWN suit marks an empty slot and is skipped.
+                        // Rank 0 or a None suit marks an empty slot and is skipped.
                         if (data.rankCard != 0 && data.suitCard != CardSuit.None)
                         {
                             if (cards.Exists(x => x.rankCard == data.rankCard && x.suitCard == data.suitCard))
