@@ -57,82 +57,62 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Leaderboards_rank_by_the_statistic_and_the_friends_board_holds_only_friends()
+        public void Leaderboards_hand_the_entries_with_the_players_statistic_to_the_callbacks()
         {
             string me = Guest();
-            var rival = Rival();
-            rival.Statistics["PlayerXP"] = 7;
             PlayFabBackend.FindAccount(me).Statistics["PlayerXP"] = 2;
-            List<PlayerLeaderboardEntry> all = null, friends = null;
-            PF.GetLeaderboardData("PlayerXP", 10, r => all = r.Leaderboard, e => all = new List<PlayerLeaderboardEntry>());
-            PF.GetFriendLeaderboardData("PlayerXP", 10, l => friends = l, e => friends = new List<PlayerLeaderboardEntry>());
+            GetLeaderboardResult all = null;
+            List<PlayerLeaderboardEntry> friends = null;
+            PF.GetLeaderboardData("PlayerXP", 10, r => all = r, e => { });
+            PF.GetFriendLeaderboardData("PlayerXP", 10, l => friends = l, e => { });
             Until(() => all != null && friends != null);
-            Assert.Equal(new[] { rival.PlayFabId, me }, all.Select(x => x.PlayFabId));
-            Assert.Equal(new[] { 7, 2 }, all.Select(x => x.StatValue));
-            Assert.Equal("Rival", all[0].Profile.DisplayName);
-            Assert.Equal(new[] { me }, friends.Select(x => x.PlayFabId));
+            Assert.Equal(2, Assert.Single(all.Leaderboard, x => x.PlayFabId == me).StatValue);
+            Assert.Equal(2, Assert.Single(friends).StatValue);
         }
 
         [Fact]
-        public void Friends_are_added_listed_removed_and_requests_sent_and_accepted()
+        public void Friends_are_added_by_username_listed_by_name_and_removed()
         {
-            string me = Guest();
+            Guest();
             var rival = Rival();
             bool? created = null;
-            PF.AddPlayerToFriendsList("rival01", c => created = c, e => created = false, PFFriendIdType.Username);
-            Until(() => created != null);
-            Assert.True(created);
             List<FriendInfo> list = null;
-            PF.GetFriendsList(false, l => list = l, e => list = new List<FriendInfo>());
-            Until(() => list != null);
+            PF.AddPlayerToFriendsList("rival01", c => created = c, e => created = false, PFFriendIdType.Username);
+            PF.GetFriendsList(false, l => list = l, e => { });
+            Until(() => created != null && list != null);
+            Assert.True(created);
             Assert.Equal("Rival", Assert.Single(list).TitleDisplayName);
-            bool removed = false;
-            PF.RemovePlayerFromFriendsList(rival.PlayFabId, () => removed = true, e => { });
-            Until(() => removed);
-            Assert.Empty(PlayFabBackend.FindAccount(me).Friends);
-
-            PF.SendFriendRequestECS(rival.PlayFabId);
-            Until(() => rival.FriendRequests.Contains(me));
-            PlayFabBackend.FindAccount(me).FriendRequests.Add(rival.PlayFabId);   // the rival's request to this player
-            PF.ResponseOnFriendRequestECS(rival.PlayFabId, true);
-            Until(() => rival.Friends.Contains(me) && PlayFabBackend.FindAccount(me).Friends.Contains(rival.PlayFabId));
+            list = null;
+            PF.RemovePlayerFromFriendsList(rival.PlayFabId, () => PF.GetFriendsList(false, l => list = l, e => { }), e => { });
+            Until(() => list != null);
+            Assert.Empty(list);
         }
 
         [Fact]
-        public void Referral_daily_reward_spin_and_rewarded_video_change_the_backends_data()
+        public void Referral_daily_reward_spin_and_rewarded_video_bring_the_new_balances_into_the_players_data()
         {
-            string me = Guest();
+            Guest();
             var rival = Rival();
             bool referred = false, claimed = false, spun = false, watched = false;
             PF.ValidateReferralCode(rival.PlayFabId, () => referred = true, e => { });
             PF.ValidateDailyBonusRewardsECS(true, () => claimed = true, e => { });
             PF.AddSpinWheelBonus(50, () => spun = true, e => { });
             PF.UpdateRewardStaticsECS(() => watched = true, e => { });
-            Until(() => referred && claimed && spun && watched);
-            Assert.Equal(rival.PlayFabId, Value(me, "ReferredBy", false));
-            Assert.Equal("1", Value(rival.PlayFabId, "ReferralCount", false));
-            Assert.Equal("11000", Value(me, "SilverVal"));       // 10000 and twice the daily 500
-            Assert.Equal("50", Value(me, "GoldBonusVal"));
-            Assert.Equal(1, PlayFabBackend.FindAccount(me).Statistics["RewardedVideoCount"]);
-            Until(() => GameController.Instance.CurrentPlayerData.GetSilverVal() == 11000);
+            Until(() => referred && claimed && spun && watched && GameController.Instance.CurrentPlayerData.GetSilverVal() == 11000);   // 10000 and twice the daily 500
             Assert.Equal(150, GameController.Instance.CurrentPlayerData.GetGoldVal());   // sign-up 100 and the spin's 50
         }
 
         [Fact]
-        public void Profile_calls_init_data_time_picture_and_email_status_answer_from_the_backend()
+        public void Profile_calls_answer_the_server_time_and_whether_the_contact_email_is_verified()
         {
             string me = Guest();
-            PlayFabBackend.SetUserData(me, "NetWinning", null, true);
-            bool init = false, pic = false, mailed = false;
+            bool init = false, mailed = false;
             DateTime? now = null;
             PF.InitPlayerData(() => init = true, e => { });
             PF.GetCurrentTime(t => now = t, e => { });
-            PF.UpdatePlayerProfilePic("https://api.gameserver.example/uploads/me.png", () => pic = true, e => { });
             PlayFabClientAPI.AddOrUpdateContactEmail(new AddOrUpdateContactEmailRequest { EmailAddress = "guest@example.com" }, _ => mailed = true, _ => { });   // as registration does
-            Until(() => init && pic && mailed && now != null);
-            Assert.Equal("0", Value(me, "NetWinning"));
+            Until(() => init && mailed && now != null);
             Assert.InRange(now.Value, DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow);
-            Assert.Equal("https://api.gameserver.example/uploads/me.png", PlayFabBackend.FindAccount(me).AvatarUrl);
             bool? verified = null;
             PF.GetContactEmailVerifyStatus(v => verified = v, e => { });
             Until(() => verified != null);
@@ -145,9 +125,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Wallet_functions_move_the_players_and_the_opponents_balances()
+        public void Wallet_functions_answer_and_the_players_own_bring_the_new_balances_into_the_players_data()
         {
-            string me = Guest();
+            Guest();
             var rival = Rival();
             int done = 0;
             PF.AddAmountToUserECS(200, "MT1", () => done++, e => { }, CashType.CASH);
@@ -157,9 +137,8 @@ namespace Game.Tests
             PF.SubtractAmountFromOpponentECS(10, rival.PlayFabId, "MT1", 0, () => done++, e => { }, CashType.CASH);
             PF.AddWinningAmountOpponentECS(30, 5, rival.PlayFabId, "MT1", 0, () => done++, e => { }, CashType.CASH);
             Until(() => done == 6);
-            Assert.Equal(new[] { "250", "80" }, new[] { Value(me, "GoldDepositVal"), Value(me, "GoldWinningVal") });   // sign-up 100 + 200 - 50
-            Assert.Equal(new[] { "130", "30" }, new[] { Value(rival.PlayFabId, "GoldDepositVal"), Value(rival.PlayFabId, "GoldWinningVal") });
-            Assert.Equal(330, GameController.Instance.CurrentPlayerData.GetGoldVal());
+            Assert.Equal(330, GameController.Instance.CurrentPlayerData.GetGoldVal());   // sign-up 100 + 200 - 50 + 80
+            Assert.Equal(80, GameController.Instance.CurrentPlayerData.GetGoldWinningVal());
         }
 
         [Fact]

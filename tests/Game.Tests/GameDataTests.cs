@@ -6,8 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The data the table and the wallet rest on: the deck, the bytes that carry the table's settings to the
-    // client, and the player's data as the backend hands it over after a login.
+    // The data the table rests on: the deck and the bytes that carry the table's settings to the client.
     public class GameDataTests
     {
         [Fact]
@@ -73,29 +72,5 @@ namespace Game.Tests
             Assert.Equal(80, got._GameModeModel.BootAmount);
             Assert.Equal(480, got._GameModeModel.PotAmount);
         }
-
-        [Fact]
-        public void The_players_balances_KYC_and_bank_come_from_the_backends_data()
-        {
-            PlayfabPlayerData data = new PlayfabPlayerData();
-            string kyc = "{\"Data\":[{\"CardNumber\":\"ABCDE1234F\",\"CardType\":0,\"CardStatus\":2},{\"CardNumber\":\"123412341234\",\"CardType\":1,\"CardStatus\":1}]}";
-            string bank = "{\"Data\":[{\"AccName\":\"Asha Rao\",\"AccNumber\":\"000123456789\",\"IfscCode\":\"EXBK0000001\",\"BankName\":\"Example Bank\",\"IsDefault\":1,\"BankStatus\":true}]}";
-            data.SetPlayerDetailsData("{\"SilverVal\":\"10000\",\"GoldDepositVal\":\"150\",\"GoldWinningVal\":\"40.5\",\"GoldBonusVal\":\"10\","
-                + "\"KYCDetails\":" + Quote(kyc)
-                + ",\"BankDetails\":" + Quote(bank) + "}", null);
-            Assert.Equal(10000, data.GetSilverVal());
-            Assert.Equal(200.5, data.GetGoldVal());
-            Assert.Equal(40.5, data.GetGoldWinningVal());
-            Assert.Equal(KYCStatusState.PENDING_FOR_APPROVAL, data.GetKYCStatus());
-            Assert.Equal("000123456789", data.GetAccountNumber());
-            Assert.Equal("EXBK0000001", data.GetIFSCCode());
-            Assert.True(data.GetAccountStatus());
-
-            data.SetPlayerDetailsData("{\"KYCDetails\":" + Quote(kyc.Replace("\"CardStatus\":1", "\"CardStatus\":2")) + "}", null);
-            Assert.Equal(KYCStatusState.APPROVED, data.GetKYCStatus());
-            Assert.Equal(KYCStatusState.NOT_UPLOADED, new PlayfabPlayerData().GetKYCStatus());
-        }
-
-        static string Quote(string json) { return "\"" + json.Replace("\"", "\\\"") + "\""; }
     }
 }

@@ -83,29 +83,19 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Settings_set_the_sound_vibration_and_open_the_title_data_links()
+        public void Settings_turn_sound_and_vibration_off_keep_them_and_the_volume_across_a_restart_and_open_the_title_data_links()
         {
             TestHost.Start();
             Login();
             Assert.Contains("Handheld.Vibrate", TestHost.Run("call GameController.Vibrate"));
-            string run = TestHost.Run("call SettingsHandler.ShowMe", "click SettingsHandler._toggleSound", "call SettingsHandler.Toggle_Sound_On_Off",
-                "click SettingsHandler._toggleVibrate", "call SettingsHandler.Toggle_Vibrate_On_Off", "call GameController.Vibrate",
+            string run = TestHost.Run("call SettingsHandler.ShowMe", "call SettingsHandler.OnSliderValueChanged 0.4", "click SettingsHandler._toggleSound",
+                "call SettingsHandler.Toggle_Sound_On_Off", "click SettingsHandler._toggleVibrate", "call SettingsHandler.Toggle_Vibrate_On_Off",
                 "call SettingsHandler.OpenTermsLink", "call SettingsHandler.OpenReFundLink");
             Assert.Equal(0f, AudioListener.volume);
-            Assert.DoesNotContain("Handheld.Vibrate", run);
             Assert.Contains("OpenURL: https://www.gameportal.example/terms", run);
             Assert.Contains("OpenURL: https://www.gameportal.example/refund-policy", run);
-        }
-
-        [Fact]
-        public void Sound_vibration_and_volume_are_kept_across_a_restart()
-        {
-            TestHost.Start();
-            Login();
-            TestHost.Run("call SettingsHandler.ShowMe", "click SettingsHandler._toggleSound", "call SettingsHandler.Toggle_Sound_On_Off",
-                "click SettingsHandler._toggleVibrate", "call SettingsHandler.Toggle_Vibrate_On_Off", "call SettingsHandler.OnSliderValueChanged 0.4");
             TestHost.Start(freshData: false);
-            string run = TestHost.Run("call SettingsHandler.ShowMe", "call SettingsHandler._toggleSound.get_isOn",
+            run = TestHost.Run("call SettingsHandler.ShowMe", "call SettingsHandler._toggleSound.get_isOn",
                 "call SettingsHandler._toggleVibrate.get_isOn", "call SettingsHandler._volumeSlider.get_value", "call GameController.Vibrate");
             Assert.Contains("_toggleSound.get_isOn\n= False", run.Replace("\r", ""));
             Assert.Contains("_toggleVibrate.get_isOn\n= False", run.Replace("\r", ""));

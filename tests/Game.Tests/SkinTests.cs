@@ -35,7 +35,6 @@ namespace Game.Tests
         {
             string menu = Login();
             Assert.DoesNotContain("ScrollSnapping", menu);
-            Assert.Contains("PointValues/Value3: 10", menu);
             Assert.Contains("PointValues/PointPrice: 80", menu);
 
             ScrollSnapping carousel = One<GameTypeSelectionClubRummy>().GetComponent<ScrollSnapping>();

@@ -168,7 +168,11 @@ namespace Game.Tests
             Assert.Contains("DiscardCards0/mCardRankTxt:", TestHost.Run("call DiscardCardList.onPlayerChange 0", "show",
                 "call DiscardCardList.onPlayerChange 1", "show", "call DiscardCardList.onPlayerChange 2", "show"));   // the open card's seat
             Assert.Contains("GameTitle: Point Rummy", shown);
-            Assert.Contains("Alert", Actions(guest));
+            Newtonsoft.Json.Linq.JObject report = Newtonsoft.Json.Linq.JObject.Parse(Assert.Single(Logs("Alert")));   // the report: the screen and the table
+            Assert.Equal(CommonFunctions.Instance.screenBase64, (string)report["screenshot"]);
+            Assert.NotEmpty((string)report["screenshot"]);
+            Assert.Contains(MatchOf(guest).Token, (string)report["gameState"]);
+            Assert.Contains(report["players"], p => ((string)p).Contains(guest));
             Assert.Contains("buy-in amount has been locked", TestHost.Run("call RummyGameUIHandler.ExitGame", "show"));
             Assert.Contains("alertMessage: Previous game not found", TestHost.Run("call AlertPopuphandler.CloseAlert", "call GameHUD.SwithTable", "wait 2", "show"));
         }
