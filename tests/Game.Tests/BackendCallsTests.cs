@@ -71,21 +71,24 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Friends_are_added_by_username_listed_by_name_and_removed()
+        public void Friends_come_from_an_accepted_request_are_listed_by_name_removed_and_added_by_username()
         {
-            Guest();
+            string me = Guest();
             var rival = Rival();
-            bool? created = null;
             List<FriendInfo> list = null;
-            PF.AddPlayerToFriendsList("rival01", c => created = c, e => created = false, PFFriendIdType.Username);
+            PlayFabBackend.FindAccount(me).FriendRequests.Add(rival.PlayFabId);   // the rival's request to this player
+            PF.ResponseOnFriendRequestECS(rival.PlayFabId, true);
             PF.GetFriendsList(false, l => list = l, e => { });
-            Until(() => created != null && list != null);
-            Assert.True(created);
+            Until(() => list != null);
             Assert.Equal("Rival", Assert.Single(list).TitleDisplayName);
             list = null;
             PF.RemovePlayerFromFriendsList(rival.PlayFabId, () => PF.GetFriendsList(false, l => list = l, e => { }), e => { });
             Until(() => list != null);
             Assert.Empty(list);
+            bool? created = null;
+            PF.AddPlayerToFriendsList("rival01", c => created = c, e => created = false, PFFriendIdType.Username);
+            Until(() => created != null);
+            Assert.True(created);
         }
 
         [Fact]
