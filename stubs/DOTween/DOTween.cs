@@ -29,15 +29,6 @@ namespace DG.Tweening
             return n;
         }
 
-        public static int KillAll(bool complete = false)
-        {
-            int n = 0;
-            foreach (var t in tweens.ToArray())
-                if (!t.killed && t.parent == null) { t.DoKill(complete); n++; }
-            tweens.Clear();
-            return n;
-        }
-
         internal static void Register(Tween t)
         {
             DropAfterReset();

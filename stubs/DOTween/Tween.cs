@@ -118,7 +118,6 @@ namespace DG.Tweening.Core
     public class TweenerCore<T1, T2, TPlugOptions> : Tweener where TPlugOptions : struct
     {
         public T2 startValue, endValue;
-        public TPlugOptions plugOptions;
         internal readonly Func<T2> read;
         internal readonly Action<T2> write;
         readonly Func<T2, T2, float, T2> lerp;

@@ -93,12 +93,6 @@ namespace Mirror
 }
 
 // Namespaces that src imports (GameManager.9.cs) but takes nothing from.
-namespace Mirror.SimpleWeb
-{
-    static class SimpleWebPlaceholder { }
-}
+namespace Mirror.SimpleWeb { }
 
-namespace Mirror.Authenticators
-{
-    static class AuthenticatorsPlaceholder { }
-}
+namespace Mirror.Authenticators { }

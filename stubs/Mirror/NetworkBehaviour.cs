@@ -14,8 +14,6 @@ namespace Mirror
         public uint netId { get; internal set; }
         public bool isServer { get; internal set; }
         public bool isClient { get; internal set; }
-        public bool isLocalPlayer { get; internal set; }
-        public bool isServerOnly { get { return isServer && !isClient; } }
         public bool isClientOnly { get { return isClient && !isServer; } }
         public NetworkConnectionToClient connectionToClient { get; internal set; }
 
@@ -34,7 +32,7 @@ namespace Mirror
         internal void ClearState()
         {
             netId = 0;
-            isServer = isClient = isLocalPlayer = false;
+            isServer = isClient = false;
             connectionToClient = null;
         }
 
@@ -64,10 +62,7 @@ namespace Mirror
         public uint netId { get { return netIdentity != null ? netIdentity.netId : 0; } }
         public bool isServer { get { return netIdentity != null && netIdentity.isServer; } }
         public bool isClient { get { return netIdentity != null && netIdentity.isClient; } }
-        public bool isLocalPlayer { get { return netIdentity != null && netIdentity.isLocalPlayer; } }
-        public bool isServerOnly { get { return netIdentity != null && netIdentity.isServerOnly; } }
         public bool isClientOnly { get { return netIdentity != null && netIdentity.isClientOnly; } }
-        public NetworkConnectionToClient connectionToClient { get { return netIdentity != null ? netIdentity.connectionToClient : null; } }
 
         internal int ComponentIndex { get { return Array.IndexOf(netIdentity.NetworkBehaviours, this); } }
 
@@ -236,10 +231,10 @@ namespace Mirror
     }
 
     [AttributeUsage(AttributeTargets.Method)]
-    public class CommandAttribute : Attribute { public bool requiresAuthority = true; }
+    public class CommandAttribute : Attribute { }
 
     [AttributeUsage(AttributeTargets.Method)]
-    public class ClientRpcAttribute : Attribute { public bool includeOwner = true; }
+    public class ClientRpcAttribute : Attribute { }
 
     [AttributeUsage(AttributeTargets.Method)]
     public class TargetRpcAttribute : Attribute { }

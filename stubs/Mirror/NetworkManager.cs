@@ -9,33 +9,20 @@ namespace Mirror
     public class NetworkConnection
     {
         public readonly int connectionId;
-        public bool isReady;
         public NetworkIdentity identity { get; internal set; }
 
         internal NetworkConnection(int connectionId) { this.connectionId = connectionId; }
-
-        public virtual string address { get { return "localhost"; } }
-        public virtual void Disconnect() { }
     }
 
     public class NetworkConnectionToClient : NetworkConnection
     {
         internal NetworkConnectionToClient(int connectionId) : base(connectionId) { }
-        public override void Disconnect() { NetworkServer.RemoveConnection(this); }
     }
 
     // The server's side of the host client's connection.
     public class LocalConnectionToClient : NetworkConnectionToClient
     {
         internal LocalConnectionToClient() : base(0) { }
-        public override void Disconnect() { NetworkClient.Disconnect(); }
-    }
-
-    public class NetworkConnectionToServer : NetworkConnection
-    {
-        internal NetworkConnectionToServer() : base(0) { }
-        public override string address { get { return NetworkManager.singleton != null ? NetworkManager.singleton.networkAddress : "localhost"; } }
-        public override void Disconnect() { NetworkClient.Disconnect(); }
     }
 
     public class NetworkManager : MonoBehaviour
@@ -43,8 +30,6 @@ namespace Mirror
         public static NetworkManager singleton;
 
         public GameObject playerPrefab;
-        public string networkAddress = "localhost";
-        public int maxConnections = 100;
 
         public virtual void Awake() { singleton = this; }
 
@@ -58,7 +43,6 @@ namespace Mirror
 
         public void StartServer() { NetworkServer.Listen(); }
         public void StartClient() { NetworkClient.Connect(); }
-        public void StartHost() { StartServer(); StartClient(); }
         public void StopHost() { StopClient(); StopServer(); }
         public void StopClient() { NetworkClient.Shutdown(); }
         public void StopServer() { NetworkServer.Shutdown(); }
@@ -157,7 +141,6 @@ namespace Mirror
             identity.ForEachBehaviour(b => b.OnStartClient());
             if (localConnection != null && ReferenceEquals(localConnection.identity, identity))
             {
-                identity.isLocalPlayer = true;
                 NetworkClient.localPlayer = identity;
                 identity.ForEachBehaviour(b => b.OnStartLocalPlayer());
             }
@@ -193,7 +176,6 @@ namespace Mirror
             }
             NetworkIdentity identity = player.GetComponent<NetworkIdentity>() ?? player.AddComponent<NetworkIdentity>();
             conn.identity = identity;
-            conn.isReady = true;
             Spawn(player, conn);
             return true;
         }
@@ -212,16 +194,13 @@ namespace Mirror
             foreach (NetworkIdentity identity in new List<NetworkIdentity>(spawned.Values))
                 if (identity != null && ReferenceEquals(identity.connectionToClient, conn)) Destroy(identity.gameObject);
             conn.identity = null;
-            conn.isReady = false;
         }
     }
 
     public static class NetworkClient
     {
-        public static bool active { get; private set; }
         public static bool isConnected { get; private set; }
         public static bool ready { get; private set; }
-        public static NetworkConnection connection { get; private set; }
         public static NetworkIdentity localPlayer { get; internal set; }
 
         // Connects to the server of this process, and marks the client ready as the NetworkManager does on connect.
@@ -233,8 +212,6 @@ namespace Mirror
                 Debug.LogWarning("Client could not connect: no server is running.");
                 return;
             }
-            active = true;
-            connection = new NetworkConnectionToServer();
             NetworkServer.AddLocalConnection();
             isConnected = true;
             NetworkTime.SendPing();
@@ -251,8 +228,6 @@ namespace Mirror
             }
             if (ready) return true;
             ready = true;
-            connection.isReady = true;
-            NetworkServer.localConnection.isReady = true;
             foreach (NetworkIdentity identity in new List<NetworkIdentity>(NetworkServer.spawned.Values))
                 if (identity != null && !identity.isClient && NetworkServer.IsSpawned(identity)) NetworkServer.ShowToHostClient(identity);
             return true;
@@ -285,17 +260,13 @@ namespace Mirror
             {
                 if (identity == null) continue;
                 identity.isClient = false;
-                identity.isLocalPlayer = false;
             }
             localPlayer = null;
-            connection.isReady = false;
-            connection = null;
         }
 
         public static void Shutdown()
         {
             Disconnect();
-            active = false;
         }
     }
 }

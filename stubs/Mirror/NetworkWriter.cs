@@ -75,8 +75,6 @@ namespace Mirror
             Buffer.BlockCopy(buffer, 0, data, 0, Position);
             return data;
         }
-
-        public ArraySegment<byte> ToArraySegment() { return new ArraySegment<byte>(buffer, 0, Position); }
     }
 
     public class NetworkReader

@@ -31,7 +31,6 @@ namespace PlayFab.CloudScriptModels
         public string FunctionName;
         // The function's answer as the SDK hands it over: a PlayFab.Json.JsonObject (ToString gives its JSON).
         public object FunctionResult;
-        public bool? FunctionResultTooLarge;
         public FunctionExecutionError Error;
         public int ExecutionTimeMilliseconds;
     }

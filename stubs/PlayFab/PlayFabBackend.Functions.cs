@@ -287,12 +287,6 @@ namespace PlayFab
         // ---- bots and rooms of the table server ----
         static readonly Dictionary<string, List<string>> rooms = new Dictionary<string, List<string>>();
 
-        /// <summary>The players of a room the table server reported (RoomCreateECS, AddPlayerToRoomECS, ...); null when there is none.</summary>
-        public static List<string> RoomPlayers(string roomName)
-        {
-            lock (gate) return rooms.TryGetValue(roomName ?? "", out var players) ? players.ToList() : null;
-        }
-
         // A bot from title data BotNames that is not yet at the table (botList holds the ids there).
         static JToken GetABot(Account a, JObject p)
         {

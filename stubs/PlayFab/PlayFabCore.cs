@@ -23,8 +23,6 @@ namespace PlayFab
         public string EntityId;
         public string EntityType;
 
-        public bool IsClientLoggedIn() { return !string.IsNullOrEmpty(ClientSessionTicket); }
-
         public void ForgetAllCredentials()
         {
             ClientSessionTicket = PlayFabId = EntityToken = EntityId = EntityType = null;
@@ -81,8 +79,6 @@ namespace PlayFab
 
     public interface ISerializerPlugin : IPlayFabPlugin
     {
-        string SerializeObject(object json);
-        T DeserializeObject<T>(string json);
         object DeserializeObject(string json);
     }
 
@@ -126,10 +122,6 @@ namespace PlayFab.Json
 
     internal class NewtonsoftSerializerPlugin : ISerializerPlugin
     {
-        public string SerializeObject(object json) { return SharedModels.PlayFabBaseModel.Serialize(json); }
-
-        public T DeserializeObject<T>(string json) { return JsonConvert.DeserializeObject<T>(json, SharedModels.PlayFabBaseModel.Settings); }
-
         public object DeserializeObject(string json)
         {
             var reader = new JsonTextReader(new System.IO.StringReader(json)) { DateParseHandling = DateParseHandling.None };
@@ -189,8 +181,5 @@ namespace PlayFab.SharedModels
     }
 }
 
-namespace PlayFab.AuthenticationModels
-{
-    // Imported by MirrorManger.cs; nothing in it is used.
-    internal class AuthenticationModelsPlaceholder { }
-}
+// Imported by MirrorManger.cs; nothing in it is used.
+namespace PlayFab.AuthenticationModels { }

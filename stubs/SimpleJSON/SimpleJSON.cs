@@ -21,16 +21,12 @@ namespace SimpleJSON
         public virtual void Add(string aKey, JSONNode aItem) { }
         public virtual void Add(JSONNode aItem) { Add("", aItem); }
         public virtual JSONNode Remove(string aKey) { return null; }
-        public virtual JSONNode Remove(int aIndex) { return null; }
         public virtual bool HasKey(string aKey) { return false; }
 
         internal virtual IEnumerable<KeyValuePair<string, JSONNode>> Pairs() { yield break; }
 
         public IEnumerable<KeyValuePair<string, JSONNode>> Linq { get { return Pairs(); } }
         public IEnumerator<KeyValuePair<string, JSONNode>> GetEnumerator() { return Pairs().GetEnumerator(); }
-        public IEnumerable<JSONNode> Children { get { foreach (var kv in Pairs()) yield return kv.Value; } }
-        public IEnumerable<JSONNode> Values { get { return Children; } }
-        public IEnumerable<string> Keys { get { foreach (var kv in Pairs()) yield return kv.Key; } }
 
         public virtual double AsDouble
         {
@@ -40,16 +36,7 @@ namespace SimpleJSON
                 return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? d : 0.0;
             }
         }
-        public virtual long AsLong
-        {
-            get
-            {
-                long l;
-                return long.TryParse(Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out l) ? l : (long)AsDouble;
-            }
-        }
         public int AsInt { get { return (int)AsDouble; } }
-        public float AsFloat { get { return (float)AsDouble; } }
         public virtual bool AsBool
         {
             get
@@ -58,20 +45,11 @@ namespace SimpleJSON
                 return bool.TryParse(Value, out b) ? b : !string.IsNullOrEmpty(Value);
             }
         }
-        public JSONArray AsArray { get { return this as JSONArray; } }
-        public JSONObject AsObject { get { return this as JSONObject; } }
 
         public override string ToString()
         {
             var sb = new StringBuilder();
             WriteTo(sb, 0, 0, JSONTextMode.Compact);
-            return sb.ToString();
-        }
-
-        public virtual string ToString(int aIndent)
-        {
-            var sb = new StringBuilder();
-            WriteTo(sb, aIndent, 0, JSONTextMode.Indent);
             return sb.ToString();
         }
 
@@ -87,15 +65,9 @@ namespace SimpleJSON
             if (IsMissing(d)) return null;
             return d is JSONObject || d is JSONArray ? d.ToString() : d.Value;
         }
-        public static implicit operator JSONNode(double n) { return new JSONNumber(n); }
         public static implicit operator double(JSONNode d) { return IsMissing(d) ? 0.0 : d.AsDouble; }
-        public static implicit operator JSONNode(float n) { return new JSONNumber(n); }
-        public static implicit operator float(JSONNode d) { return IsMissing(d) ? 0f : d.AsFloat; }
         public static implicit operator JSONNode(int n) { return new JSONNumber(n); }
         public static implicit operator int(JSONNode d) { return IsMissing(d) ? 0 : d.AsInt; }
-        public static implicit operator JSONNode(long n) { return new JSONNumber(n); }
-        public static implicit operator long(JSONNode d) { return IsMissing(d) ? 0L : d.AsLong; }
-        public static implicit operator JSONNode(bool b) { return new JSONBool(b); }
         public static implicit operator bool(JSONNode d) { return !IsMissing(d) && d.AsBool; }
         public static implicit operator JSONNode(KeyValuePair<string, JSONNode> kv) { return kv.Value; }
 
@@ -223,11 +195,6 @@ namespace SimpleJSON
             return n;
         }
 
-        public override JSONNode Remove(int aIndex)
-        {
-            return aIndex >= 0 && aIndex < order.Count ? Remove(order[aIndex]) : null;
-        }
-
         public override bool HasKey(string aKey) { return aKey != null && dict.ContainsKey(aKey); }
 
         internal override IEnumerable<KeyValuePair<string, JSONNode>> Pairs()
@@ -275,14 +242,6 @@ namespace SimpleJSON
 
         public override void Add(string aKey, JSONNode aItem) { list.Add(IsMissing(aItem) ? new JSONNull() : aItem); }
 
-        public override JSONNode Remove(int aIndex)
-        {
-            if (aIndex < 0 || aIndex >= list.Count) return null;
-            JSONNode n = list[aIndex];
-            list.RemoveAt(aIndex);
-            return n;
-        }
-
         internal override IEnumerable<KeyValuePair<string, JSONNode>> Pairs()
         {
             foreach (var n in list.ToArray()) yield return new KeyValuePair<string, JSONNode>(string.Empty, n);
@@ -315,7 +274,6 @@ namespace SimpleJSON
         double data;
         public JSONNumber(double aData) { data = aData; }
         public override double AsDouble { get { return data; } }
-        public override long AsLong { get { return (long)data; } }
         public override bool AsBool { get { return data != 0; } }
         public override string Value
         {

@@ -36,7 +36,6 @@ namespace TMPro
         public OnValidateInput onValidateInput { get; set; }
 
         public ContentType contentType { get { return m_ContentType; } set { m_ContentType = value; } }
-        public int characterLimit { get { return m_CharacterLimit; } set { m_CharacterLimit = Math.Max(0, value); } }
         public int stringPosition { get; set; }
 
         public string text

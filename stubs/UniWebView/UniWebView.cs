@@ -22,14 +22,12 @@ public class UniWebView : MonoBehaviour
     public event ShouldCloseDelegate OnShouldClose;
 
     public Rect Frame { get; set; }
-    public bool Visible { get; private set; }
-    bool showSpinner, closed;
+    bool closed;
 
-    public void SetShowSpinnerWhileLoading(bool flag) { showSpinner = flag; }
+    public void SetShowSpinnerWhileLoading(bool flag) { }
 
     public bool Show(bool fade = false, UniWebViewTransitionEdge edge = UniWebViewTransitionEdge.None, float duration = 0.4f, Action completionHandler = null)
     {
-        Visible = true;
         if (completionHandler != null) completionHandler();
         return true;
     }
@@ -59,7 +57,7 @@ public class UniWebView : MonoBehaviour
     public bool PressBack()
     {
         bool close = OnShouldClose == null || OnShouldClose(this);
-        if (close && this != null) { Visible = false; closed = true; }
+        if (close && this != null) closed = true;
         return close;
     }
 
@@ -86,17 +84,13 @@ public class UniWebView : MonoBehaviour
 // A message sent by a page by navigating to scheme://path?key=value&...
 public struct UniWebViewMessage
 {
-    public string RawMessage { get; private set; }
-    public string Scheme { get; private set; }
     public string Path { get; private set; }
     public Dictionary<string, string> Args { get; private set; }
 
     public UniWebViewMessage(string rawMessage) : this()
     {
-        RawMessage = rawMessage;
         Args = new Dictionary<string, string>();
         int cut = rawMessage.IndexOf("://", StringComparison.Ordinal);
-        Scheme = cut >= 0 ? rawMessage.Substring(0, cut) : "";
         string rest = cut >= 0 ? rawMessage.Substring(cut + 3) : rawMessage;
         int q = rest.IndexOf('?');
         Path = Uri.UnescapeDataString(q >= 0 ? rest.Substring(0, q) : rest);

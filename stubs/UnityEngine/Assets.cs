@@ -8,7 +8,6 @@ namespace UnityEngine
 {
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
@@ -24,7 +23,6 @@ namespace UnityEngine
         public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { data = bytes ?? new byte[0]; }
         public string text { get { return Encoding.UTF8.GetString(data); } }
-        public byte[] bytes { get { return (byte[])data.Clone(); } }
         public override string ToString() { return text; }
     }
 
@@ -35,15 +33,12 @@ namespace UnityEngine
         public virtual int height { get { return h; } set { h = value; } }
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-
     // A texture keeps its encoded bytes only; LoadImage reads the size from a PNG or JPEG header.
     public class Texture2D : Texture
     {
         byte[] encoded;
 
         public Texture2D(int width, int height) { w = width; h = height; }
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { }
 
         public bool LoadImage(byte[] data) { return LoadImage(data, false); }
         public bool LoadImage(byte[] data, bool markNonReadable)
@@ -57,12 +52,7 @@ namespace UnityEngine
             return true;
         }
 
-        public void Apply() { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
-
         public byte[] EncodeToPNG() { return encoded != null ? (byte[])encoded.Clone() : BlankPng(); }
-        public byte[] EncodeToJPG() { return EncodeToPNG(); }
-        public byte[] EncodeToJPG(int quality) { return EncodeToPNG(); }
 
         internal static bool ReadSize(byte[] d, out int width, out int height)
         {
@@ -100,32 +90,17 @@ namespace UnityEngine
         }
     }
 
-    public class RenderTexture : Texture
-    {
-        public RenderTexture(int width, int height, int depth) { w = width; h = height; }
-    }
-
     public sealed class Sprite : Object
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
-        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f)); } }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
             if (texture == null) throw new ArgumentNullException(nameof(texture));
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture.name };
+            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture.name };
         }
-    }
-
-    [Serializable]
-    public struct Bounds
-    {
-        public Vector3 center, size;
-        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-        public Vector3 extents { get { return size * 0.5f; } }
     }
 
     public sealed class Shader : Object
@@ -136,24 +111,15 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<string, object> properties = new Dictionary<string, object>();
-        public Shader shader { get; set; }
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 
-        public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
+        public Material(Shader shader) { name = shader != null ? shader.name : ""; }
         public Material(Material source)
         {
-            shader = source.shader;
             name = source.name;
             foreach (var kv in source.properties) properties[kv.Key] = kv.Value;
         }
 
         public void SetInt(string name, int value) { properties[name] = value; }
-        public int GetInt(string name) { object v; return properties.TryGetValue(name, out v) && v is int i ? i : 0; }
-        public void SetFloat(string name, float value) { properties[name] = value; }
-        public float GetFloat(string name) { object v; return properties.TryGetValue(name, out v) && v is float f ? f : 0f; }
-        public void SetColor(string name, Color value) { properties[name] = value; }
-        public Color GetColor(string name) { object v; return properties.TryGetValue(name, out v) && v is Color c ? c : Color.white; }
-        public bool HasProperty(string name) { return properties.ContainsKey(name); }
     }
 
     public sealed class AudioClip : Object
@@ -166,11 +132,7 @@ namespace UnityEngine
         double playingUntil = -1;
 
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
-        public bool mute { get; set; }
         public bool loop { get; set; }
-        public bool playOnAwake { get; set; } = true;
 
         // Plays for the clip's length in game time (forever when looping).
         public bool isPlaying
@@ -179,44 +141,20 @@ namespace UnityEngine
         }
 
         public void Play() { playingUntil = Time.timeAsDouble + (clip != null ? clip.length : 0f); }
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
-        public void Stop() { playingUntil = -1; }
-        public void Pause() { playingUntil = -1; }
     }
 
     public static class AudioListener
     {
         public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 
-    // Keeps the state it was last told to play and the parameters it was given.
+    // Nothing is drawn here, so playing a state changes nothing that the code reads.
     public sealed class Animator : Behaviour
     {
-        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-
-        public string currentState { get; private set; }
-        public float speed { get; set; } = 1f;
-
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { currentState = stateName; }
-        public void SetTrigger(string name) { parameters[name] = true; }
-        public void ResetTrigger(string name) { parameters.Remove(name); }
-        public void SetBool(string name, bool value) { parameters[name] = value; }
-        public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool b && b; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
-        public void SetFloat(string name, float value) { parameters[name] = value; }
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { }
     }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
-    public sealed class Canvas : Behaviour
-    {
-        public RenderMode renderMode { get; set; }
-        public int sortingOrder { get; set; }
-        public bool overrideSorting { get; set; }
-        public float scaleFactor { get; set; } = 1f;
-    }
+    public sealed class Canvas : Behaviour { }
 
     public sealed class CanvasGroup : Behaviour
     {
@@ -226,15 +164,12 @@ namespace UnityEngine
         public bool ignoreParentGroups { get; set; }
     }
 
-    public sealed class CanvasRenderer : Component { }
-
     // Resources: files in Resources.directory (when set) by name; otherwise a blank asset of the asked type, or null.
     public static class Resources
     {
         public static string directory { get; set; }
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
         public static Object Load(string path, Type systemTypeInstance)
         {
@@ -246,7 +181,6 @@ namespace UnityEngine
         }
 
         public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
         public static ResourceRequest LoadAsync(string path, Type type)
         {
             var request = new ResourceRequest();

@@ -18,18 +18,9 @@ namespace UnityEngine
             set { if (gameObjectRef != null) gameObjectRef.name = value; else base.name = value; }
         }
 
-        public string tag
-        {
-            get { return gameObjectRef.tag; }
-            set { gameObjectRef.tag = value; }
-        }
-
-        public bool CompareTag(string tag) { return gameObjectRef.CompareTag(tag); }
-
         public T GetComponent<T>() { return gameObjectRef.GetComponent<T>(); }
         public Component GetComponent(Type type) { return gameObjectRef.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObjectRef.GetComponents<T>(); }
-        public bool TryGetComponent<T>(out T component) { return gameObjectRef.TryGetComponent(out component); }
         public T GetComponentInChildren<T>() { return gameObjectRef.GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return gameObjectRef.GetComponentInChildren<T>(includeInactive); }
         public Component GetComponentInChildren(Type t, bool includeInactive = false) { return gameObjectRef.GetComponentInChildren(t, includeInactive); }
@@ -37,9 +28,7 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObjectRef.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return gameObjectRef.GetComponentInParent<T>(false); }
         public T GetComponentInParent<T>(bool includeInactive) { return gameObjectRef.GetComponentInParent<T>(includeInactive); }
-        public Component GetComponentInParent(Type t, bool includeInactive = false) { return gameObjectRef.GetComponentInParent(t, includeInactive); }
         public T[] GetComponentsInParent<T>(bool includeInactive = false) { return gameObjectRef.GetComponentsInParent<T>(includeInactive); }
-        public void SendMessage(string methodName, object value = null) { gameObjectRef.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component

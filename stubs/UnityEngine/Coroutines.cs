@@ -29,8 +29,6 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -78,32 +76,12 @@ namespace UnityEngine
 
     public class AsyncOperation : YieldInstruction
     {
-        Action<AsyncOperation> completedHandlers;
-
         public bool isDone { get; private set; }
-        public float progress { get; private set; }
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
-
-        public event Action<AsyncOperation> completed
-        {
-            add
-            {
-                if (isDone) value?.Invoke(this);
-                else completedHandlers += value;
-            }
-            remove { completedHandlers -= value; }
-        }
 
         // Called by the stand-in when the work is done.
         internal void Complete()
         {
-            if (isDone) return;
             isDone = true;
-            progress = 1f;
-            var handlers = completedHandlers;
-            completedHandlers = null;
-            handlers?.Invoke(this);
         }
     }
 

@@ -167,13 +167,6 @@ namespace UnityEngine
             if (result is IEnumerator routine && name == "Start" && !mb.destroyed) StartRoutine(mb, routine, null);
         }
 
-        internal static void SendMessageTo(MonoBehaviour mb, string methodName, object value)
-        {
-            MethodInfo m = FindMethod(mb.GetType(), methodName, value != null ? 1 : -1, false);
-            if (m == null) return;
-            Call(mb, m, m.GetParameters().Length == 1 ? new[] { value } : null);
-        }
-
         /// <summary>Raises OnApplicationFocus/OnApplicationPause/OnApplicationQuit style messages on every live behaviour.</summary>
         public static void SendApplicationMessage(string name, bool value)
         {
@@ -364,11 +357,6 @@ namespace UnityEngine
         internal static void CancelInvokes(MonoBehaviour owner, string methodName)
         {
             invokes.RemoveAll(e => ReferenceEquals(e.owner, owner) && (methodName == null || e.methodName == methodName));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            return invokes.Exists(e => ReferenceEquals(e.owner, owner) && (methodName == null || e.methodName == methodName));
         }
 
         static void RunInvokes()

@@ -10,8 +10,6 @@ namespace UnityEngine
         internal bool activeSelfFlag = true;
         readonly Transform ownTransform;
 
-        public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
 
         public GameObject() : this("New Game Object") { }
 
@@ -50,8 +48,6 @@ namespace UnityEngine
             activeSelfFlag = value;
             Engine.RefreshTree(this);
         }
-
-        public bool CompareTag(string tag) { return this.tag == tag; }
 
         // ---- components ----
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -110,11 +106,6 @@ namespace UnityEngine
             foreach (var c in components) if (!c.destroyed && c is T t) list.Add(t);
             return list.ToArray();
         }
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive)
@@ -127,7 +118,6 @@ namespace UnityEngine
             Collect(type, includeInactive, list, true);
             return list.Count > 0 ? list[0] : null;
         }
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<Component>();
@@ -176,46 +166,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public void SendMessage(string methodName, object value = null)
-        {
-            foreach (var c in components.ToArray())
-                if (c is MonoBehaviour mb && !mb.destroyed) Engine.SendMessageTo(mb, methodName, value);
-        }
-
         // ---- find ----
-        public static GameObject Find(string name)
-        {
-            if (name == null) return null;
-            if (name.Contains("/"))
-            {
-                bool rooted = name.StartsWith("/");
-                string path = name.TrimStart('/');
-                int cut = path.IndexOf('/');
-                string first = path.Substring(0, cut), rest = path.Substring(cut + 1);
-                foreach (var go in Engine.AllObjects())
-                {
-                    if (go.name != first || !go.activeInHierarchy) continue;
-                    if (rooted && go.transform.parent != null) continue;
-                    Transform found = go.transform.Find(rest);
-                    if (found != null && found.gameObject.activeInHierarchy) return found.gameObject;
-                }
-                return null;
-            }
-            foreach (var go in Engine.AllObjects()) if (go.name == name && go.activeInHierarchy) return go;
-            return null;
-        }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (var go in Engine.AllObjects()) if (go.tag == tag && go.activeInHierarchy) return go;
-            return null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var list = new List<GameObject>();
-            foreach (var go in Engine.AllObjects()) if (go.tag == tag && go.activeInHierarchy) list.Add(go);
-            return list.ToArray();
-        }
     }
 }

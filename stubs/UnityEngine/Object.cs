@@ -51,7 +51,6 @@ namespace UnityEngine
         {
             return (T)Clone(original, parent, false, position, rotation);
         }
-        public static Object Instantiate(Object original) { return Clone(original, null, false, null, null); }
 
         static Object Clone(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
         {
@@ -88,8 +87,6 @@ namespace UnityEngine
         {
             var clone = new GameObject(source.name);
             clone.activeSelfFlag = source.activeSelf;
-            clone.tag = source.tag;
-            clone.layer = source.layer;
             map[source] = clone;
             foreach (var c in source.components)
             {
@@ -200,11 +197,6 @@ namespace UnityEngine
             var list = new List<T>();
             foreach (var o in FindAll(typeof(T), includeInactive)) list.Add((T)o);
             return list.ToArray();
-        }
-        public static Object FindObjectOfType(Type type)
-        {
-            foreach (var o in FindAll(type, false)) return o;
-            return null;
         }
 
         static IEnumerable<Object> FindAll(Type type, bool includeInactive)

@@ -11,7 +11,7 @@ namespace UnityEngine
     public static class Time
     {
         static double scaled, unscaled;
-        static float delta, unscaledDelta;
+        static float delta;
 
         internal static double timeAsDouble { get { return scaled; } }
         internal static double unscaledTimeAsDouble { get { return unscaled; } }
@@ -19,17 +19,11 @@ namespace UnityEngine
 
         public static float time { get { return (float)scaled; } }
         public static float deltaTime { get { return delta; } }
-        public static float unscaledTime { get { return (float)unscaled; } }
-        public static float unscaledDeltaTime { get { return unscaledDelta; } }
         public static float realtimeSinceStartup { get { return (float)unscaled; } }
-        public static float timeSinceLevelLoad { get { return (float)scaled; } }
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static int frameCount { get { return Engine.Frame; } }
 
         internal static void Advance(float step)
         {
-            unscaledDelta = step;
             delta = step * timeScale;
             unscaled += step;
             scaled += delta;
@@ -38,21 +32,16 @@ namespace UnityEngine
         internal static void ResetClock()
         {
             scaled = unscaled = 0;
-            delta = unscaledDelta = 0f;
+            delta = 0f;
             timeScale = 1f;
         }
     }
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
-
         public static void Log(object message) { Console.WriteLine(Text(message)); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Console.WriteLine("WARNING: " + Text(message)); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.WriteLine("ERROR: " + Text(message)); }
-        public static void LogError(object message, Object context) { LogError(message); }
         // The exception and its stack down to where the frame loop called the game's code.
         public static void LogException(Exception exception)
         {
@@ -65,12 +54,6 @@ namespace UnityEngine
             }
             Console.Write(text.ToString());
         }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-        public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) LogError("Assertion failed: " + Text(message)); }
         public static void ClearDeveloperConsole() { }
 
         static string Text(object message) { return message == null ? "Null" : message.ToString(); }
@@ -83,16 +66,7 @@ namespace UnityEngine
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static string version { get; set; } = "1.0";
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-        public static bool isPlaying { get { return true; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static string identifier { get; set; } = "com.example.game";
-        public static string productName { get; set; } = "Game";
-        public static string companyName { get; set; } = "Company";
-        public static string unityVersion { get { return "stand-in"; } }
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
         // Settable; defaults to $GAME_DATA_DIR, else ./.userdata. Created when read.
         public static string persistentDataPath
@@ -115,8 +89,6 @@ namespace UnityEngine
             }
         }
 
-        public static string temporaryCachePath { get { return persistentDataPath; } }
-
         // The device's browser takes the screen (the app loses focus) and the player comes back on the next frame.
         public static void OpenURL(string url)
         {
@@ -132,8 +104,6 @@ namespace UnityEngine
             Engine.QuitRequested = true;
         }
     }
-
-    public enum SystemLanguage { English = 10, Hindi = 43, Unknown = 42 }
 
     public static class Screen
     {
@@ -151,16 +121,10 @@ namespace UnityEngine
             get { return Landscape ? shortSide : longSide; }
             set { if (Landscape) shortSide = value; else longSide = value; }
         }
-        public static float dpi { get; set; } = 420f;
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
         public static Rect safeArea { get { return safe ?? new Rect(0f, 0f, width, height); } set { safe = value; } }
         static Rect? safe;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static bool autorotateToPortrait { get; set; } = true;
-        public static bool autorotateToPortraitUpsideDown { get; set; } = true;
-        public static bool autorotateToLandscapeLeft { get; set; } = true;
-        public static bool autorotateToLandscapeRight { get; set; } = true;
-        public static bool fullScreen { get; set; } = true;
     }
 
     public static class SystemInfo
@@ -181,44 +145,32 @@ namespace UnityEngine
         }
 
         public static string deviceModel { get; set; } = "Stand-in Phone";
-        public static string deviceName { get; set; } = "Stand-in Device";
-        public static string operatingSystem { get; set; } = "Android OS 13 / API-33";
     }
 
     // Plain settable input state; the "this frame" sets are cleared after each frame.
     public static class Input
     {
         public static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-        public static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
-        public static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
         public static readonly bool[] mouseButtons = new bool[3];
         public static readonly bool[] mouseButtonsDown = new bool[3];
-        public static readonly bool[] mouseButtonsUp = new bool[3];
 
         public static Vector3 mousePosition { get; set; }
         public static Touch[] touches { get; set; } = new Touch[0];
-        public static int touchCount { get { return touches.Length; } }
         public static bool multiTouchEnabled { get; set; } = true;
 
-        public static Touch GetTouch(int index) { return touches[index]; }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-        public static bool GetKey(KeyCode key) { return keysHeld.Contains(key) || keysDown.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
         public static bool GetMouseButton(int button) { return mouseButtons[button] || mouseButtonsDown[button]; }
         public static bool GetMouseButtonDown(int button) { return mouseButtonsDown[button]; }
-        public static bool GetMouseButtonUp(int button) { return mouseButtonsUp[button]; }
 
         internal static void EndFrame()
         {
             keysDown.Clear();
-            keysUp.Clear();
-            for (int i = 0; i < 3; i++) mouseButtonsDown[i] = mouseButtonsUp[i] = false;
+            for (int i = 0; i < 3; i++) mouseButtonsDown[i] = false;
         }
 
         internal static void ResetAll()
         {
             EndFrame();
-            keysHeld.Clear();
             for (int i = 0; i < 3; i++) mouseButtons[i] = false;
             touches = new Touch[0];
             mousePosition = Vector3.zero;
@@ -296,7 +248,5 @@ namespace UnityEngine
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 }

@@ -59,16 +59,6 @@ namespace UnityEngine
             return children[index];
         }
 
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.parentRef != null) t = t.parentRef;
-                return t;
-            }
-        }
-
         public Transform Find(string n)
         {
             Transform current = this;
@@ -89,11 +79,6 @@ namespace UnityEngine
             return false;
         }
 
-        public void DetachChildren()
-        {
-            foreach (var c in children.ToArray()) c.SetParent(null, true);
-        }
-
         public int GetSiblingIndex() { return parentRef == null ? 0 : parentRef.children.IndexOf(this); }
 
         public void SetSiblingIndex(int index)
@@ -111,7 +96,6 @@ namespace UnityEngine
 
         // ---- geometry ----
         public virtual Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-        public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
         public Vector3 localScale { get { return localScl; } set { localScl = value; } }
 
         public Vector3 lossyScale
@@ -154,8 +138,6 @@ namespace UnityEngine
         }
 
         public void Rotate(Vector3 eulers) { localRot = localRot * Quaternion.Euler(eulers); }
-        public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle)); }
-        public void Translate(Vector3 translation) { position = position + rotation * translation; }
 
         internal virtual void CopyLocalValues(Transform from)
         {
@@ -172,20 +154,11 @@ namespace UnityEngine
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
         public Vector2 sizeDelta = new Vector2(100f, 100f);
 
-        public enum Edge { Left, Right, Top, Bottom }
-        public enum Axis { Horizontal, Vertical }
-
         // The anchored position is kept as the x/y of the local position (anchors' reference point taken as the origin).
         public Vector2 anchoredPosition
         {
             get { Vector3 p = localPosition; return new Vector2(p.x, p.y); }
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        }
-
-        public Vector3 anchoredPosition3D
-        {
-            get { return localPosition; }
-            set { localPosition = value; }
         }
 
         public Vector2 offsetMin
@@ -208,39 +181,6 @@ namespace UnityEngine
                 sizeDelta += offset;
                 anchoredPosition += Vector2.Scale(offset, pivot);
             }
-        }
-
-        Vector2 ParentSize()
-        {
-            if (parentRef is RectTransform prt) return prt.rect.size;
-            return new Vector2(Screen.width, Screen.height);
-        }
-
-        public Rect rect
-        {
-            get
-            {
-                Vector2 ps = ParentSize();
-                float w = sizeDelta.x + ps.x * (anchorMax.x - anchorMin.x);
-                float h = sizeDelta.y + ps.y * (anchorMax.y - anchorMin.y);
-                return new Rect(-pivot.x * w, -pivot.y * h, w, h);
-            }
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            Vector2 ps = ParentSize();
-            if (axis == Axis.Horizontal) sizeDelta = new Vector2(size - ps.x * (anchorMax.x - anchorMin.x), sizeDelta.y);
-            else sizeDelta = new Vector2(sizeDelta.x, size - ps.y * (anchorMax.y - anchorMin.y));
-        }
-
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            Rect r = rect;
-            fourCornersArray[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0f));
-            fourCornersArray[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0f));
-            fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0f));
-            fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0f));
         }
 
         internal override void CopyLocalValues(Transform from)

@@ -23,7 +23,6 @@ public static partial class WebServiceStandIn
     }
 
     /// <summary>Forgets the uploaded files (tests). Payments and withdrawals live in PlayFabBackend's state.</summary>
-    public static void Reset() { lock (uploads) uploads.Clear(); }
 
     static Response GameApi(Request r)
     {

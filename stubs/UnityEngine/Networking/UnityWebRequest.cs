@@ -19,13 +19,8 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler { get; set; }
         public Result result { get; private set; }
         public string error { get; private set; }
-        public long responseCode { get; private set; }
         public bool isDone { get; private set; }
-        public bool isNetworkError { get { return result == Result.ConnectionError; } }
-        public bool isHttpError { get { return result == Result.ProtocolError; } }
 
-        public UnityWebRequest(string url) : this(url, "GET") { }
-        public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
         {
             this.url = url;
@@ -50,11 +45,6 @@ namespace UnityEngine.Networking
             return r;
         }
 
-        public static UnityWebRequest Post(string uri, string postData)
-        {
-            return Post(uri, postData, "application/x-www-form-urlencoded");
-        }
-
         public static UnityWebRequest Post(string uri, string postData, string contentType)
         {
             var r = new UnityWebRequest(uri, "POST", new DownloadHandlerBuffer(), new UploadHandlerRaw(Encoding.UTF8.GetBytes(postData ?? "")));
@@ -68,7 +58,7 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             if (operation != null) return operation;
-            operation = new UnityWebRequestAsyncOperation { webRequest = this };
+            operation = new UnityWebRequestAsyncOperation();
             result = Result.InProgress;
             Engine.Post(Finish);
             return operation;
@@ -84,11 +74,9 @@ namespace UnityEngine.Networking
             {
                 result = Result.ConnectionError;
                 error = response.error ?? "Cannot connect to destination host";
-                responseCode = 0;
             }
             else
             {
-                responseCode = response.code;
                 result = response.code >= 400 ? Result.ProtocolError : Result.Success;
                 if (result == Result.ProtocolError) error = "HTTP/1.1 " + response.code + " " + (response.error ?? "Error");
                 byte[] data = response.data ?? (response.text != null ? Encoding.UTF8.GetBytes(response.text) : new byte[0]);
@@ -105,22 +93,17 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-    }
+    public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
     public abstract class DownloadHandler : IDisposable
     {
         byte[] received;
-        public bool isDone { get; private set; }
         public byte[] data { get { return received; } }
         public string text { get { return received == null ? "" : Encoding.UTF8.GetString(received); } }
 
         internal void Receive(byte[] bytes)
         {
             received = bytes;
-            isDone = true;
         }
 
         public virtual void Dispose() { }

@@ -153,10 +153,7 @@ namespace UnityEngine.UI
 
         public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value, true); } }
         public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value, true); } }
-        public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value, true); } }
         public virtual float value { get { return m_Value; } set { Set(value, true); } }
-
-        public void SetValueWithoutNotify(float input) { Set(input, false); }
 
         void Set(float input, bool sendCallback)
         {
@@ -173,7 +170,6 @@ namespace UnityEngine.UI
         public class ScrollEvent : UnityEvent<float> { }
 
         [SerializeField] float m_Value;
-        [SerializeField] float m_Size = 0.2f;
         public ScrollEvent onValueChanged = new ScrollEvent();
 
         public float value
@@ -187,8 +183,6 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
-
-        public float size { get { return m_Size; } set { m_Size = Mathf.Clamp(value, 0f, 1f); } }
     }
 
     public class ScrollRect : UIBehaviour
@@ -238,8 +232,6 @@ namespace UnityEngine.UI
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public SubmitEvent onEndEdit = new SubmitEvent();
         public OnValidateInput onValidateInput { get; set; }
-
-        public int characterLimit { get { return m_CharacterLimit; } set { m_CharacterLimit = Math.Max(0, value); } }
 
         public string text
         {

@@ -11,14 +11,12 @@ namespace UnityEngine.Events
         public void RemoveAllListeners() { calls.Clear(); }
 
         internal void Add(Delegate call) { if (call != null) calls.Add(call); }
-        internal void Remove(Delegate call) { calls.RemoveAll(d => d.Equals(call)); }
         internal Delegate[] Snapshot() { return calls.ToArray(); }
     }
 
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Add(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
 
         public void Invoke()
         {
@@ -29,7 +27,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
 
         public void Invoke(T0 arg0)
         {
