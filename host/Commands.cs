@@ -146,6 +146,7 @@ namespace Host {
             if (t == typeof(string) || (s == "null" && !t.IsValueType)) return t == typeof(string) ? s : null;
             if (t.IsEnum) return Enum.Parse(t, s, true);
             if (t == typeof(bool)) return s == "1" || s.Equals("true", StringComparison.OrdinalIgnoreCase);
+            if (t == typeof(DateTime)) return DateTime.Parse(s, CultureInfo.InvariantCulture);   // month/day/year, as the date picker answers
             if (t.IsPrimitive || t == typeof(decimal)) return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
             object o = Resolve(s);
             return t.IsInstanceOfType(o) ? o : o is Component c && t == typeof(GameObject) ? c.gameObject : throw new ArgumentException(s + " is not a " + t.Name);

@@ -63,8 +63,8 @@ namespace Host {
         // Components on the owner's own object: a card group's children are its cards (the group's image is its background).
         static readonly string[] OnSelfFields = { "RummyGroupLayout.grpImage" };
         // What the object behind a field carries, as the code's GetComponent calls on it expect (a panel class: that panel's object);
-        // the room template's bot limit is the one its code states ("not more then two bot in a single game", AddBotIfRequired).
-        static readonly Dictionary<string, string> Parts = Pairs(null, "MirrorManager.gameManagerPrefab:TorriVik.JalmeLin.GameManager/botLimit=2 " +
+        // the room template's bot limit fills a six-player table beside one player (deal rummy starts only with a full table).
+        static readonly Dictionary<string, string> Parts = Pairs(null, "MirrorManager.gameManagerPrefab:TorriVik.JalmeLin.GameManager/botLimit=5 " +
             "HandCardManager.groupLayoutParentTrans:UnityEngine.CanvasGroup DiscardCardList.DiscardCards:CardDesign " +
             "MirrorManager.botPlayerManager:TorriVik.JalmeLin.PlayerManager,TorriVik.JalmeLin.BotBehaviour NetworkManager.playerPrefab:TorriVik.JalmeLin.PlayerManager " +
             "LoginHandler.OTP:OTPVerificationHandler ScrollSnapping.PointValues:ScrollSnapping/Type=Value ScrollSnapping.PoolValues:ScrollSnapping/Type=Value " +
@@ -97,8 +97,26 @@ namespace Host {
             "PlayerUI.PlayerStatusimg:3 GameHUD.PingMeter:4 PointRummySelectionHandler.val:3 PoolRummySelectionHandler.val:3 DealRummySelectionHandler.val:3 " +
             "VolumeController.Controls:8 PortraitToggleGroupFade.toggleElement:3 GameModeControllerRMP9.amount:4 GameModeControllerRMP9.panels:3 " +
             // Inspector numbers the code reads as table data: the stakes the selection screens offer.
-            "PointRummySelectionHandler.ValuePoint:0.5,1,2,5,10 GameModeSelection.ValuePoint:0.5,1,2,5,10 DealRummySelectionHandler.ValueDealPool:80,160,400,800 " +
+            "PointRummySelectionHandler.ValuePoint:1,2,5,10 GameModeSelection.ValuePoint:1,2,5,10 DealRummySelectionHandler.ValueDealPool:80,160,400,800 " +
             "PoolRummySelectionHandler.ValueDealPool:80,160,400,800 GameModeSelection.ValueDealPool:80,160,400,800");
+        // The listeners the inspector gave controls whose handler is a public method of their owner that no code adds: a Button's
+        // onClick, a Toggle's or Slider's onValueChanged, an input field's onEndEdit ([n]: one element of an array; =v: a fixed argument).
+        static readonly Dictionary<string, string> Handlers = Pairs(null, "WithdrawHandeler.amountInput:OnEndEditInput WithdrawHandeler.AddBtn:OnAddBtnClick " +
+            "WithdrawHandeler.SubBtn:OnSubBtnClick SettingsHandler._toggleSound:Toggle_Sound_On_Off SettingsHandler._toggleVibrate:Toggle_Vibrate_On_Off " +
+            "SettingsHandler._volumeSlider:OnSliderValueChanged ProfileHandeler.Dob:OnDOBBtnClicked KYCInfoDisplayRMP9.Dob:OnDOBBtnClicked " +
+            "AvatharHandelar.listToggle:SelectPicture AvatharPortrait.listToggle:SelectPicture GameModeSelection.pointRummyToggle:OnValueChangePoint " +
+            "GameModeSelection.dealRummyToggle:OnValueChangeDeal GameModeSelection.poolRummyToggle:OnValueChangePool GameModeSelection.miniPoolToggle:OnValueChangePool " +
+            "GameModeSelection.amountSelectorSlider:OnSliderValueChanged GameModeSelection.addValueButton:AddPoint GameModeSelection.reduceValueButton:ReducePoint " +
+            "PointRummySelectionHandler.pointRummySlider:OnSliderValueChanged PointRummySelectionHandler.addValueButton:AddPoint " +
+            "PointRummySelectionHandler.reduceValueButton:ReducePoint PoolRummySelectionHandler.poolRummySlider:OnSliderValueChanged " +
+            "PoolRummySelectionHandler.addValueButton:AddPoint PoolRummySelectionHandler.reduceValueButton:ReducePoint DealRummySelectionHandler.dealRummySlider:OnSliderValueChanged " +
+            "DealRummySelectionHandler.addValueButton:AddPoint DealRummySelectionHandler.reduceValueButton:ReducePoint AmountSelectionSlider.plusButton:OnPlusButtonPressed " +
+            "AmountSelectionSlider.minusButton:OnMinusButtonPressed GameModeControllerRMP9.rightBtn:OnRightBtnPressed GameModeControllerRMP9.leftBtn:OnLeftBtnPressed " +
+            "GameTypeSelectionClubRummy.Options[0]:onClickToggle1 GameTypeSelectionClubRummy.Options[1]:onClickToggle2 GameTypeSelectionClubRummy.Options[2]:onClickToggle3 " +
+            "PortraitToggleGroupFade.toggleElement:ToggleClicked DiscardCardList.playerToggle:onPlayerChange TransacHistoryPanelHandlerRG.GameTog:ShowPanel " +
+            "GameHUD.exitButton:ExitGame GameHUD.leaveButton_ScoreBoard:ExitGame UpdateVersionPopup.update:OnUpdateAppBtnClicked VolumeController.Volumeslider:Onvaluechange " +
+            "LoginHandler.loginBtn:OnLoginBtnClick LoginHandler.ForgotPasswordBtn:OnForgotPasswordBtnClicked LoginHandler.emailField:CheckForgotPasswordBtnState " +
+            "OTPPanel.resendOtpBtn:OnResendOtpBtnClicked MainMenuHandler.CashToggle:CurrentMode=true MainMenuHandler.PracticeToggle:CurrentMode=false");
 
         static Dictionary<string, string> Pairs(StringComparer cmp, string text) {
             var d = new Dictionary<string, string>(cmp ?? StringComparer.Ordinal);
@@ -443,6 +461,7 @@ namespace Host {
                     Set(s, f, null);
                 }
                 Set(s, "SnapPoints", new List<float> { 0f, 1f / 3, 2f / 3, 1f });
+                if (value && pool && Field(s, "PointPrice") is Component price) { Object.DestroyImmediate(price.gameObject); Set(s, "PointPrice", null); }   // a buy-in has no point price
                 var values = new List<Transform>();
                 var cards = (IList)Activator.CreateInstance(s.GetType().GetField("SelectionCardsData").FieldType);
                 for (int i = 0; i < 4; i++) {
@@ -479,13 +498,32 @@ namespace Host {
             }
             if (Get("ScrollbarSnappingManager") is Component modes)
                 foreach (var f in new[] { "PointPanelData", "PoolPanelData", "DealPanelData" }) Set(modes, f, Fill(modes.GetType().GetField(f).FieldType, modes, f));
+            if (Get("MainMenuHandler") is Component menu)   // the cash and chip counters that the cash and practice toggles fade
+                foreach (var f in new[] { "CashCounter", "ChipCounter" }) Set(menu, f, Fill(menu.GetType().GetField(f).FieldType, menu, f));
+            // Toggle groups: the owner's own group field, else a new group (the player count, the pool size, the mode, cash or practice).
             foreach (var g in Pairs(null, "Toggle_RummyKnight.toggroup:Deposit,Withdraw,TransactionHistory SoftRummyTabsHandler.val:Deposit,Withdraw,History " +
-                    "GameTypeSelectionClubRummy.playerCountGroup:PlayersCount GameTypeSelectionClubRummy.PoolRummyModeGroup:PoolRummyMode")) {
+                    "GameTypeSelectionClubRummy.playerCountGroup:PlayersCount GameTypeSelectionClubRummy.PoolRummyModeGroup:PoolRummyMode " +
+                    "PoolRummySelectionHandler.players:twoPlayerSelectionToggle,sixPlayerSelectionToggle PoolRummySelectionHandler.pool:miniPoolSelectionToggle,largePoolSelectionToggle " +
+                    "PointRummySelectionHandler.players:twoPlayerSelectionToggle,sixPlayerSelectionToggle DealRummySelectionHandler.players:twoDealSelectionToggle,sixDealSelectionToggle " +
+                    "GameModeSelection.players:twoPlayerSelectionToggle,sixPlayerSelectionToggle GameModeSelection.modes:pointRummyToggle,dealRummyToggle,poolRummyToggle " +
+                    "MainMenuHandler.cash:CashToggle,PracticeToggle")) {
                 var owner = Get(g.Key.Split('.')[0]);
+                var group = Field(owner, g.Key.Split('.')[1]) as UnityEngine.UI.ToggleGroup ?? Child(g.Key.Split('.')[1], owner.transform).AddComponent<UnityEngine.UI.ToggleGroup>();
                 foreach (var f in g.Value.Split(','))
                     foreach (var toggle in Field(owner, f) is Array a ? a.Cast<UnityEngine.UI.Toggle>() : new[] { (UnityEngine.UI.Toggle)Field(owner, f) })
-                        toggle.group = (UnityEngine.UI.ToggleGroup)Field(owner, g.Key.Split('.')[1]);
+                        toggle.group = group;
             }
+            // The stake sliders step through the four stakes (slider value n reads the n-th); then the handlers' listeners.
+            foreach (var f in new[] { "GameModeSelection.amountSelectorSlider", "PointRummySelectionHandler.pointRummySlider", "PoolRummySelectionHandler.poolRummySlider", "DealRummySelectionHandler.dealRummySlider" })
+                if (Field(Get(f.Split('.')[0]), f.Split('.')[1]) is UnityEngine.UI.Slider slider) { slider.wholeNumbers = true; slider.maxValue = 4; slider.minValue = 1; }
+            foreach (var h in Handlers.Where(h => T(h.Key.Split('.')[0]) != null))
+                foreach (var owner in FindAll(T(h.Key.Split('.')[0])).ToList()) {
+                    var at = System.Text.RegularExpressions.Regex.Match(h.Key.Split('.')[1], @"^(\w+)(?:\[(\d+)\])?$");
+                    object value = owner.GetType().GetField(at.Groups[1].Value, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(owner);
+                    var controls = value is IList l ? l : new[] { value };
+                    for (int i = 0; i < controls.Count; i++)
+                        if (!at.Groups[2].Success || i == int.Parse(at.Groups[2].Value)) Handle(owner, controls[i] as Component, owner.GetType().GetMethod(h.Value.Split('=')[0]), i, h.Value.Split('=').Skip(1).FirstOrDefault());
+                }
             // The input fields' helpers read the field they sit on and follow its typing.
             foreach (var h in FindAll(T("HighlightCheck")).Concat(FindAll(T("InputFieldSpriteManager"))))
                 Set(h, h.GetType().GetField("TextInput") != null ? "TextInput" : "MyInputField", h.GetComponent<TMPro.TMP_InputField>());
@@ -534,6 +572,19 @@ namespace Host {
                 if (control is UnityEngine.UI.Toggle t) t.onValueChanged.AddListener(v => m.Invoke(helper, new[] { arg(v) }));
                 else if (control is TMPro.TMP_InputField i) i.onValueChanged.AddListener(v => m.Invoke(helper, new[] { arg(v) }));
             }
+        }
+
+        // A control's listener calling its owner's method: with no argument, the fixed one, the element's index (an int parameter),
+        // the control, or the new value.
+        static void Handle(Component owner, Component control, MethodInfo m, int index, string fixedArg) {
+            if (!control || m == null) return;
+            var p = m.GetParameters();
+            Action<object> call = v => m.Invoke(owner, p.Length == 0 ? new object[0] : new[] { fixedArg != null ? Convert.ChangeType(fixedArg, p[0].ParameterType)
+                : p[0].ParameterType == typeof(int) ? index : p[0].ParameterType.IsInstanceOfType(control) ? control : v });
+            if (control is UnityEngine.UI.Button b) b.onClick.AddListener(() => call(null));
+            else if (control is UnityEngine.UI.Toggle t) t.onValueChanged.AddListener(v => call(v));
+            else if (control is UnityEngine.UI.Slider s) s.onValueChanged.AddListener(v => call(v));
+            else if (control is TMPro.TMP_InputField i) i.onEndEdit.AddListener(v => call(v));
         }
 
         // Unity runs `await` continuations on the main thread between frames: here they join the frame loop's queue.

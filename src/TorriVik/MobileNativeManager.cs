@@ -24,9 +24,10 @@ namespace TorriVik
         public static event Action<string> OnSelectedAction;
 
         /// <summary>
-        /// The date the stand-in date picker answers with (an adult's birth date by default).
+        /// The date the stand-in date picker answers with (an adult's birth date by default); the
+        /// user sets it as the date picked.
         /// </summary>
-        public static DateTime PickedDate = new DateTime(1990, 5, 15);
+        public static DateTime PickedDate { get; set; } = new DateTime(1990, 5, 15);
 
         /// <summary>
         /// Size of the update package the stand-in download reports, in bytes.

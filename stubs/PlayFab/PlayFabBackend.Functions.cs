@@ -315,22 +315,31 @@ namespace PlayFab
             return Answer(200, "ok");
         }
 
-        // ---- KYC and bank: kept as sent; approval happens outside the game ----
+        // ---- KYC and bank: an upload waits for the operator's approval (ApproveKyc, ApproveBank) ----
         static JToken UploadKyc(Account a, JObject p)
         {
-            string data = Str(p, "Data");
-            SetData(a, "KYCDetails", data, true);
-            var cards = ParseJson(data ?? "{}")["Data"] as JArray ?? new JArray();
-            bool allApproved = cards.Count > 0 && cards.All(c => (int?)c["CardStatus"] == 2);   // KYCStatusState.APPROVED
-            SetData(a, "KYCStatus", allApproved ? "2" : "1", false);                              // else PENDING_FOR_APPROVAL
+            var cards = Pending(a, "KYCDetails", Str(p, "Data"), "CardStatus", 2, 1, "CardType", "CardNumber");   // APPROVED, else PENDING_FOR_APPROVAL
+            SetData(a, "KYCStatus", cards.Count > 0 && cards.All(c => (int?)c["CardStatus"] == 2) ? "2" : "1", false);
             return Answer(200, "KYC details uploaded");
         }
 
         static JToken UploadBank(Account a, JObject p)
         {
-            SetData(a, "BankDetails", Str(p, "Data"), true);
-            if (Str(p, "NewBankData") != null) SetData(a, "NewBankData", Str(p, "NewBankData"), true);
+            Pending(a, "BankDetails", Str(p, "Data"), "BankStatus", true, false, "AccNumber", "IfscCode");
+            if (Str(p, "NewBankData") != null) Pending(a, "NewBankData", Str(p, "NewBankData"), "BankStatus", true, false, "AccNumber", "IfscCode");
             return Answer(200, "Bank details uploaded");
+        }
+
+        // Keeps what a client sends under its read-only key, each entry pending unless the operator approved the same entry before.
+        static JArray Pending(Account a, string key, string json, string flag, object approved, object pending, params string[] same)
+        {
+            var before = ParseJson(GetData(a, key, true) ?? "{}")["Data"] as JArray ?? new JArray();
+            var data = ParseJson(json ?? "{}");
+            var entries = data["Data"] as JArray ?? new JArray();
+            foreach (var e in entries)
+                e[flag] = JToken.FromObject(before.Any(o => Equals(o[flag]?.ToObject(approved.GetType()), approved) && same.All(f => JToken.DeepEquals(o[f], e[f]))) ? approved : pending);
+            SetData(a, key, data.ToString(Newtonsoft.Json.Formatting.None), true);
+            return entries;
         }
 
         // ---- referral, friends, start data ----

@@ -415,6 +415,28 @@ namespace PlayFab
             }
         }
 
+        /// <summary>The operator approves the KYC documents a player uploaded: each card pending approval becomes APPROVED.</summary>
+        public static void ApproveKyc(string playFabId) { Approve(playFabId, "KYCDetails", "CardStatus", 1, 2); }
+
+        /// <summary>The operator approves the bank details a player uploaded (BankStatus true).</summary>
+        public static void ApproveBank(string playFabId) { Approve(playFabId, "BankDetails", "BankStatus", false, true); }
+
+        static void Approve(string playFabId, string key, string flag, object pending, object approved)
+        {
+            lock (gate)
+            {
+                var a = ById(playFabId) ?? throw new ArgumentException("no account " + playFabId);
+                JToken data = ParseJson(GetData(a, key, true) ?? "{}");
+                var waiting = (data["Data"] as JArray ?? new JArray()).Where(e => Equals(e[flag]?.ToObject(pending.GetType()), pending)).ToList();
+                if (waiting.Count == 0) throw new ArgumentException("no " + key + " upload waits for approval");
+                foreach (var e in waiting) e[flag] = JToken.FromObject(approved);
+                SetData(a, key, data.ToString(Formatting.None), true);
+                if (key == "KYCDetails" && data["Data"].All(e => (int?)e["CardStatus"] == 2)) SetData(a, "KYCStatus", "2", false);
+                Save();
+                Console.WriteLine("PlayFab stand-in: " + key + " of " + playFabId + " approved");
+            }
+        }
+
         public static IList<Match> Matches { get { lock (gate) return S.Matches.ToList(); } }
 
         public static Transaction RecordPayment(string type, string playFabId, string paymentToken, double amount, string email, string phone, string name, string bankDetails)

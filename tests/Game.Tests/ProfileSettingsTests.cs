@@ -83,6 +83,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void The_profiles_date_button_refuses_a_date_under_18_given_to_the_picker()
+        {
+            TestHost.Start();
+            string id = Login();
+            DateTime adult = MobileNativeManager.PickedDate;
+            try
+            {
+                string shown = TestHost.Run("call MobileNativeManager.set_PickedDate " + DateTime.Now.AddYears(-17).ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture),
+                    "click MenuTab.profileToggle", "click ProfileHandeler.Dob", "wait 2", "show");
+                Assert.Contains("You must be 18 or above to play this game", shown);
+                Assert.Null(PlayFabBackend.GetUserDataValue(id, "DateOfBirth"));
+            }
+            finally { MobileNativeManager.PickedDate = adult; }
+        }
+
+        [Fact]
         public void Settings_set_the_sound_vibration_and_open_the_title_data_links()
         {
             TestHost.Start();

@@ -126,10 +126,11 @@ namespace Game.Tests
         }
 
         // From the start: a guest logs in, quick-joins a table (UIController.JoinDefaultGame n, or DefaultGame with "2p")
-        // and plays until their turn.
-        static string Seat(string table, int cash = 0)
+        // and plays until their turn (bots: a room template that seats fewer bots than the scene's).
+        static string Seat(string table, int cash = 0, int bots = 0)
         {
             TestHost.Start();
+            if (bots > 0) ((GameObject)Host.Commands.Resolve("MirrorManager.gameManagerPrefab")).GetComponent<GameManager>().botLimit = bots;
             TestHost.Run("call LoginHandler.OnGuestLoginBtnClicked", "wait 5");
             if (cash > 0)
             {
@@ -195,7 +196,7 @@ namespace Game.Tests
         [Fact]
         public void Pool_rummy_offers_the_split_and_pays_each_share_less_the_commission()
         {
-            string guest = Seat("3");   // 101 pool, boot 80: three players left after the first deal
+            string guest = Seat("3", bots: 2);   // 101 pool, boot 80: three players left after the first deal
             TestHost.Run("click HandCardManager.dropBtn", "call AlertDialogPopupAction.OnPositiveBtnClicked");
             EndDeal();
             Assert.True(Engine.RunUntil(() => GameHUD.instance.poolSplitScreen.gameObject.activeInHierarchy, 60));
@@ -222,7 +223,7 @@ namespace Game.Tests
         [Fact]
         public void Pool_rummy_offers_an_eliminated_player_the_rejoin_for_the_boot_again_and_eliminates_one_who_cannot_pay()
         {
-            string guest = Seat("3", 500);
+            string guest = Seat("3", 500, 2);
             DropToElimination(guest);
             int rejoinPoint = GameManager.instance.gameState.rejoinPoint;
             TestHost.Run("call GameHUD.OnClickRejoinYes", "wait 2");
@@ -232,7 +233,7 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => GameManager.instance.gameState.currentState == 2, 120));   // the next deal, with the player in it
             Assert.Contains(GameManager.instance.gameState.players, p => p.playerData.playerID == guest && !p.hasDrop);
 
-            guest = Seat("3");   // 20 left after the boot: less than the rejoin boot
+            guest = Seat("3", bots: 2);   // 20 left after the boot: less than the rejoin boot
             DropToElimination(guest);
             // put out as the rejoin window opens, not when it closes
             Assert.True(Engine.RunUntil(() => GameController.Instance.alertWindow.gameObject.activeInHierarchy, 5));

@@ -28,13 +28,15 @@ namespace Game.Tests
             Scene.Build();
         }
 
-        /// <summary>The backend's operator approves the player's KYC documents and bank account (nothing in the game does).</summary>
+        /// <summary>The player's KYC documents and bank account wait as the game uploads them; the backend's operator approves them.</summary>
         public static void ApproveKycAndBank(string playFabId)
         {
-            PlayFabBackend.SetUserData(playFabId, "KYCDetails", "{\"Data\":[{\"CardNumber\":\"ABCDE1234F\",\"CardType\":0,\"CardStatus\":2},"
-                + "{\"CardNumber\":\"234567890123\",\"CardType\":1,\"CardStatus\":2}]}", true);
+            PlayFabBackend.SetUserData(playFabId, "KYCDetails", "{\"Data\":[{\"CardNumber\":\"ABCDE1234F\",\"CardType\":0,\"CardStatus\":1},"
+                + "{\"CardNumber\":\"234567890123\",\"CardType\":1,\"CardStatus\":1}]}", true);
             PlayFabBackend.SetUserData(playFabId, "BankDetails", "{\"Data\":[{\"AccName\":\"RAVI KUMAR\",\"AccNumber\":\"123456789012\","
-                + "\"IfscCode\":\"EXBK0000001\",\"BankName\":\"Example Bank\",\"IsDefault\":1,\"BankStatus\":true}]}", true);
+                + "\"IfscCode\":\"EXBK0000001\",\"BankName\":\"Example Bank\",\"IsDefault\":1,\"BankStatus\":false}]}", true);
+            PlayFabBackend.ApproveKyc(playFabId);
+            PlayFabBackend.ApproveBank(playFabId);
         }
 
         /// <summary>Runs each action line as typed on the host's standard input; returns the output since the last call.</summary>

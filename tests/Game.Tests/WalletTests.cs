@@ -166,8 +166,9 @@ namespace Game.Tests
             Assert.DoesNotContain("payment/withdraw", TestHost.Run("click WithdrawHandeler.submitGo"));
             Assert.Contains("amountInput: [10000]", TestHost.Run("type WithdrawHandeler.amountInput 20000", "call WithdrawHandeler.OnEndEditInput 20000", "show"));
             Assert.Contains("Low balance", Quick("click WithdrawHandeler.submitGo", "show"));
+            // A typed amount under the minimum turns submit off; the submit's own check stands behind it.
             Assert.Contains("Withdraw amount can't be less than min amount",
-                Quick("wait 1", "type WithdrawHandeler.amountInput 60", "click WithdrawHandeler.submitGo", "show"));
+                Quick("wait 1", "type WithdrawHandeler.amountInput 60", "call WithdrawHandeler.OnWithDrawBtnClick", "show"));
             Assert.Empty(PlayFabBackend.TransactionsOf(id));
         }
 
