@@ -83,14 +83,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void The_profiles_date_button_refuses_a_date_under_18_given_to_the_picker()
+        {
+            TestHost.Start();
+            string id = Login();
+            DateTime adult = MobileNativeManager.PickedDate;
+            try
+            {
+                string shown = TestHost.Run("call MobileNativeManager.set_PickedDate " + DateTime.Now.AddYears(-17).ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture),
+                    "click MenuTab.profileToggle", "click ProfileHandeler.Dob", "wait 2", "show");
+                Assert.Contains("You must be 18 or above to play this game", shown);
+                Assert.Null(PlayFabBackend.GetUserDataValue(id, "DateOfBirth"));
+            }
+            finally { MobileNativeManager.PickedDate = adult; }
+        }
+
+        [Fact]
         public void Settings_turn_sound_and_vibration_off_keep_them_and_the_volume_across_a_restart_and_open_the_title_data_links()
         {
             TestHost.Start();
             Login();
             Assert.Contains("Handheld.Vibrate", TestHost.Run("call GameController.Vibrate"));
             string run = TestHost.Run("call SettingsHandler.ShowMe", "call SettingsHandler.OnSliderValueChanged 0.4", "click SettingsHandler._toggleSound",
-                "call SettingsHandler.Toggle_Sound_On_Off", "click SettingsHandler._toggleVibrate", "call SettingsHandler.Toggle_Vibrate_On_Off",
-                "call SettingsHandler.OpenTermsLink", "call SettingsHandler.OpenReFundLink");
+                "click SettingsHandler._toggleVibrate", "call SettingsHandler.OpenTermsLink", "call SettingsHandler.OpenReFundLink");
             Assert.Equal(0f, AudioListener.volume);
             Assert.Contains("OpenURL: https://www.gameportal.example/terms", run);
             Assert.Contains("OpenURL: https://www.gameportal.example/refund-policy", run);

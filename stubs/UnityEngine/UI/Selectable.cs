@@ -153,6 +153,7 @@ namespace UnityEngine.UI
 
         public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value, true); } }
         public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value, true); } }
+        public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value, true); } }
         public virtual float value { get { return m_Value; } set { Set(value, true); } }
 
         void Set(float input, bool sendCallback)
