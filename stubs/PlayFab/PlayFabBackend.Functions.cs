@@ -119,9 +119,13 @@ namespace PlayFab
             }
         }
 
+        // The game sends the gross win; the title data's WinCommissionPercentage is taken here, to the cent, so the
+        // wallet gets the net the game showed (which it works out in float: 899.99997... for 900).
         static void Win(Account a, JObject p)
         {
-            double win = Num(p, "winAmount");
+            double percentage;
+            double.TryParse(GetTitleDataValue("WinCommissionPercentage") ?? "0", NumberStyles.Float, CultureInfo.InvariantCulture, out percentage);
+            double win = Math.Round(Num(p, "winAmount") * (100 - percentage) / 100, 2);
             if (!Cash(p))
             {
                 SetBalance(a, "SilverVal", Balance(a, "SilverVal") + win);

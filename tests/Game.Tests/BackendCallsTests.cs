@@ -157,9 +157,9 @@ namespace Game.Tests
             PF.SubtractAmountFromOpponentECS(10, rival.PlayFabId, "MT1", 0, () => done++, e => { }, CashType.CASH);
             PF.AddWinningAmountOpponentECS(30, 5, rival.PlayFabId, "MT1", 0, () => done++, e => { }, CashType.CASH);
             Until(() => done == 6);
-            Assert.Equal(new[] { "250", "80" }, new[] { Value(me, "GoldDepositVal"), Value(me, "GoldWinningVal") });   // sign-up 100 + 200 - 50
-            Assert.Equal(new[] { "130", "30" }, new[] { Value(rival.PlayFabId, "GoldDepositVal"), Value(rival.PlayFabId, "GoldWinningVal") });
-            Assert.Equal(330, GameController.Instance.CurrentPlayerData.GetGoldVal());
+            Assert.Equal(new[] { "250", "72" }, new[] { Value(me, "GoldDepositVal"), Value(me, "GoldWinningVal") });   // sign-up 100 + 200 - 50; a win less 10%
+            Assert.Equal(new[] { "130", "27" }, new[] { Value(rival.PlayFabId, "GoldDepositVal"), Value(rival.PlayFabId, "GoldWinningVal") });
+            Assert.Equal(322, GameController.Instance.CurrentPlayerData.GetGoldVal());
         }
 
         [Fact]

@@ -101,8 +101,8 @@ namespace Game.Tests
             Assert.Equal(500 * 0.9, rows[guest].amountWon, 3);  // WinCommissionPercentage 10
             Assert.Equal(new double[] { 300, 200 }, new[] { rows["bot 1"].amountLost, rows["bot 2"].amountLost });
             Assert.Contains("\"totalEarning\":50", Assert.Single(Logs("GameEnd")));
-            // The backend gets the stake back and the pot the game sends (gross; its own record keeps the net).
-            Assert.Equal(before + 800 + 500, Cash(guest));
+            // The backend gets the stake back and the pot the game sends (gross), and takes the commission itself.
+            Assert.Equal(before + 800 + 450, Cash(guest));
         }
 
         [Fact]
@@ -205,7 +205,7 @@ namespace Game.Tests
             TestHost.Run("call GameHUD.OnClickSplitPrize");
             Assert.True(Engine.RunUntil(() => GameController.Instance.alertWindow.gameObject.activeInHierarchy, 60));
             Assert.Contains("credited with " + CommonFunctions.Instance.GetAmountAbreviation(share * 0.9) + " cash", TestHost.Run("show"));
-            Assert.Equal(20 + share, Cash(guest));   // the backend is sent the share (gross)
+            Assert.Equal(20 + share * 0.9, Cash(guest), 2);   // the backend is sent the share (gross) and takes the commission
             Assert.Equal(3, Actions(guest).Count(a => a == "Accept_Split"));
         }
 
@@ -238,6 +238,19 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => GameController.Instance.alertWindow.gameObject.activeInHierarchy, 5));
             Assert.Contains("alertMessage: You have been eliminated from the game.", TestHost.Run("wait 1", "show"));
             Assert.Contains("Elimination", Actions(guest));
+        }
+
+        [Fact]
+        public void A_cash_winners_wallet_gets_the_win_less_the_title_datas_commission_as_the_result_shows_it()
+        {
+            string guest = Seat("2p", 5000);   // two-player cash point rummy, boot 50: 80 x 50 taken
+            TestHost.Run("click HandCardManager.closedDeck", "click HandCardManager.groupLayoutParentTrans.groupLayout_0[0]", "click HandCardManager.discardBtn");
+            EndDeal();                          // the bot drops: 20 or 40 x 50, less 10% (worked out in float: 899.99997...)
+            Assert.True(Engine.RunUntil(() => GameHUD.instance.scorePannel.activeInHierarchy, 60));
+            double won = GameManager.instance.GetPlayerState(guest).amountWon;
+            Assert.True(won > 0);
+            Assert.Contains("ScoreCardRow(Clone)/playerAmountLost: " + CommonFunctions.Instance.GetAmountAbreviation(won + 4000), TestHost.Run("show"));
+            Assert.Equal(Math.Round(5000 + won, 2), Cash(guest));   // the stake back and the win as shown, to the cent
         }
     }
 }

@@ -179,5 +179,29 @@ namespace Game.Tests
             bot.group[0].group = new List<CardData> { Card(CardSuit.Joker, 14), Card(CardSuit.Clubs, 2), Card(CardSuit.Diamonds, 4), Card(CardSuit.Clubs, 12) };
             Assert.Equal("Diamonds:4", Id(bot.GetMaxCardData()));
         }
+
+        [Fact]
+        public void The_hand_holds_13_cards_through_the_deal_and_after_a_discard_the_sort_groups_them_by_suit_and_keeps_them()
+        {
+            TestHost.Start();
+            TestHost.Run("call LoginHandler.OnGuestLoginBtnClicked", "wait 5", "call UIController.DefaultGame 0");
+            int most = 0;
+            Assert.True(Engine.RunUntil(() => (most = System.Math.Max(most, Hand ? Hand.GetCardCountInHandCards() : 0)) >= 0
+                && Table && Table.gameState.currentState == 2 && Table.myPlayerState.isMyTurn && !Table.gameState.isTakeCard
+                && Table.DealingCardsCoroutine == null && Hand.GetCardCountInHandCards() == 13, 150));
+            Assert.Equal(13, most);
+
+            // Two cards of different suits grouped, a draw and a discard: the groups sent with the discard hold mixed suits.
+            List<CardData> firsts = Groups().Select(g => g[0]).Where(c => c.suitCard != CardSuit.Joker).ToList();
+            CardData a = firsts[0], b = firsts.First(c => c.suitCard != a.suitCard);
+            Tap(a); Tap(b);
+            TestHost.Run("click HandCardManager.groupBtn", "wait 2.5", "click HandCardManager.closedDeck");
+            CardData discard = Groups().SelectMany(g => g).First(c => Id(c) != Id(a) && Id(c) != Id(b));
+            TestHost.Run("click " + PathOf(discard), "click HandCardManager.discardBtn", "click HandCardManager.sortBtn");
+            List<int> counts = new List<int>();
+            Engine.RunUntil(() => { counts.Add(Hand.GetCardCountInHandCards()); return false; }, 3);
+            Assert.All(counts, n => Assert.Equal(13, n));
+            Assert.All(Groups(), g => Assert.Single(g.Select(c => c.suitCard).Distinct()));
+        }
     }
 }

@@ -461,7 +461,8 @@ namespace TorriVik.JalmeLin
                 GameHUD.instance.DisableTableNotification("");
                 lastDealingTime = NetworkTime.time;
                 isdealingCard = true;
-                ResetCards();
+                // Only cleared: the deal animation lays the hand out, and the rebuild comes at its end.
+                ResetCards(false);
                 yield return new WaitForSecondsRealtime(0.5f);
 
                 HandCardManager.Instance.GetClosedDeckSlot().GetCardsInThisGroup().ToList().ForEach(x => x.DisableThisCard());

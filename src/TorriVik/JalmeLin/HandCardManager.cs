@@ -290,7 +290,23 @@ namespace TorriVik.JalmeLin
 
         private void OnSortBtnClicked()
         {
-            StartCoroutine(SortCardToGrpUIUpdate());
+            // The hand's own cards are grouped by the rules, a group a suit in rank order. The same
+            // cards move between the groups shown, so the hand keeps its count and its taken card.
+            ResetSelection();
+            List<RummyCardBehaviour> cards = groupLayouts.SelectMany(x => x.GetCardsInThisGroup()).ToList();
+            List<RummyGroupLayout> grps = groupLayoutParentTrans.Cast<Transform>().Where(x => x.gameObject.activeSelf)
+                .Select(x => x.GetComponent<RummyGroupLayout>()).ToList();
+            foreach (List<CardData> suitCards in _rules.SortCardDataForGrps(ConvertRummyCardToCardData(cards)).Where(x => x.Count > 0))
+            {
+                RummyGroupLayout currentGrp = grps.Count > 0 ? grps[0] : GetNewGroup();
+                grps.Remove(currentGrp);
+                foreach (CardData card in suitCards)
+                {
+                    RummyCardBehaviour rummyCard = cards.First(x => x.GetCardData() == card);
+                    cards.Remove(rummyCard);
+                    currentGrp.AddCardToThisGroup(rummyCard);
+                }
+            }
         }
 
         private void OnAutoDropBtnClicked()
