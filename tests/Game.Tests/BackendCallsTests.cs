@@ -140,8 +140,8 @@ namespace Game.Tests
             PF.SubtractAmountFromOpponentECS(10, rival.PlayFabId, "MT1", 0, () => done++, e => { }, CashType.CASH);
             PF.AddWinningAmountOpponentECS(30, 5, rival.PlayFabId, "MT1", 0, () => done++, e => { }, CashType.CASH);
             Until(() => done == 6);
-            Assert.Equal(330, GameController.Instance.CurrentPlayerData.GetGoldVal());   // sign-up 100 + 200 - 50 + 80
-            Assert.Equal(80, GameController.Instance.CurrentPlayerData.GetGoldWinningVal());
+            Assert.Equal(322, GameController.Instance.CurrentPlayerData.GetGoldVal());   // sign-up 100 + 200 - 50 + 80 less 10%
+            Assert.Equal(72, GameController.Instance.CurrentPlayerData.GetGoldWinningVal());
         }
 
         [Fact]
