@@ -82,7 +82,7 @@ namespace Game.Tests
             Assert.Contains("Bank Details has been approved", TestHost.Run("call WalletHandeler.OnBankDetailsClicked", "show"));
 
             TestHost.Run("call BankHandeler.Onclosebutton", "call WalletHandeler.OnWithDrawBtnClicked",
-                "type WithdrawHandeler.amountInput 200", "call WithdrawHandeler.OnEndEditInput 200");
+                "type WithdrawHandeler.amountInput 200");
             string done = TestHost.Run("click WithdrawHandeler.submitGo", "wait 2", "show");
             Assert.Contains("Withdraw amount request sent successfully", done);
             PlayFabBackend.Transaction request = PlayFabBackend.TransactionsOf(id).Single();
@@ -162,9 +162,9 @@ namespace Game.Tests
             TestHost.Start();
             string id = Login();
             ApproveAndLoginAgain(id);
-            TestHost.Run("call WalletHandeler.OnWithDrawBtnClicked", "type WithdrawHandeler.amountInput 50", "call WithdrawHandeler.OnEndEditInput 50");
+            TestHost.Run("call WalletHandeler.OnWithDrawBtnClicked", "type WithdrawHandeler.amountInput 50");
             Assert.DoesNotContain("payment/withdraw", TestHost.Run("click WithdrawHandeler.submitGo"));
-            Assert.Contains("amountInput: [10000]", TestHost.Run("type WithdrawHandeler.amountInput 20000", "call WithdrawHandeler.OnEndEditInput 20000", "show"));
+            Assert.Contains("amountInput: [10000]", TestHost.Run("type WithdrawHandeler.amountInput 20000", "show"));
             Assert.Contains("Low balance", Quick("click WithdrawHandeler.submitGo", "show"));
             // A typed amount under the minimum turns submit off; the submit's own check stands behind it.
             Assert.Contains("Withdraw amount can't be less than min amount",
