@@ -166,8 +166,13 @@ namespace Game.Tests
             Assert.Contains("GameHUD/playerUIDetails0/_chat: hello table", shown);
             Assert.Contains("[DiscardCardList] DiscardCardList", shown);
             Assert.Contains("playerName1: bot 1", shown);
-            Assert.Contains("DiscardCards0/mCardRankTxt:", TestHost.Run("call DiscardCardList.onPlayerChange 0", "show",
-                "call DiscardCardList.onPlayerChange 1", "show", "call DiscardCardList.onPlayerChange 2", "show"));   // the open card's seat
+            int listed = 0;   // each open card on its seat's list (a printed joker has no rank to show)
+            for (int seat = 0; seat < 3; seat++)
+            {
+                TestHost.Run("call DiscardCardList.onPlayerChange " + seat);
+                listed += GameHUD.instance.discarddata.Activecount;
+            }
+            Assert.Equal(GameManager.instance.gameState.opencard.Count, listed);
             Assert.Contains("GameTitle: Point Rummy", shown);
             Newtonsoft.Json.Linq.JObject report = Newtonsoft.Json.Linq.JObject.Parse(Assert.Single(Logs("Alert")));   // the report: the screen and the table
             Assert.Equal(CommonFunctions.Instance.screenBase64, (string)report["screenshot"]);
