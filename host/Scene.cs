@@ -207,6 +207,8 @@ namespace Host {
         }
         /// <summary>Builds the scene, wakes it, starts the server half in process (host mode) and runs the first frame.</summary>
         public static void Build() {
+            // The scene before ends here, as its program would: what its teardown awaits (an async OnDisable) is dropped.
+            SynchronizationContext.SetSynchronizationContext(new FrameContext());
             Engine.Reset();
             SynchronizationContext.SetSynchronizationContext(new FrameContext());
             one.Clear(); toWire.Clear(); queued.Clear(); libMade.Clear(); prefabParts.Clear(); panels.Clear(); Roots.Clear();
@@ -595,8 +597,9 @@ namespace Host {
             const float PacedSeconds = 3f;
             static int inFlight;
             static float startedAt;
-            public FrameContext() { inFlight = 0; startedAt = -PacedSeconds; Engine.OnFrame -= Pace; Engine.OnFrame += Pace; }
-            public override void Post(SendOrPostCallback d, object state) => Engine.Post(() => d(state));
+            static FrameContext live;
+            public FrameContext() { live = this; inFlight = 0; startedAt = -PacedSeconds; Engine.OnFrame -= Pace; Engine.OnFrame += Pace; }
+            public override void Post(SendOrPostCallback d, object state) { if (live == this) Engine.Post(() => d(state)); }
             public override SynchronizationContext CreateCopy() => this;
             public override void OperationStarted() { Interlocked.Increment(ref inFlight); startedAt = Time.time; }
             public override void OperationCompleted() { if (Interlocked.Decrement(ref inFlight) < 0) Interlocked.Exchange(ref inFlight, 0); }   // one of a scene before
