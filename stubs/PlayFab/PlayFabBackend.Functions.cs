@@ -335,7 +335,7 @@ namespace PlayFab
             var data = ParseJson(json ?? "{}");
             var entries = data["Data"] as JArray ?? new JArray();
             foreach (var e in entries)
-                e[flag] = JToken.FromObject(before.Any(o => Equals(o[flag]?.ToObject(approved.GetType()), approved) && same.All(f => JToken.DeepEquals(o[f], e[f]))) ? approved : pending);
+                e[flag] = JToken.FromObject(before.Any(o => FlagIs(o, flag, approved) && same.All(f => JToken.DeepEquals(o[f], e[f]))) ? approved : pending);
             SetData(a, key, data.ToString(Newtonsoft.Json.Formatting.None), true);
             return entries;
         }

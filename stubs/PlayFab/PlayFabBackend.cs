@@ -427,7 +427,7 @@ namespace PlayFab
             {
                 var a = ById(playFabId) ?? throw new ArgumentException("no account " + playFabId);
                 JToken data = ParseJson(GetData(a, key, true) ?? "{}");
-                var waiting = (data["Data"] as JArray ?? new JArray()).Where(e => Equals(e[flag]?.ToObject(pending.GetType()), pending)).ToList();
+                var waiting = (data["Data"] as JArray ?? new JArray()).Where(e => FlagIs(e, flag, pending)).ToList();
                 if (waiting.Count == 0) throw new ArgumentException("no " + key + " upload waits for approval");
                 foreach (var e in waiting) e[flag] = JToken.FromObject(approved);
                 SetData(a, key, data.ToString(Formatting.None), true);
@@ -436,6 +436,9 @@ namespace PlayFab
                 Console.WriteLine("PlayFab stand-in: " + key + " of " + playFabId + " approved");
             }
         }
+
+        // An upload entry's status flag, read as the type of the value it is compared with (CardStatus a number, BankStatus a bool).
+        static bool FlagIs(JToken entry, string flag, object value) { return Equals(entry[flag]?.ToObject(value.GetType()), value); }
 
         public static IList<Match> Matches { get { lock (gate) return S.Matches.ToList(); } }
 
