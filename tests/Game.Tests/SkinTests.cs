@@ -19,15 +19,6 @@ namespace Game.Tests
             return TestHost.Run("call LoginHandler.OnGuestLoginBtnClicked", "wait 5", "show");
         }
 
-        // The backend's operator approves the guest's KYC and bank; the player starts the game again and logs in.
-        static void ApproveAndLoginAgain()
-        {
-            string id = GameController.Instance.CurrentPlayerData.GetPlayfabID();
-            TestHost.ApproveKycAndBank(id);
-            TestHost.Start(freshData: false);
-            TestHost.Run("call LoginHandler.OnGuestLoginBtnClicked", "wait 5");
-        }
-
         static T One<T>() where T : Component { return (T)Scene.Get(typeof(T)); }
 
         [Fact]
@@ -58,7 +49,7 @@ namespace Game.Tests
             Assert.True(wallet.AddBank.activeSelf);
             Assert.False(wallet.Holder.activeSelf);
 
-            ApproveAndLoginAgain();
+            TestHost.ApproveAndLoginAgain(GameController.Instance.CurrentPlayerData.GetPlayfabID());
             wallet = One<Toggle_RummyKnight>();
             TestHost.Run("call Toggle_RummyKnight.ShowMe", "click Toggle_RummyKnight.Withdraw");
             Assert.True(wallet.Holder.activeSelf);
@@ -90,7 +81,7 @@ namespace Game.Tests
             Assert.Contains("KycVerificationHandler", kyc);
             Assert.DoesNotContain("[WalletScreen]", kyc);
 
-            ApproveAndLoginAgain();
+            TestHost.ApproveAndLoginAgain(GameController.Instance.CurrentPlayerData.GetPlayfabID());
             Assert.DoesNotContain("[SubPanelSciFi]", TestHost.Run("call WalletHandeler.ShowMe", "call SubPanelSciFi.ShowMe", "show"));
         }
 

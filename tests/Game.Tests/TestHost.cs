@@ -28,8 +28,9 @@ namespace Game.Tests
             Scene.Build();
         }
 
-        /// <summary>The player's KYC documents and bank account wait as the game uploads them; the backend's operator approves them.</summary>
-        public static void ApproveKycAndBank(string playFabId)
+        /// <summary>The player's KYC documents and bank account wait as the game uploads them; the backend's operator approves them,
+        /// and the player starts the game again and logs in.</summary>
+        public static void ApproveAndLoginAgain(string playFabId)
         {
             PlayFabBackend.SetUserData(playFabId, "KYCDetails", "{\"Data\":[{\"CardNumber\":\"ABCDE1234F\",\"CardType\":0,\"CardStatus\":1},"
                 + "{\"CardNumber\":\"234567890123\",\"CardType\":1,\"CardStatus\":1}]}", true);
@@ -37,6 +38,8 @@ namespace Game.Tests
                 + "\"IfscCode\":\"EXBK0000001\",\"BankName\":\"Example Bank\",\"IsDefault\":1,\"BankStatus\":false}]}", true);
             PlayFabBackend.ApproveKyc(playFabId);
             PlayFabBackend.ApproveBank(playFabId);
+            Start(freshData: false);
+            Run("call LoginHandler.OnGuestLoginBtnClicked", "wait 5");
         }
 
         /// <summary>Runs each action line as typed on the host's standard input; returns the output since the last call.</summary>

@@ -18,13 +18,12 @@ namespace Game.Tests
             return GameController.Instance.CurrentPlayerData.GetPlayfabID();
         }
 
-        // The backend's operator approves KYC and bank and the player has winnings; the player logs in again.
+        // The player has winnings, and the backend's operator approves KYC and bank; the player logs in again.
         static void ApproveAndLoginAgain(string id)
         {
-            TestHost.ApproveKycAndBank(id);
             PlayFabBackend.SetUserData(id, "GoldWinningVal", "500", true);
-            TestHost.Start(freshData: false);
-            Login();
+            TestHost.ApproveAndLoginAgain(id);
+            TestHost.Run("call AlertPopuphandler.AlertResponse");
         }
 
         // Actions with a short settle, for messages that the code clears again after a second or so.
