@@ -8,7 +8,9 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public static float FrameStep = 0.05f;      // seconds of game time per frame
+        // Seconds of game time per frame: the game's Application.targetFrameRate, at most 60 as on a phone's screen,
+        // once it sets one; 20 frames a second before that.
+        public static float FrameStep { get { return Application.targetFrameRate > 0 ? 1f / Math.Min(Application.targetFrameRate, 60) : 0.05f; } }
         public static int Frame;                    // frames run so far
         public static bool QuitRequested;           // set by Application.Quit
         public static event Action OnFrame;         // raised once a frame after Update (tween stand-ins hook in here)

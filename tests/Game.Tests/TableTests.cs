@@ -59,10 +59,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void A_ping_over_the_title_datas_MaxPing_refuses_the_table()
+        {
+            TestHost.Start();
+            PlayFabBackend.SetTitleData("MaxPing", "20");   // below the 33 ms (two frames) measured on connect
+            string shown = TestHost.Run("call LoginHandler.OnGuestLoginBtnClicked", "wait 5", "call UIController.DefaultGame 0", "wait 10", "show");
+            Assert.Contains("alertMessage: Your internet is highly unstable.", shown);
+            Assert.Contains("[mainmenu] MainMenuHandler", shown);
+        }
+
+        [Fact]
         public void A_quick_join_seats_a_bot_passes_the_ping_check_takes_the_boot_and_deals_13_cards()
         {
             string output = DealtTable();
-            Assert.Contains("Connected to server Ping :: 100", output);
+            Assert.Contains("Connected to server Ping :: 33", output);
             Assert.True(Table.isServer);
             Assert.Equal(new[] { false, true }, Table.gameState.players.Select(p => p.playerData.isBot));
             // The boot: 80 times the point value of 50, from the guest's 10000 practice coins.
