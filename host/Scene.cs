@@ -604,7 +604,7 @@ namespace Host {
             public override void OperationStarted() { Interlocked.Increment(ref inFlight); startedAt = Time.time; }
             public override void OperationCompleted() { if (Interlocked.Decrement(ref inFlight) < 0) Interlocked.Exchange(ref inFlight, 0); }   // one of a scene before
             static void Pace() {
-                if (Volatile.Read(ref inFlight) > 0 && Time.time - startedAt < PacedSeconds) Thread.Sleep((int)(Engine.FrameStep * 1000));
+                if (Volatile.Read(ref inFlight) > 0 && Time.time - startedAt < PacedSeconds) Thread.Sleep((int)Math.Ceiling(Engine.FrameStep * 1000));
             }
         }
 
