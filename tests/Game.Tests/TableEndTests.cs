@@ -127,12 +127,10 @@ namespace Game.Tests
 
         // From the start: a guest logs in, quick-joins a table (UIController.JoinDefaultGame n, or DefaultGame with "2p")
         // and plays until their turn (bots: a room template that seats fewer bots than the scene's).
-        // A bot can win the first deal with its first draw, before the guest's first turn; the guest then sits down again.
         static string Seat(string table, int cash = 0, int bots = 0)
         {
-            for (int tries = 1; ; tries++)
+            TestHost.SitUntilFirstTurn(() =>
             {
-                TestHost.Start();
                 if (bots > 0) ((GameObject)Host.Commands.Resolve("MirrorManager.gameManagerPrefab")).GetComponent<GameManager>().botLimit = bots;
                 TestHost.Run("call LoginHandler.OnGuestLoginBtnClicked", "wait 5");
                 if (cash > 0)
@@ -140,11 +138,9 @@ namespace Game.Tests
                     PlayFabBackend.SetUserData(GameController.Instance.CurrentPlayerData.PlayfabID, "GoldDepositVal", cash.ToString(), true);
                     TestHost.Run("call GameController.FetchPlayerData", "wait 3");
                 }
-                TestHost.Run(table == "2p" ? "call UIController.DefaultGame 1" : "call UIController.JoinDefaultGame " + table);
-                Assert.True(Engine.RunUntil(() => GameManager.instance && (GameManager.instance.gameState.currentDeal > 1 || GameManager.instance.GetPlayerState().isMyTurn
-                    && GameHUD.instance.tableNotiText.text == "Your turn to pick a card"), 180));
-                if (GameManager.instance.gameState.currentDeal == 1 || tries == 3) return GameController.Instance.CurrentPlayerData.PlayfabID;
-            }
+                return TestHost.Run(table == "2p" ? "call UIController.DefaultGame 1" : "call UIController.JoinDefaultGame " + table);
+            }, () => GameManager.instance.GetPlayerState().isMyTurn && GameHUD.instance.tableNotiText.text == "Your turn to pick a card", 180);
+            return GameController.Instance.CurrentPlayerData.PlayfabID;
         }
 
         // The bots' own end game can run very long (their hands stall short of a show), so the bot on turn drops and

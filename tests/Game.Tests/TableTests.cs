@@ -17,18 +17,12 @@ namespace Game.Tests
         static CardData Card(CardSuit suit, int rank) => new CardData((int)suit, rank, false);
 
         // A guest at a dealt two-player practice table (UIController.DefaultGame), waiting until it is the guest's turn
-        // to draw in the first deal, and 2 s into it (a draw from the open pile is refused earlier). A bot can win the
-        // first deal with its first draw; the guest then sits down again.
+        // to draw in the first deal, and 2 s into it (a draw from the open pile is refused earlier).
         static string DealtTable()
         {
-            for (int tries = 1; ; tries++)
-            {
-                TestHost.Start();
-                string output = TestHost.Run("call LoginHandler.OnGuestLoginBtnClicked", "wait 5", "call UIController.DefaultGame 0");
-                Assert.True(Engine.RunUntil(() => Table && (Table.gameState.currentDeal > 1 || Table.gameState.currentState == 2 && Table.myPlayerState.isMyTurn
-                    && !Table.gameState.isTakeCard && Hand.GetCardCountInHandCards() == 13), 150));
-                if (Table.gameState.currentDeal == 1 || tries == 3) return output + TestHost.Run("wait 2.5");
-            }
+            string output = TestHost.SitUntilFirstTurn(() => TestHost.Run("call LoginHandler.OnGuestLoginBtnClicked", "wait 5", "call UIController.DefaultGame 0"),
+                () => Table.gameState.currentState == 2 && Table.myPlayerState.isMyTurn && !Table.gameState.isTakeCard && Hand.GetCardCountInHandCards() == 13, 150);
+            return output + TestHost.Run("wait 2.5");
         }
 
         // The hand as shown, group by group, and the typed path of a shown card.

@@ -2,7 +2,9 @@ using System;
 using System.IO;
 using Host;
 using PlayFab;
+using TorriVik.JalmeLin;
 using UnityEngine;
+using Xunit;
 
 namespace Game.Tests
 {
@@ -40,6 +42,19 @@ namespace Game.Tests
             PlayFabBackend.ApproveBank(playFabId);
             Start(freshData: false);
             Run("call LoginHandler.OnGuestLoginBtnClicked", "wait 5");
+        }
+
+        /// <summary>Starts the program and seats the guest (sit), then runs until the guest's turn (myTurn) in the first deal. A bot can
+        /// win the first deal with its first draw, before the guest's first turn; the guest then sits down again.</summary>
+        public static string SitUntilFirstTurn(Func<string> sit, Func<bool> myTurn, float seconds)
+        {
+            for (int tries = 1; ; tries++)
+            {
+                Start();
+                string output = sit();
+                Assert.True(Engine.RunUntil(() => GameManager.instance && (GameManager.instance.gameState.currentDeal > 1 || myTurn()), seconds));
+                if (GameManager.instance.gameState.currentDeal == 1 || tries == 3) return output;
+            }
         }
 
         /// <summary>Runs each action line as typed on the host's standard input; returns the output since the last call.</summary>
