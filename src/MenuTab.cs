@@ -117,13 +117,15 @@ public class MenuTab : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows the deposit panel directly and then sets the toggle. When the toggle was off, its
-    /// handler runs the KYC and bank checks as well.
+    /// Sets the toggle, or reruns its handler when it is already on, so the KYC and bank checks
+    /// always run before the deposit panel is shown.
     /// </summary>
     public void OnClickAddCashBtn()
     {
-        UIController.Instance.DepositPanel.ShowMe();
-        addCashToggle.isOn = true;
+        if (addCashToggle.isOn)
+            OnClickAddCashToggle(true);
+        else
+            addCashToggle.isOn = true;
     }
 
     /// <summary>
