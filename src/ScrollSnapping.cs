@@ -44,6 +44,7 @@ public class ScrollSnapping : MonoBehaviour
     private int NearestIndex;
     private float CurrentDistance;
     private bool IsSnapping;
+    private bool IsTapping;
     private Tween OptionTween;
 
     public int ValueIndex;
@@ -190,8 +191,8 @@ public class ScrollSnapping : MonoBehaviour
             }
         }
 
-        // The IsSnapping flag keeps a single snap coroutine running at a time.
-        if (!IsSnapping)
+        // The IsSnapping flag keeps a single snap coroutine running at a time; none starts while a tap tween runs.
+        if (!IsSnapping && !IsTapping)
         {
             StartCoroutine(Snapping());
 
@@ -218,11 +219,17 @@ public class ScrollSnapping : MonoBehaviour
     /// </summary>
     public void TapScroll(int index)
     {
+        IsTapping = true;
         DOTween.To(() => SelectionScrollBar.value,
             x => SelectionScrollBar.value = x,
                  SnapPoints[index], .1f)
                 .OnUpdate(() =>
                 {
+                    ScaleUpdate();
+                })
+                .OnComplete(() =>
+                {
+                    IsTapping = false;
                     ScaleUpdate();
                 });
     }
@@ -569,7 +576,12 @@ public class ScrollSnapping : MonoBehaviour
                 .OnUpdate(() =>
                 {
                     OptionScaleEffect();
+                })
+                .OnComplete(() =>
+                {
+                    IsOptionSnapping = false;
                 });
+            yield break;
         }
 
         IsOptionSnapping = false;
