@@ -11,7 +11,7 @@ public class ShineRotation : MonoBehaviour
     void FixedUpdate()
     {
         // Runs once per physics step, so spin follows the fixed timestep.
-        ST.Rotate(new Vector3(0f, 0f, -360) * speed);
+        ST.Rotate(new Vector3(0f, 0f, -360) * speed * Time.fixedDeltaTime);
     }
 
 }

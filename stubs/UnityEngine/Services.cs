@@ -19,6 +19,7 @@ namespace UnityEngine
 
         public static float time { get { return (float)scaled; } }
         public static float deltaTime { get { return delta; } }
+        public static float fixedDeltaTime { get { return delta; } }   // FixedUpdate runs once a frame here
         public static float realtimeSinceStartup { get { return (float)unscaled; } }
         public static float timeScale { get; set; } = 1f;
 
