@@ -86,9 +86,10 @@ namespace TorriVik.JalmeLin
             SingletonMonoBehaviour<AudioManager>.Instance.PlayAudio(Audio.SELECT);
             if (onPositiveClickAction != null)
             {
+                onNegativeClickAction = null;
                 onPositiveClickAction();
-                // The positive action is cleared before CloseAlert, but the negative one is not,
-                // so CloseAlert still runs the negative action after it.
+                // Both actions are cleared before CloseAlert, so CloseAlert does not run the
+                // negative action after it.
                 onPositiveClickAction = null;
             }
             CloseAlert();
@@ -104,12 +105,14 @@ namespace TorriVik.JalmeLin
 
         public void CloseAlert()
         {
+            CancelInvoke("CloseAlert");
             this.gameObject.SetActive(false);
             SingletonMonoBehaviour<UIController>.Instance.RemoveFromOpenPages(this);
             alertMessageTxt.text = "";
             headerTxt.text = "";
             positiveTxt.text = "";
             negativeTxt.text = "";
+            this.gameObject.SetActive(false);
             if (onNegativeClickAction != null)
             {
                 // The action is cleared before it is called, so a callback that closes the dialog
@@ -118,7 +121,6 @@ namespace TorriVik.JalmeLin
                 onNegativeClickAction = null;
                 negativeAction();
             }
-            this.gameObject.SetActive(false);
         }
 
 
