@@ -87,8 +87,9 @@ namespace TorriVik.JalmeLin {
             // The action runs only after the pop-up is hidden and removed from the open pages.
             if (onClickAction != null) {
               
-                onClickAction.Invoke();
+                Action pendingAction = onClickAction;
                 onClickAction = null;
+                pendingAction.Invoke();
               
             }
         }
