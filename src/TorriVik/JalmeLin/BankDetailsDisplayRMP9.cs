@@ -90,7 +90,7 @@ namespace TorriVik.JalmeLin
         }
         public void UpdateBankCardplayerDeatils()
         {
-            profileAmount.text = CommonFunctions.Instance.GetAmountAbreviation(GameController.Instance.CurrentPlayerData.GetGoldWinningVal(), true);
+            profileAmount.text = CommonFunctions.Instance.GetAmountAbreviation(GameController.Instance.CurrentPlayerData.GetGoldVal(), true);
             ShowAddBank();
         }
         /// <summary>
@@ -103,7 +103,7 @@ namespace TorriVik.JalmeLin
             {
                 BankDetailsDisplay.SetActive(true);
                 _bankName.text = GameController.Instance.CurrentPlayerData.GetBankDetails()[0].BankName;
-                winningAmount.text = CommonFunctions.Instance.GetAmountAbreviation(GameController.Instance.CurrentPlayerData.GetGoldVal(), true);
+                winningAmount.text = CommonFunctions.Instance.GetAmountAbreviation(GameController.Instance.CurrentPlayerData.GetGoldWinningVal(), true);
 
                 AddBank.SetActive(false);
                 return;
