@@ -61,7 +61,8 @@ namespace TorriVik.JalmeLin
         /// </summary>
         private void OnEnable()
         {
-            amount.text = CommonFunctions.Instance.GetAmountAbreviation(GameController.Instance.CurrentPlayerData.GetGoldVal());
+            if (togs[1].isOn) OnValueChangeWithdraw();
+            else amount.text = CommonFunctions.Instance.GetAmountAbreviation(GameController.Instance.CurrentPlayerData.GetGoldVal());
             bankStatus.text = GameController.Instance.CurrentPlayerData.GetBankDetails()[0].BankStatus ? "Bank Added Successfully" : "Add Bank";
         }
         public void OnValueChangeDepositHistory()
