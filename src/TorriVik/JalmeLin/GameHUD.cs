@@ -430,14 +430,19 @@ namespace TorriVik.JalmeLin
 
             // Cancels any pending hide from an earlier message, so that timer cannot close this
             // one early.
-            CancelInvoke(nameof(DisableTableNotification));
+            CancelInvoke(nameof(HideTableNotification));
             tableNotiText.text = msg;
             tableNoti.SetActive(true);
             // A delay of zero keeps the message on screen until it is replaced or cleared.
             if (delay != 0f)
             {
-                Invoke(nameof(DisableTableNotification), delay);
+                Invoke(nameof(HideTableNotification), delay);
             }
+        }
+
+        private void HideTableNotification()
+        {
+            DisableTableNotification();
         }
 
         [ContextMenu("Previous Game")]
@@ -463,7 +468,7 @@ namespace TorriVik.JalmeLin
             // message survives.
             if (hint == "" || hint == tableNotiText.text)
             {
-                CancelInvoke(nameof(DisableTableNotification));
+                CancelInvoke(nameof(HideTableNotification));
                 tableNotiText.text = "";
                 tableNoti.SetActive(false);
             }
