@@ -39,7 +39,7 @@ namespace TorriVik.JalmeLin
             SingletonMonoBehaviour<UIController>.Instance.AddToOpenPages(this);
             gameObject.SetActive(true);
             // Placeholder, overwritten by Process for non-point modes that have DealCountTxt.
-            DealCountTxt.text = "-";
+            if (DealCountTxt) DealCountTxt.text = "-";
             Process();
         }
 
