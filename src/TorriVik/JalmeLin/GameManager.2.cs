@@ -1181,9 +1181,9 @@ namespace TorriVik.JalmeLin
                     yield return new WaitForSeconds(0.5f);
                 }
 
-                // Each pass waits until the countdown reaches zero. The loop then repeats only
-                // while the state is still GameStart.
-                yield return new WaitWhile(() => (_countDuration > 0));
+                // Each pass waits one frame, so the countdown text keeps refreshing. The loop
+                // repeats only while the state is still GameStart.
+                yield return null;
             } while (gameState.currentState == (int)GameFlowStates.GameStart);
         }
         #endregion
