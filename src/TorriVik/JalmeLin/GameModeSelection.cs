@@ -293,9 +293,9 @@ namespace TorriVik.JalmeLin
             // other type checks silver.
             if (double.Parse(pointValueTxt.text) * 80 > (SingletonMonoBehaviour<GameController>.Instance.CurrentAmountType == CashType.CASH ? SingletonMonoBehaviour<GameController>.Instance.CurrentPlayerData.GetGoldVal() : SingletonMonoBehaviour<GameController>.Instance.CurrentPlayerData.GetSilverVal()))
             {
-                // int.Parse here throws if the label holds a decimal point value, though
-                // double.Parse above accepts it.
-                SingletonMonoBehaviour<GameController>.Instance.alertWindow.ShowMessage("You need a minimum of xxx to play this game.".Replace("xxx", ((int.Parse(pointValueTxt.text) * 80).ToString() + " " + (SingletonMonoBehaviour<GameController>.Instance.CurrentAmountType == CashType.CASH ? "cash" : "coins"))), "ALERT");
+                // The label is parsed as a double here, as in the check above, so a decimal point
+                // value is accepted.
+                SingletonMonoBehaviour<GameController>.Instance.alertWindow.ShowMessage("You need a minimum of xxx to play this game.".Replace("xxx", ((double.Parse(pointValueTxt.text) * 80).ToString() + " " + (SingletonMonoBehaviour<GameController>.Instance.CurrentAmountType == CashType.CASH ? "cash" : "coins"))), "ALERT");
                 // The coroutine ends before showing loading, so no state on GameController changes
                 // on a short balance.
                 yield break;
@@ -329,7 +329,7 @@ namespace TorriVik.JalmeLin
         {
             if (double.Parse(pointValueTxt.text) > (SingletonMonoBehaviour<GameController>.Instance.CurrentAmountType == CashType.CASH ? SingletonMonoBehaviour<GameController>.Instance.CurrentPlayerData.GetGoldVal() : SingletonMonoBehaviour<GameController>.Instance.CurrentPlayerData.GetSilverVal()))
             {
-                SingletonMonoBehaviour<GameController>.Instance.alertWindow.ShowMessage("You need a minimum of xxx to play this game.".Replace("xxx", ((int.Parse(pointValueTxt.text)).ToString() + " " + (SingletonMonoBehaviour<GameController>.Instance.CurrentAmountType == CashType.CASH ? "cash" : "coins"))), "ALERT");
+                SingletonMonoBehaviour<GameController>.Instance.alertWindow.ShowMessage("You need a minimum of xxx to play this game.".Replace("xxx", ((double.Parse(pointValueTxt.text)).ToString() + " " + (SingletonMonoBehaviour<GameController>.Instance.CurrentAmountType == CashType.CASH ? "cash" : "coins"))), "ALERT");
                 yield break;
             }
             SingletonMonoBehaviour<UIController>.Instance.ShowLoading();
