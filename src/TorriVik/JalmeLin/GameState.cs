@@ -271,7 +271,7 @@ namespace TorriVik.JalmeLin {
 
             // A player left alone with no one waiting is moved to the waiting list, so a round
             // never runs with a single seated player.
-            if (players.Count + waitingPlayers.Count == 1) {
+            if (players.Count == 1 && waitingPlayers.Count == 0) {
                 waitingPlayers.Add(players[0]);
                 players.Clear();
             }
