@@ -261,9 +261,9 @@ namespace TorriVik.JalmeLin
                 await Task.Delay(2000);
                 lastTakenCard = FindRummyCardFromCardData(GameManager.instance.gameState.TakenCard).gameObject;
             }
-            // Here the expected count is exactly cardCount, not cardCount + 1 as in the button
+            // Here the expected count is cardCount + 1, the same as in the button
             // handlers.
-            if (GetCardCountInHandCards() != SingletonMonoBehaviour<GameController>.Instance.cardCount)
+            if (GetCardCountInHandCards() != SingletonMonoBehaviour<GameController>.Instance.cardCount + 1)
             {
                 GameManager.instance.ResetCards(true);
                 return;
