@@ -638,6 +638,7 @@ namespace TorriVik.JalmeLin
                 {
                     StopCoroutine(emetyRooms.Find(x => x.matchId == matchID).coroutine);
                 }
+                emptyRoomList.Remove(matchID);
                 emetyRooms.RemoveAll(x => x.matchId == matchID);
             }
         }
@@ -716,11 +717,13 @@ namespace TorriVik.JalmeLin
                 while (gameManager.playerManagerList.Count > 0)
                 {
                     try {
-                        if (gameManager.playerManagerList[0].gameObject != null)
+                        PlayerManager firstManager = gameManager.playerManagerList[0];
+                        if (firstManager.gameObject != null)
                         {
-                            NetworkServer.Destroy(gameManager.playerManagerList[0].gameObject);
+                            NetworkServer.Destroy(firstManager.gameObject);
                         }
-                        gameManager.playerManagerList.Where(x => x != null).ToList();
+                        gameManager.playerManagerList.Remove(firstManager);
+                        gameManager.playerManagerList = gameManager.playerManagerList.Where(x => x != null).ToList();
                     }
                     catch{
                         // If accessing the first player manager throws, it is dropped from the
