@@ -114,6 +114,8 @@ namespace Game.Tests
             string sends = TestHost.Run("call OTPPanel.OnResendOtpBtnClicked", "call OTPPanel.OnResendOtpBtnClicked",
                 "call OTPPanel.OnResendOtpBtnClicked", "call OTPPanel.OnResendOtpBtnClicked");
             Assert.Equal(3, Regex.Matches(sends, "SMS to 9876543210").Count);
+            // Past the limit, Get OTP sends nothing and takes its loading screen down again.
+            Assert.DoesNotContain("[loading]", TestHost.Run("call OTPPanel.OnClickGetOTp", "show"));
         }
 
         [Fact]

@@ -50,7 +50,11 @@ namespace TorriVik.JalmeLin
             LoggerUtils.Log("Mobile number " + register_MobileField.text
                 + " Total Attempts " + resendAttempt.ToString(), LogLevel.Verbose);
 
-            if (resendAttempt > 4) return;
+            if (resendAttempt > 4)
+            {
+                SingletonMonoBehaviour<UIController>.Instance.loading.HideMe();
+                return;
+            }
 
             SingletonMonoBehaviour<UIController>.Instance.loading.ShowMe();
             // The fourth argument is true from the second send on, which lets the server tell a
