@@ -119,6 +119,10 @@ namespace TorriVik.JalmeLin
                     {
                         StartCoroutine(StartCountdown(error.errorCode));
                     }
+                    else
+                    {
+                        resendOtpBtn.interactable = true;
+                    }
                     // Code 1000 shows no message; the rest show the server text.
                     if (error.errorCode != 1000)
                     {
