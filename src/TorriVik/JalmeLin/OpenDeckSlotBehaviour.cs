@@ -12,6 +12,7 @@ namespace TorriVik.JalmeLin
     public class OpenDeckSlotBehaviour : BaseDroppable, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler
     {
         private HandCardManager parentMainLayout;
+        private bool _dragOffsetHalved;
 
         [SerializeField] private Image highlightImage;
         /// <summary>
@@ -100,12 +101,12 @@ namespace TorriVik.JalmeLin
             {
                 RectTransform image = card.GetComponent<RectTransform>();
                 // Unlike the finish slot, shrinking only happens when a discard is currently
-                // allowed, yet OnPointerExit always doubles, so entering outside a turn and
-                // leaving doubles dragYMinOffset without a matching halve.
+                // allowed, and OnPointerExit only doubles dragYMinOffset after a matching halve.
                 if (image != null && GameManager.instance.gameState.isTakeCard && GameManager.instance.GetPlayerState().isMyTurn)
                 {
                     LoggerUtils.LogError("open deck action");
                     rummyCard.dragYMinOffset = rummyCard.dragYMinOffset / 2;
+                    _dragOffsetHalved = true;
                     image.sizeDelta = new Vector2(164f, 232f);
                 }
             }
@@ -120,7 +121,11 @@ namespace TorriVik.JalmeLin
                 RectTransform image = card.GetComponent<RectTransform>();
                 if (image != null)
                 {
-                    rummyCard.dragYMinOffset = rummyCard.dragYMinOffset * 2;
+                    if (_dragOffsetHalved)
+                    {
+                        rummyCard.dragYMinOffset = rummyCard.dragYMinOffset * 2;
+                        _dragOffsetHalved = false;
+                    }
                     image.sizeDelta = new Vector2(200f, 288f);
                 }
             }
