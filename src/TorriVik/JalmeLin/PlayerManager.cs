@@ -969,6 +969,8 @@ namespace TorriVik.JalmeLin
         [Command]
         public void DeclareFailed(string data, string userID, double serverTime)
         {
+            if (userID != playerID)
+                return;
             DeclareFailedClient();
 
             SWEvent eData = new SWEvent();
@@ -987,6 +989,8 @@ namespace TorriVik.JalmeLin
         public void DeclareWinner(string data, string userID, double serverTime)
         {
             LoggerUtils.LogError("DeclareWinner ");
+            if (userID != playerID)
+                return;
             SWEvent eData = new SWEvent();
 
             eData.playerID = userID;
@@ -1002,6 +1006,8 @@ namespace TorriVik.JalmeLin
         [Command]
         public void DeclareLoss(int amount, string data, string userID, double serverTime)
         {
+            if (userID != playerID)
+                return;
             SWEvent eData = new SWEvent();
 
             eData.playerID = userID;
