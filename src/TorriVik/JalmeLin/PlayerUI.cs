@@ -816,12 +816,12 @@ using UnityEngine.Events;
 
                         // Slot 0 is the visible top of the pile. If it is missing, a face-down
                         // pooled card is created so the pile never looks empty while cards remain.
-                        // This indexes [0], which throws on an empty list.
-                        if (GameHUD.instance.closedCardListCardGo[0] != null)
+                        // An empty list is left as it is.
+                        if (GameHUD.instance.closedCardListCardGo.Count > 0 && GameHUD.instance.closedCardListCardGo[0] != null)
                         {
                                 GameHUD.instance.closedCardListCardGo[0].gameObject.SetActive(true);
                         }
-                        else
+                        else if (GameHUD.instance.closedCardListCardGo.Count > 0)
                         {
                                 GameObject tempCardss = SingletonMonoBehaviour<PoolManager>.Instance.GetNewFromPool("CardDesign",SingletonMonoBehaviour<HandCardManager>.Instance.cardAnimParentGo);
                                 tempCardss.transform.SetParent(SingletonMonoBehaviour<HandCardManager>.Instance.centerDeckSlotGo.transform);
