@@ -317,9 +317,11 @@ namespace TorriVik.JalmeLin {
                     {
                         kyctxt.text = "Update KYC";
                     }
-                    // Here kyc is used without the null check above, so it must be assigned for
-                    // the status fallback.
-                    kyc.interactable = true;
+                    // Here kyc is checked as above, so it may be unassigned for the status
+                    // fallback.
+                    if (kyc != null) {
+                        kyc.interactable = true;
+                    }
 
                 }
             }
