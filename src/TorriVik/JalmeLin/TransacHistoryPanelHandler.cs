@@ -129,8 +129,14 @@ namespace TorriVik.JalmeLin
                     SingletonMonoBehaviour<UIController>.Instance.HideLoading();
                     return;
                 }
-                // Any code other than 200 or 201, or a body without success.data, leaves the
-                // loading overlay up and shows nothing.
+                // Any code other than 200 or 201, or a body without success.data, is reported to
+                // the player the same way.
+                if (!(node["code"] == 200) || !node.HasKey("success") || !node["success"].HasKey("data"))
+                {
+                    SingletonMonoBehaviour<GameController>.Instance.alertWindow.ShowMessage("Error Fetching Transaction History", "Error", "#FFFFFF", 0);
+                    SingletonMonoBehaviour<UIController>.Instance.HideLoading();
+                    return;
+                }
                 if (node["code"] == 200)
                 {
                     if (node.HasKey("success"))
