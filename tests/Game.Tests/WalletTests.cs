@@ -169,6 +169,9 @@ namespace Game.Tests
             Assert.Contains("Withdraw amount can't be less than min amount",
                 Quick("wait 1", "type WithdrawHandeler.amountInput 60", "call WithdrawHandeler.OnWithDrawBtnClick", "show"));
             Assert.Empty(PlayFabBackend.TransactionsOf(id));
+            // An amount with paise turns submit on again and is sent as typed.
+            TestHost.Run("wait 1", "type WithdrawHandeler.amountInput 60", "type WithdrawHandeler.amountInput 150.5", "click WithdrawHandeler.submitGo", "wait 2");
+            Assert.Equal(150.5, PlayFabBackend.TransactionsOf(id).Single().Amount);
         }
 
         [Fact]

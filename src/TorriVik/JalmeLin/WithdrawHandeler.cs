@@ -402,8 +402,8 @@ namespace TorriVik.JalmeLin
                     {
                         LoggerUtils.Log(body, LogLevel.Verbose);
                         JSONNode response = JSONNode.Parse(body);
-                        // A transport success without code 200 only hides the loading overlay. No
-                        // message appears and the submit button stays disabled.
+                        // A transport success without code 200 shows an error message and the
+                        // submit button is re-enabled.
                         if (response["code"] == 200)
                         {
                             if (SingletonMonoBehaviour<UIController>.Instance.rummyportraitmenu != null)
@@ -421,6 +421,10 @@ namespace TorriVik.JalmeLin
 
                             SingletonMonoBehaviour<GameController>.Instance.alertWindow.ShowMessage("Withdraw amount request sent successfully", "Payment Success!", "#33A46B", 0f);
                         }
+                        else
+                        {
+                            StartCoroutine(DoShowErrorMsg("Something went wrong, please try again later!"));
+                        }
                     }
                     else
                     {
@@ -435,16 +439,16 @@ namespace TorriVik.JalmeLin
 
         public void OnEditValueInputFld()
         {
-            // int.Parse throws on decimals or non-digits such as "12.5". Callers pass text that
-            // has already been normalised through a float.
-            if (string.IsNullOrWhiteSpace(amountInput.text) || int.Parse(amountInput.text) < 0)
+            // float.Parse throws on non-digits. Callers pass text that has already been
+            // normalised through a float.
+            if (string.IsNullOrWhiteSpace(amountInput.text) || float.Parse(amountInput.text) < 0)
             {
                 amountValue = 0;
                 amountInput.text = amountValue.ToString();
             }
             else
             {
-                amountValue = int.Parse(amountInput.text);
+                amountValue = float.Parse(amountInput.text);
 
             }
             if (amountValue > maxValue)
