@@ -42,7 +42,7 @@ namespace TorriVik
         {
             rummyRules = new RummyRules();
             // parentMainLayout is only looked up in this game mode. In any other mode it stays
-            // null, and the calls to UpdateGrpsHolder below would throw.
+            // null, and the calls to UpdateGrpsHolder below are skipped.
             if (SingletonMonoBehaviour<CommonFunctions>.Instance.currentGame == EnumConstant.LudoGames.RUMMY000)
             {
                 parentMainLayout = transform.GetComponentInParent<JalmeLin.HandCardManager>();
@@ -69,7 +69,7 @@ namespace TorriVik
                     return;
                 }
                 rummyGroupInfoLayout.ToggleInfoOption(GrpInfoOptionEnum.SHOW_INFO_OPTION);
-                parentMainLayout.UpdateGrpsHolder();
+                parentMainLayout?.UpdateGrpsHolder();
             }
         }
 
@@ -132,8 +132,8 @@ namespace TorriVik
                 var rectTransform = obj.GetComponent<RectTransform>();
                 if (rectTransform != null)
                 {
-                    // dragYMinOffset doubles on every enter with no matching halving on exit.
-                    // Repeated hovers in one drag keep growing it.
+                    // dragYMinOffset doubles on every enter and is halved again on exit.
+                    // Repeated hovers in one drag do not keep growing it.
                     rummyCard.dragYMinOffset = rummyCard.dragYMinOffset*2;
                     rectTransform.sizeDelta = new Vector2(200,288);
                 }
@@ -149,6 +149,7 @@ namespace TorriVik
             var rummyCard = eventData.pointerDrag.GetComponent<RummyCardBehaviour>();
             if (rummyCard != null){
                 rummyCard.UpdateRefHolder(transform, false);
+                rummyCard.dragYMinOffset = rummyCard.dragYMinOffset/2;
             }
         }
         #endregion Unity Methods
@@ -182,7 +183,7 @@ namespace TorriVik
             pCards.CanCardSelectOrDrag = true;
             pCards.canvasGrp.blocksRaycasts = true;
             pCards.UpdateParentHolder(transform,isTakenCard);
-            parentMainLayout.UpdateGrpsHolder();
+            parentMainLayout?.UpdateGrpsHolder();
             if (isTakenCard)
             {
                 JalmeLin.HandCardManager.Instance.ReSetDiscardBut();
@@ -206,7 +207,7 @@ namespace TorriVik
         public void RemoveCardFromThisGroup(RummyCardBehaviour pCards)
         {
             pCards.UpdateParentHolder(null,false);
-            parentMainLayout.UpdateGrpsHolder();
+            parentMainLayout?.UpdateGrpsHolder();
         }
 
         /// <summary>
