@@ -177,7 +177,7 @@ namespace TorriVik
         {
             List<CardData> tempArrayList = GetCloneCardDataList(cardDataList);
             bool status = false;
-            if (tempArrayList.Count > 2)
+            if (tempArrayList.Count > 1)
             {
                 status = haveSameRank_For_Tunnela_Or_Dublee(tempArrayList) && haveSameSuit_For_Tunnela_Or_Dublee(tempArrayList);
             }
@@ -205,9 +205,9 @@ namespace TorriVik
             bool status = false;
             if (tempArrayList.Count > 0)
             {
-                // RemoveAllJoker is called without rank here, while haveUniqueSuit passes rank.
-                // The two can disagree on which cards count as jokers.
-                status = RemoveAllJoker(tempArrayList).Select(x => x.rankCard).Distinct().Count() == 1;
+                // RemoveAllJoker is called with rank here, as haveUniqueSuit does.
+                // The two agree on which cards count as jokers.
+                status = RemoveAllJoker(tempArrayList, rank).Select(x => x.rankCard).Distinct().Count() == 1;
             }
             return status;
         }
