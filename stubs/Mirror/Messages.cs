@@ -92,7 +92,7 @@ namespace Mirror
     }
 }
 
-// Namespaces that src imports (GameManager.9.cs) but takes nothing from.
+// Namespaces that src imports (GameManager.Countdowns.cs) but takes nothing from.
 namespace Mirror.SimpleWeb { }
 
 namespace Mirror.Authenticators { }

@@ -1,6 +1,6 @@
 // The names the table code compares the two state ints with. They all follow one numbering, the one
 // the literal numbers in the code use (PlayerScore: 4 winner, 8/9 dropped, 10 wrong declare;
-// GameManager.7: 4 is the result and rejoin window; HandCardManager and GameManager.4: 2 is the turns).
+// GameManager.RoundStart: 4 is the result and rejoin window; HandCardManager and GameManager.TurnActions: 2 is the turns).
 //
 // Table, GameState.currentState:
 //   0 waiting for players, 1 start countdown, 2 turns running, 3 toss and deal,
@@ -113,7 +113,7 @@ namespace TorriVik
     }
 }
 
-// Imported with `using static` by GameManager.9.cs, so it sits in the global namespace.
+// Imported with `using static` by GameManager.Countdowns.cs, so it sits in the global namespace.
 public static class GameStateDetails
 {
     public enum EGameState
