@@ -11,16 +11,13 @@ namespace TorriVik
         /// </summary>
         public int Compare(CardData l, CardData r)
         {
-            CardData lCardModel = (CardData)l as CardData;
-            CardData rCardModel = (CardData)r as CardData;
-
             int result = 0;
 
-            if (lCardModel.rankCard > rCardModel.rankCard)
+            if (l.rankCard > r.rankCard)
             {
                 result = 1;
             }
-            else if (lCardModel.rankCard < rCardModel.rankCard)
+            else if (l.rankCard < r.rankCard)
             {
                 result = -1;
             }

@@ -229,7 +229,7 @@ namespace TorriVik.JalmeLin
 			for (int i = count + 1; i < group[0].group.Count; i++)
 			{
 				// The joker test is on the candidate, so a joker never becomes the card to discard.
-				if (tempMaxCard.rankCard < group[0].group[i].rankCard && group[0].group[i].rankCard != 14 && group[0].group[i].rankCard != (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard)
+				if (tempMaxCard.rankCard < group[0].group[i].rankCard && group[0].group[i].rankCard != 14 && group[0].group[i].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
 				{
 					tempMaxCard = group[0].group[i];
 				}
@@ -359,7 +359,7 @@ namespace TorriVik.JalmeLin
 					}
 					else if (group[i].cardCombination == CardsCombination.SEQUENCE)
 					{
-						if (!rules.IsValidSequence(group[i].group.ToList(), (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard))
+						if (!rules.IsValidSequence(group[i].group.ToList(), myPlayerManager.gameManager.gameState.jockerCard.rankCard))
 						{
 							group[i].cardCombination = CardsCombination.INVALID;
 							group[i].point = GeneratePointForGroup(group[i]);
@@ -553,7 +553,7 @@ namespace TorriVik.JalmeLin
 						GetPoint(0, temppurecount);
 
 						// A joker discard is never subtracted here, unlike the first two trials.
-						if (myPlayerManager.gameManager.discardbot.rankCard != 14 && myPlayerManager.gameManager.discardbot.rankCard != (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard)
+						if (myPlayerManager.gameManager.discardbot.rankCard != 14 && myPlayerManager.gameManager.discardbot.rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
 						{
 							if ((myPlayerManager.gameManager.discardbot.rankCard == 1 || myPlayerManager.gameManager.discardbot.rankCard >= 10))
 							{
@@ -1059,7 +1059,7 @@ namespace TorriVik.JalmeLin
 
 							if (i + count + l < group[0].group.Count)
 							{
-								if (group[0].group[i + count + l].rankCard == 14 || group[0].group[i + count + l].rankCard == (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard)
+								if (group[0].group[i + count + l].rankCard == 14 || group[0].group[i + count + l].rankCard == myPlayerManager.gameManager.gameState.jockerCard.rankCard)
 								{
 									l++;
 								}
@@ -1115,7 +1115,7 @@ namespace TorriVik.JalmeLin
 						}
 
 
-						if (rules.IsValidSequence(SortCardData(temp).ToList(), (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard))
+						if (rules.IsValidSequence(SortCardData(temp).ToList(), myPlayerManager.gameManager.gameState.jockerCard.rankCard))
 						{
 							l = 0;
 							CardDetails temp1;
@@ -1556,7 +1556,7 @@ namespace TorriVik.JalmeLin
 				{
 					if (group[i].group.Count == 4)
 					{
-						if (group[i].group[0].rankCard != 14 && group[i].group[0].rankCard != (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard)
+						if (group[i].group[0].rankCard != 14 && group[i].group[0].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
 						{
 							if (group[i].group[0].rankCard == rank)
 							{
@@ -1569,7 +1569,7 @@ namespace TorriVik.JalmeLin
 							}
 						}
 
-						if (group[i].group[3].rankCard != 14 && group[i].group[3].rankCard != (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard)
+						if (group[i].group[3].rankCard != 14 && group[i].group[3].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
 						{
 							if (group[i].group[3].rankCard == rank)
 							{
@@ -1584,7 +1584,7 @@ namespace TorriVik.JalmeLin
 					}
 					else
 					{
-						if (group[i].group[0].rankCard != 14 && group[i].group[0].rankCard != (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard)
+						if (group[i].group[0].rankCard != 14 && group[i].group[0].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
 						{
 							if (group[i].group[0].rankCard == rank)
 							{
@@ -1597,7 +1597,7 @@ namespace TorriVik.JalmeLin
 							}
 						}
 
-						if (group[i].group[4].rankCard != 14 && group[i].group[4].rankCard != (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard)
+						if (group[i].group[4].rankCard != 14 && group[i].group[4].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
 						{
 							if (group[i].group[4].rankCard == rank)
 							{
@@ -1610,7 +1610,7 @@ namespace TorriVik.JalmeLin
 							}
 						}
 
-						if (group[i].group[1].rankCard != 14 && group[i].group[1].rankCard != (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard)
+						if (group[i].group[1].rankCard != 14 && group[i].group[1].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
 						{
 							if (group[i].group[1].rankCard == rank)
 							{
@@ -1623,7 +1623,7 @@ namespace TorriVik.JalmeLin
 							}
 						}
 
-						if (group[i].group[3].rankCard != 14 && group[i].group[3].rankCard != (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard)
+						if (group[i].group[3].rankCard != 14 && group[i].group[3].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
 						{
 							if (group[i].group[3].rankCard == rank)
 							{
@@ -1667,7 +1667,7 @@ namespace TorriVik.JalmeLin
 		[ContextMenu("check validate sequeance")]
 		public void checkIsValideSequeance()
 		{
-			rules.IsValidSequence(cardList, (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard);
+			rules.IsValidSequence(cardList, myPlayerManager.gameManager.gameState.jockerCard.rankCard);
 		}
 
 		[ContextMenu("check card validate")]
@@ -1729,7 +1729,7 @@ namespace TorriVik.JalmeLin
 			{
 				for (int i = 1; i < 14; i++)
 				{
-					if (i != (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard && i != 14)
+					if (i != myPlayerManager.gameManager.gameState.jockerCard.rankCard && i != 14)
 					{
 						yield return StartCoroutine(CheckSet(i));
 					}
@@ -1766,7 +1766,7 @@ namespace TorriVik.JalmeLin
 					break;
 				}
 
-				if (i != (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard && i != 14)
+				if (i != myPlayerManager.gameManager.gameState.jockerCard.rankCard && i != 14)
 				{
 					yield return StartCoroutine(CheckSet(i));
 				}
@@ -1782,7 +1782,7 @@ namespace TorriVik.JalmeLin
 						break;
 					}
 
-					if (i != (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard && i != 14)
+					if (i != myPlayerManager.gameManager.gameState.jockerCard.rankCard && i != 14)
 					{
 						yield return StartCoroutine(CheckSetWithJocker(i));
 					}
@@ -1888,7 +1888,7 @@ namespace TorriVik.JalmeLin
 								}
 							}
 						}
-						if (group[bestIndex].group[0].rankCard != (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard && group[bestIndex].group[0].rankCard != 14)
+						if (group[bestIndex].group[0].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard && group[bestIndex].group[0].rankCard != 14)
 						{
 							group[0].group.Add(group[bestIndex].group[0]);
 							group[bestIndex].group.RemoveAt(0);
@@ -1958,7 +1958,7 @@ namespace TorriVik.JalmeLin
 			// Reads GameController.cardCount cards; currentCards must have at least that many.
 			for (int j = 0; j < SingletonMonoBehaviour<GameController>.Instance.cardCount; j++)
 			{
-				if (myPlayerManager.GetPlayerState().currentCards[j].rankCard == (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard)
+				if (myPlayerManager.GetPlayerState().currentCards[j].rankCard == myPlayerManager.gameManager.gameState.jockerCard.rankCard)
 				{
 					myPlayerManager.GetPlayerState().currentCards[j].isClose = true;
 					myPlayerManager.GetPlayerState().currentCards[j].cardIndex = 1;
@@ -1975,7 +1975,7 @@ namespace TorriVik.JalmeLin
 					+ "/" + myPlayerManager.GetPlayerState().currentCards[j].rankCard.ToString() + "--";
 			}
 
-			if (mycard.rankCard == (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard)
+			if (mycard.rankCard == myPlayerManager.gameManager.gameState.jockerCard.rankCard)
 			{
 				mycard.isClose = true;
 			}
@@ -2031,7 +2031,7 @@ namespace TorriVik.JalmeLin
 				{
 					for (int i = 1; i < 14; i++)
 					{
-						if (i != (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard && i != 14)
+						if (i != myPlayerManager.gameManager.gameState.jockerCard.rankCard && i != 14)
 						{
 							yield return StartCoroutine(CheckSet(i));
 						}
@@ -2067,7 +2067,7 @@ namespace TorriVik.JalmeLin
 						break;
 					}
 
-					if (i != (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard && i != 14)
+					if (i != myPlayerManager.gameManager.gameState.jockerCard.rankCard && i != 14)
 					{
 						yield return StartCoroutine(CheckSet(i));
 					}
@@ -2083,7 +2083,7 @@ namespace TorriVik.JalmeLin
 							break;
 						}
 
-						if (i != (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard && i != 14)
+						if (i != myPlayerManager.gameManager.gameState.jockerCard.rankCard && i != 14)
 						{
 							yield return StartCoroutine(CheckSetWithJocker(i));
 						}
@@ -2183,7 +2183,7 @@ namespace TorriVik.JalmeLin
 								}
 							}
 						}
-						if (group[bestIndex].group[0].rankCard != (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard && group[bestIndex].group[0].rankCard != 14)
+						if (group[bestIndex].group[0].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard && group[bestIndex].group[0].rankCard != 14)
 						{
 							group[0].group.Add(group[bestIndex].group[0]);
 							group[bestIndex].group.RemoveAt(0);
@@ -2365,7 +2365,7 @@ namespace TorriVik.JalmeLin
 					int maxIndex = GetMaxCardIndex();
 					if (group[maxIndex].group.Count > 3)
 					{
-						if (group[maxIndex].group[0].rankCard != 14 && group[maxIndex].group[0].rankCard != (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard)
+						if (group[maxIndex].group[0].rankCard != 14 && group[maxIndex].group[0].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
 						{
 							group[0].group.Add(group[maxIndex].group[0]);
 							group[maxIndex].group.RemoveAt(0);
@@ -2412,7 +2412,7 @@ namespace TorriVik.JalmeLin
 			CardData maxCard = group[0].group[0];
 			for (int i = 0; i < group[0].group.Count; i++)
 			{
-				if (group[0].group[i].rankCard != (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard && group[0].group[i].rankCard != 14)
+				if (group[0].group[i].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard && group[0].group[i].rankCard != 14)
 				{
 					maxCard = group[0].group[i];
 				}
@@ -2422,7 +2422,7 @@ namespace TorriVik.JalmeLin
 			{
 				if (group[0].group[i].rankCard > maxCard.rankCard || group[0].group[i].rankCard == 1)
 				{
-					if (group[0].group[i].rankCard != (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard && group[0].group[i].rankCard != 14)
+					if (group[0].group[i].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard && group[0].group[i].rankCard != 14)
 					{
 						maxCard = group[0].group[i];
 					}
@@ -2514,14 +2514,14 @@ namespace TorriVik.JalmeLin
 			{
 				for (int j = i + 1; j < group[0].group.Count; j++)
 				{
-					if ((group[0].group[i].rankCard != (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[i].rankCard != 14) && (int)group[0].group[i].suitCard < (int)group[0].group[j].suitCard || (group[0].group[j].rankCard == (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[j].rankCard == 14))
+					if ((group[0].group[i].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[i].rankCard != 14) && (int)group[0].group[i].suitCard < (int)group[0].group[j].suitCard || (group[0].group[j].rankCard == myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[j].rankCard == 14))
 					{
 						CardData tem = group[0].group[i];
 						CardData tem1 = group[0].group[j];
 						group[0].group[i] = tem1;
 						group[0].group[j] = tem;
 					}
-					else if ((group[0].group[i].rankCard != (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[i].rankCard != 14))
+					else if ((group[0].group[i].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[i].rankCard != 14))
 					{
 						if (group[0].group[i].suitCard == group[0].group[j].suitCard)
 						{
@@ -2548,14 +2548,14 @@ namespace TorriVik.JalmeLin
 			{
 				for (int j = i + 1; j < group[0].group.Count; j++)
 				{
-					if ((group[0].group[i].rankCard != (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[i].rankCard != 14) && (int)group[0].group[i].suitCard < (int)group[0].group[j].suitCard || (group[0].group[j].rankCard == (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[j].rankCard == 14))
+					if ((group[0].group[i].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[i].rankCard != 14) && (int)group[0].group[i].suitCard < (int)group[0].group[j].suitCard || (group[0].group[j].rankCard == myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[j].rankCard == 14))
 					{
 						CardData tem = group[0].group[i];
 						CardData tem1 = group[0].group[j];
 						group[0].group[i] = tem1;
 						group[0].group[j] = tem;
 					}
-					else if ((group[0].group[i].rankCard != (int)myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[i].rankCard != 14))
+					else if ((group[0].group[i].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[i].rankCard != 14))
 					{
 						if (group[0].group[i].suitCard == group[0].group[j].suitCard)
 						{

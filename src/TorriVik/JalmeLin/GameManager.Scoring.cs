@@ -435,7 +435,7 @@ namespace TorriVik.JalmeLin
                             // 900.
                             var earning = (float)gameState.totalPot * SingletonMonoBehaviour<GameController>.Instance.CurrentPlayerData.GetCommissionPercentage();
 
-                            AddWinningAmount((double)gameState.totalPot, winnerPlayer.playerData.playerID);
+                            AddWinningAmount(gameState.totalPot, winnerPlayer.playerData.playerID);
 
                             var terminatelog = new MatchTerminateLog();
                             var winnerDetailsList = new List<winnerDetails>();
@@ -512,7 +512,7 @@ namespace TorriVik.JalmeLin
                                     winner.playerData.playerName + " win the game");
                                 var earning = (float)gameState.totalPot * SingletonMonoBehaviour<GameController>.Instance.CurrentPlayerData.GetCommissionPercentage();
                                 gameState.winnerPlayerID = winnerId;
-                                AddWinningAmount((double)gameState.totalPot, winnerId);
+                                AddWinningAmount(gameState.totalPot, winnerId);
                                 var wplayer = GetPlayerState(winnerId);
                                 var terminatelog = new MatchTerminateLog();
                                 var winnerDetailsList = new List<winnerDetails>();
@@ -590,7 +590,7 @@ namespace TorriVik.JalmeLin
                                     winner.playerData.playerName + " win the game");
                                 gameState.winnerPlayerID = winner.playerData.playerID;
                                 var earning = (float)gameState.totalPot * SingletonMonoBehaviour<GameController>.Instance.CurrentPlayerData.GetCommissionPercentage();
-                                AddWinningAmount((double)gameState.totalPot, winnerPlayer.playerData.playerID);
+                                AddWinningAmount(gameState.totalPot, winnerPlayer.playerData.playerID);
                                 winnerPlayer = GetPlayerState(winner.playerData.playerID);
                                 var terminatelog = new MatchTerminateLog();
                                 var winnerDetailsList = new List<winnerDetails>();

@@ -833,7 +833,7 @@ namespace TorriVik.JalmeLin
             }
             myPlayerData.profilePicURL = playerData.GetAvatarUrl();
 
-            myPlayerData.avatarIndex = (int)playerData.GetAvatarIndex();
+            myPlayerData.avatarIndex = playerData.GetAvatarIndex();
             myPlayerState = new PlayerState();
             myPlayerState.playerData = myPlayerData;
         }

@@ -437,7 +437,7 @@ using UnityEngine.Events;
                         if (isMine)
                         {
                                 playerNameTxt.text = SingletonMonoBehaviour<GameController>.Instance.CurrentPlayerData.GetNickName();
-                                profileImage.sprite = SingletonMonoBehaviour<CommonFunctions>.Instance.GetProfilePicture((int)SingletonMonoBehaviour<GameController>.Instance.CurrentPlayerData.GetAvatarIndex(),
+                                profileImage.sprite = SingletonMonoBehaviour<CommonFunctions>.Instance.GetProfilePicture(SingletonMonoBehaviour<GameController>.Instance.CurrentPlayerData.GetAvatarIndex(),
                                         SingletonMonoBehaviour<GameController>.Instance.CurrentPlayerData
                                                 .GetAvatarUrl());
                                 profileImage.gameObject.SetActive(true);
