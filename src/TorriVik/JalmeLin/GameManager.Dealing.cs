@@ -796,7 +796,7 @@ namespace TorriVik.JalmeLin
             {
                 s += gameState.opencard[i].rankCard + " : " + gameState.opencard[i].suitCard + "   |  ";
             }
-            GetPlayerPUN(GetCurrentPlayingPlayerID()).PutCardClient(discardbot.rankCard, (int)discardbot.suitCard, 0,
+            GetPlayerManager(GetCurrentPlayingPlayerID()).PutCardClient(discardbot.rankCard, (int)discardbot.suitCard, 0,
                          GetCurrentPlayingPlayerID(), false);
             NextPlayerTurn(0, true);
         }

@@ -57,7 +57,7 @@ namespace TorriVik.JalmeLin
             if (gameState.currentState == GameState.STARTED)
             {
                 int currentPlayingPlayerIndex = GetCurrentPlayingPlayerIndex();
-                PlayerManager playerManager = GetPlayerPUN(GetCurrentPlayingPlayerID());
+                PlayerManager playerManager = GetPlayerManager(GetCurrentPlayingPlayerID());
 
                 if (playerManager != null &&
                     gameState.players[currentPlayingPlayerIndex].isMyTurn)
@@ -178,7 +178,7 @@ namespace TorriVik.JalmeLin
                 ps.currentState = PlayerState.SUCCESS;
                 ps.point = 0;
               
-                GetPlayerPUN(playerID).PutCardClient(discardbot.rankCard, (int)discardbot.suitCard, 1, playerID, false);
+                GetPlayerManager(playerID).PutCardClient(discardbot.rankCard, (int)discardbot.suitCard, 1, playerID, false);
                 DeclareData data = new DeclareData();
                 data.Point = -1;
                 data.listdata = ps.declaredDeck.ToList();
@@ -313,7 +313,7 @@ namespace TorriVik.JalmeLin
             ps.declaredDeck = dc.listdata.ToArray();
 
             if (GetActivePlayerCount() > 2)
-                GetPlayerPUN(userid).PutCardClient(gameState.FinishCard.rankCard, (int)gameState.FinishCard.suitCard, 0, userid, false);
+                GetPlayerManager(userid).PutCardClient(gameState.FinishCard.rankCard, (int)gameState.FinishCard.suitCard, 0, userid, false);
 
             NextPlayerTurn(0, false);
         }

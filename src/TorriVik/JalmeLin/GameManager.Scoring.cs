@@ -164,7 +164,7 @@ namespace TorriVik.JalmeLin
 
         void RemovePlayerByServer(PlayerState ps)
         {
-            GetPlayerPUN(ps.playerData.playerID);
+            GetPlayerManager(ps.playerData.playerID);
             RemoveFromGameByServer(ps.playerData.playerID);
             GameObject bot = getBotObject(ps.playerData.playerID);
             botPlayers.Remove(bot);

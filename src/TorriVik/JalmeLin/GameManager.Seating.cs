@@ -705,9 +705,9 @@ namespace TorriVik.JalmeLin
         {
             RemoveFromGameByServer(playerid);
             UpdateGameStateToServer();
-            if (GetPlayerPUN(playerid).playerID == playerid)
+            if (GetPlayerManager(playerid).playerID == playerid)
             {
-                GetPlayerPUN(playerid).ServerKick(message: message);
+                GetPlayerManager(playerid).ServerKick(message: message);
             }
         }
 
@@ -800,11 +800,11 @@ namespace TorriVik.JalmeLin
 
                     // With a live PlayerManager, the manager gets the new state. Without one, the
                     // seat shows the player as disconnected or is cleared.
-                    if (!string.IsNullOrWhiteSpace(GetPlayerPUN(ui.playerID).GetPlayerID()))
+                    if (!string.IsNullOrWhiteSpace(GetPlayerManager(ui.playerID).GetPlayerID()))
                     {
                         if (_tempPlayerState != null)
                         {
-                            GetPlayerPUN(ui.playerID).UpdatePlayerState(_tempPlayerState);
+                            GetPlayerManager(ui.playerID).UpdatePlayerState(_tempPlayerState);
                         }
                         else
                         {
@@ -814,7 +814,7 @@ namespace TorriVik.JalmeLin
                             {
                                 if (myPlayer.WaitForPlayerInGameStateCoroutine == null)
                                 {
-                                    myPlayer.WaitForPlayerInGameStateCoroutine = StartCoroutine(GetPlayerPUN(ui.playerID).WaitForPlayerInGameState());
+                                    myPlayer.WaitForPlayerInGameStateCoroutine = StartCoroutine(GetPlayerManager(ui.playerID).WaitForPlayerInGameState());
                                 }
                             }
                             // The seat is cleared after a one-second delay, not at once.
@@ -863,7 +863,7 @@ namespace TorriVik.JalmeLin
         IEnumerator CheckPlayerManagerAndClearUI(PlayerUI playerUI)
         {
             yield return new WaitForSeconds(1);
-            if (!string.IsNullOrWhiteSpace(GetPlayerPUN(playerUI.playerID).GetPlayerID()))
+            if (!string.IsNullOrWhiteSpace(GetPlayerManager(playerUI.playerID).GetPlayerID()))
             {
                 playerUI.ClearUI();
             }

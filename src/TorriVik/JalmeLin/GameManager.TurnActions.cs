@@ -223,7 +223,7 @@ namespace TorriVik.JalmeLin
             return "";
         }
 
-        public PlayerManager GetPlayerPUN(string playerId)
+        public PlayerManager GetPlayerManager(string playerId)
         {
             if (playerManagerList.Exists(x => x.GetPlayerID() == playerId))
             {
@@ -355,7 +355,7 @@ namespace TorriVik.JalmeLin
                 double amount = (80 - ((gameState.players[curPlayerIndex].turnCount) > 1 ? 40 : 20)) * SingletonMonoBehaviour<GameController>.Instance._GameModeModel.BootAmount;
                 if (SingletonMonoBehaviour<GameController>.Instance.CurrentGameMode == GameMode.POINTRUMMY)
                 {
-                    GetPlayerPUN(gameState.players[curPlayerIndex].playerData.playerID).potAmountanim(amount, gameState.players[curPlayerIndex].playerData.playerID);
+                    GetPlayerManager(gameState.players[curPlayerIndex].playerData.playerID).potAmountanim(amount, gameState.players[curPlayerIndex].playerData.playerID);
                 }
 
                 myPlayer.PlayerDrop(amount, gameState.players[curPlayerIndex].playerData.playerID, NetworkTime.time);
@@ -372,7 +372,7 @@ namespace TorriVik.JalmeLin
         {
             if (amount == -1)
             {
-                PlayerManager drop = GetPlayerPUN(playerid);
+                PlayerManager drop = GetPlayerManager(playerid);
                 if (!string.IsNullOrWhiteSpace(drop.playerID) && !GetPlayerState(playerid).playerData.isBot)
                 {
                     drop.RemoveExtraCards();
@@ -416,7 +416,7 @@ namespace TorriVik.JalmeLin
                 x = GetCardDataFor((int)gameState.TakenCard.suitCard, gameState.TakenCard.rankCard);
                 x.playerid = playerid;
                 gameState.opencard.Add(JsonUtility.FromJson<CardData>(JsonUtility.ToJson(x)));
-                GetPlayerPUN(GetCurrentPlayingPlayerID()).PutCardClient(this.discardbot.rankCard, (int)this.discardbot.suitCard, 0, GetCurrentPlayingPlayerID(), false);
+                GetPlayerManager(GetCurrentPlayingPlayerID()).PutCardClient(this.discardbot.rankCard, (int)this.discardbot.suitCard, 0, GetCurrentPlayingPlayerID(), false);
                 PlayerManager player = GetActivePlayerManager();
                 if (player.playerID != "")
                 {

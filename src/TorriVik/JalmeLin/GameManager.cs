@@ -273,7 +273,7 @@ namespace TorriVik.JalmeLin
                 myPlayerState = GetPlayerState("");
                 myPlayerData = myPlayerState.playerData;
 
-                myPlayer = GetPlayerPUN(myPlayerID);
+                myPlayer = GetPlayerManager(myPlayerID);
 
                 if (GameHUD.instance == null)
                 {
@@ -542,7 +542,7 @@ namespace TorriVik.JalmeLin
                 myPlayerState = GetPlayerState("");
                 myPlayerData = myPlayerState.playerData;
 
-                myPlayer = GetPlayerPUN(myPlayerID);
+                myPlayer = GetPlayerManager(myPlayerID);
 
                 SingletonMonoBehaviour<GameController>.Instance.CurrentAmountType = gameState.gameController.CurrentAmountType;
                 SingletonMonoBehaviour<GameController>.Instance.CurrentGameMode = gameState.gameController.CurrentGameMode;
