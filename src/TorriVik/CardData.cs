@@ -40,7 +40,7 @@ namespace TorriVik
         /// </summary>
         public bool IsJokerCard()
         {
-            return suitCard == CardSuit.Joker || rankCard == 14;
+            return suitCard == CardSuit.Joker || rankCard == CardRank.JOKERS;
         }
 
         /// <summary>

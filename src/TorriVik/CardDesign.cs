@@ -132,7 +132,7 @@ namespace TorriVik
                 mCardSmallSuitImg.sprite = SingletonMonoBehaviour<CommonFunctions>.Instance.currentPlayingCards.GetCardSuitSplitDesign(cardData.suitCard);
                 mCardRankSuitImg.sprite = SingletonMonoBehaviour<CommonFunctions>.Instance.currentPlayingCards.GetCardRankSplitDesign(cardData.rankCard);
 
-                if (cardData.rankCard <= 10 && cardData.rankCard == 14)
+                if (cardData.rankCard <= 10 && cardData.rankCard == CardRank.JOKERS)
                 {
                     mCardRankSuitImg.gameObject.SetActive(false);
                 }
@@ -216,7 +216,7 @@ namespace TorriVik
             // The mark appears on a non-Joker card whose rank matches the current joker's rank. A
             // rank of 1 also matches when the joker's rank is 14, since the ace is counted both
             // ways.
-            mCardCutJokerGo.SetActive(cardData.suitCard != CardSuit.Joker && (cardData.rankCard == GameManager.instance.gameState.jockerCard.rankCard || ((cardData.rankCard == 1) && GameManager.instance.gameState.jockerCard.rankCard == 14)));
+            mCardCutJokerGo.SetActive(cardData.suitCard != CardSuit.Joker && (cardData.rankCard == GameManager.instance.gameState.jockerCard.rankCard || ((cardData.rankCard == 1) && GameManager.instance.gameState.jockerCard.rankCard == CardRank.JOKERS)));
 
             mCardBigSuitImg.gameObject.SetActive(!cardData.IsJokerCard());
 

@@ -207,7 +207,7 @@ namespace TorriVik.JalmeLin
 			{
 				// Rank 14 and the rank of the game's joker card both count as jokers everywhere in
 				// this class.
-				if (group[0].group[i].rankCard == myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[i].rankCard == 14)
+				if (group[0].group[i].rankCard == myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[i].rankCard == CardRank.JOKERS)
 				{
 					Jockercount++;
 				}
@@ -229,7 +229,7 @@ namespace TorriVik.JalmeLin
 			for (int i = count + 1; i < group[0].group.Count; i++)
 			{
 				// The joker test is on the candidate, so a joker never becomes the card to discard.
-				if (tempMaxCard.rankCard < group[0].group[i].rankCard && group[0].group[i].rankCard != 14 && group[0].group[i].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
+				if (tempMaxCard.rankCard < group[0].group[i].rankCard && group[0].group[i].rankCard != CardRank.JOKERS && group[0].group[i].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
 				{
 					tempMaxCard = group[0].group[i];
 				}
@@ -251,12 +251,12 @@ namespace TorriVik.JalmeLin
 				// PURE_SEQUENCE.
 				if (group[i].group.Count > 3 && group[i].cardCombination == CardsCombination.PURE_SEQUENCE)
 				{
-					if (group[i].group[0].rankCard == myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[i].group[0].rankCard == 14)
+					if (group[i].group[0].rankCard == myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[i].group[0].rankCard == CardRank.JOKERS)
 					{
 						group[0].group.Add(group[i].group[0]);
 						group[i].group.RemoveAt(0);
 					}
-					else if (group[i].group[group[i].group.Count - 1].rankCard == myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[i].group[group[i].group.Count - 1].rankCard == 14)
+					else if (group[i].group[group[i].group.Count - 1].rankCard == myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[i].group[group[i].group.Count - 1].rankCard == CardRank.JOKERS)
 					{
 						group[0].group.Add(group[i].group[group[i].group.Count - 1]);
 						group[i].group.RemoveAt(group[i].group.Count - 1);
@@ -553,7 +553,7 @@ namespace TorriVik.JalmeLin
 						GetPoint(0, temppurecount);
 
 						// A joker discard is never subtracted here, unlike the first two trials.
-						if (myPlayerManager.gameManager.discardbot.rankCard != 14 && myPlayerManager.gameManager.discardbot.rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
+						if (myPlayerManager.gameManager.discardbot.rankCard != CardRank.JOKERS && myPlayerManager.gameManager.discardbot.rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
 						{
 							if ((myPlayerManager.gameManager.discardbot.rankCard == 1 || myPlayerManager.gameManager.discardbot.rankCard >= 10))
 							{
@@ -1036,7 +1036,7 @@ namespace TorriVik.JalmeLin
 
 					temp[count] = new CardData();
 					cards[count] = 0;
-					temp[count].rankCard = 14;
+					temp[count].rankCard = CardRank.JOKERS;
 					temp[count].suitCard = CardSuit.Joker;
 					count++;
 
@@ -1059,7 +1059,7 @@ namespace TorriVik.JalmeLin
 
 							if (i + count + l < group[0].group.Count)
 							{
-								if (group[0].group[i + count + l].rankCard == 14 || group[0].group[i + count + l].rankCard == myPlayerManager.gameManager.gameState.jockerCard.rankCard)
+								if (group[0].group[i + count + l].rankCard == CardRank.JOKERS || group[0].group[i + count + l].rankCard == myPlayerManager.gameManager.gameState.jockerCard.rankCard)
 								{
 									l++;
 								}
@@ -1463,7 +1463,7 @@ namespace TorriVik.JalmeLin
 			groupcard.point = 0;
 			foreach (var t in groupcard.group)
 			{
-				if (t.rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard && t.rankCard != 14)
+				if (t.rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard && t.rankCard != CardRank.JOKERS)
 				{
 					if ((t.rankCard == 1 || t.rankCard > 10))
 					{
@@ -1556,7 +1556,7 @@ namespace TorriVik.JalmeLin
 				{
 					if (group[i].group.Count == 4)
 					{
-						if (group[i].group[0].rankCard != 14 && group[i].group[0].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
+						if (group[i].group[0].rankCard != CardRank.JOKERS && group[i].group[0].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
 						{
 							if (group[i].group[0].rankCard == rank)
 							{
@@ -1569,7 +1569,7 @@ namespace TorriVik.JalmeLin
 							}
 						}
 
-						if (group[i].group[3].rankCard != 14 && group[i].group[3].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
+						if (group[i].group[3].rankCard != CardRank.JOKERS && group[i].group[3].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
 						{
 							if (group[i].group[3].rankCard == rank)
 							{
@@ -1584,7 +1584,7 @@ namespace TorriVik.JalmeLin
 					}
 					else
 					{
-						if (group[i].group[0].rankCard != 14 && group[i].group[0].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
+						if (group[i].group[0].rankCard != CardRank.JOKERS && group[i].group[0].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
 						{
 							if (group[i].group[0].rankCard == rank)
 							{
@@ -1597,7 +1597,7 @@ namespace TorriVik.JalmeLin
 							}
 						}
 
-						if (group[i].group[4].rankCard != 14 && group[i].group[4].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
+						if (group[i].group[4].rankCard != CardRank.JOKERS && group[i].group[4].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
 						{
 							if (group[i].group[4].rankCard == rank)
 							{
@@ -1610,7 +1610,7 @@ namespace TorriVik.JalmeLin
 							}
 						}
 
-						if (group[i].group[1].rankCard != 14 && group[i].group[1].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
+						if (group[i].group[1].rankCard != CardRank.JOKERS && group[i].group[1].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
 						{
 							if (group[i].group[1].rankCard == rank)
 							{
@@ -1623,7 +1623,7 @@ namespace TorriVik.JalmeLin
 							}
 						}
 
-						if (group[i].group[3].rankCard != 14 && group[i].group[3].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
+						if (group[i].group[3].rankCard != CardRank.JOKERS && group[i].group[3].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
 						{
 							if (group[i].group[3].rankCard == rank)
 							{
@@ -1729,7 +1729,7 @@ namespace TorriVik.JalmeLin
 			{
 				for (int i = 1; i < 14; i++)
 				{
-					if (i != myPlayerManager.gameManager.gameState.jockerCard.rankCard && i != 14)
+					if (i != myPlayerManager.gameManager.gameState.jockerCard.rankCard && i != CardRank.JOKERS)
 					{
 						yield return StartCoroutine(CheckSet(i));
 					}
@@ -1766,7 +1766,7 @@ namespace TorriVik.JalmeLin
 					break;
 				}
 
-				if (i != myPlayerManager.gameManager.gameState.jockerCard.rankCard && i != 14)
+				if (i != myPlayerManager.gameManager.gameState.jockerCard.rankCard && i != CardRank.JOKERS)
 				{
 					yield return StartCoroutine(CheckSet(i));
 				}
@@ -1782,7 +1782,7 @@ namespace TorriVik.JalmeLin
 						break;
 					}
 
-					if (i != myPlayerManager.gameManager.gameState.jockerCard.rankCard && i != 14)
+					if (i != myPlayerManager.gameManager.gameState.jockerCard.rankCard && i != CardRank.JOKERS)
 					{
 						yield return StartCoroutine(CheckSetWithJocker(i));
 					}
@@ -1888,7 +1888,7 @@ namespace TorriVik.JalmeLin
 								}
 							}
 						}
-						if (group[bestIndex].group[0].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard && group[bestIndex].group[0].rankCard != 14)
+						if (group[bestIndex].group[0].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard && group[bestIndex].group[0].rankCard != CardRank.JOKERS)
 						{
 							group[0].group.Add(group[bestIndex].group[0]);
 							group[bestIndex].group.RemoveAt(0);
@@ -2031,7 +2031,7 @@ namespace TorriVik.JalmeLin
 				{
 					for (int i = 1; i < 14; i++)
 					{
-						if (i != myPlayerManager.gameManager.gameState.jockerCard.rankCard && i != 14)
+						if (i != myPlayerManager.gameManager.gameState.jockerCard.rankCard && i != CardRank.JOKERS)
 						{
 							yield return StartCoroutine(CheckSet(i));
 						}
@@ -2067,7 +2067,7 @@ namespace TorriVik.JalmeLin
 						break;
 					}
 
-					if (i != myPlayerManager.gameManager.gameState.jockerCard.rankCard && i != 14)
+					if (i != myPlayerManager.gameManager.gameState.jockerCard.rankCard && i != CardRank.JOKERS)
 					{
 						yield return StartCoroutine(CheckSet(i));
 					}
@@ -2083,7 +2083,7 @@ namespace TorriVik.JalmeLin
 							break;
 						}
 
-						if (i != myPlayerManager.gameManager.gameState.jockerCard.rankCard && i != 14)
+						if (i != myPlayerManager.gameManager.gameState.jockerCard.rankCard && i != CardRank.JOKERS)
 						{
 							yield return StartCoroutine(CheckSetWithJocker(i));
 						}
@@ -2183,7 +2183,7 @@ namespace TorriVik.JalmeLin
 								}
 							}
 						}
-						if (group[bestIndex].group[0].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard && group[bestIndex].group[0].rankCard != 14)
+						if (group[bestIndex].group[0].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard && group[bestIndex].group[0].rankCard != CardRank.JOKERS)
 						{
 							group[0].group.Add(group[bestIndex].group[0]);
 							group[bestIndex].group.RemoveAt(0);
@@ -2287,7 +2287,7 @@ namespace TorriVik.JalmeLin
 			int index = 0;
 			for (int i = 0; i < group[0].group.Count; i++)
 			{
-				if (group[0].group[i].rankCard == myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[i].rankCard == 14)
+				if (group[0].group[i].rankCard == myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[i].rankCard == CardRank.JOKERS)
 				{
 					return i;
 				}
@@ -2365,7 +2365,7 @@ namespace TorriVik.JalmeLin
 					int maxIndex = GetMaxCardIndex();
 					if (group[maxIndex].group.Count > 3)
 					{
-						if (group[maxIndex].group[0].rankCard != 14 && group[maxIndex].group[0].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
+						if (group[maxIndex].group[0].rankCard != CardRank.JOKERS && group[maxIndex].group[0].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard)
 						{
 							group[0].group.Add(group[maxIndex].group[0]);
 							group[maxIndex].group.RemoveAt(0);
@@ -2412,7 +2412,7 @@ namespace TorriVik.JalmeLin
 			CardData maxCard = group[0].group[0];
 			for (int i = 0; i < group[0].group.Count; i++)
 			{
-				if (group[0].group[i].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard && group[0].group[i].rankCard != 14)
+				if (group[0].group[i].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard && group[0].group[i].rankCard != CardRank.JOKERS)
 				{
 					maxCard = group[0].group[i];
 				}
@@ -2422,7 +2422,7 @@ namespace TorriVik.JalmeLin
 			{
 				if (group[0].group[i].rankCard > maxCard.rankCard || group[0].group[i].rankCard == 1)
 				{
-					if (group[0].group[i].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard && group[0].group[i].rankCard != 14)
+					if (group[0].group[i].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard && group[0].group[i].rankCard != CardRank.JOKERS)
 					{
 						maxCard = group[0].group[i];
 					}
@@ -2514,14 +2514,14 @@ namespace TorriVik.JalmeLin
 			{
 				for (int j = i + 1; j < group[0].group.Count; j++)
 				{
-					if ((group[0].group[i].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[i].rankCard != 14) && (int)group[0].group[i].suitCard < (int)group[0].group[j].suitCard || (group[0].group[j].rankCard == myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[j].rankCard == 14))
+					if ((group[0].group[i].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[i].rankCard != CardRank.JOKERS) && (int)group[0].group[i].suitCard < (int)group[0].group[j].suitCard || (group[0].group[j].rankCard == myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[j].rankCard == CardRank.JOKERS))
 					{
 						CardData tem = group[0].group[i];
 						CardData tem1 = group[0].group[j];
 						group[0].group[i] = tem1;
 						group[0].group[j] = tem;
 					}
-					else if ((group[0].group[i].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[i].rankCard != 14))
+					else if ((group[0].group[i].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[i].rankCard != CardRank.JOKERS))
 					{
 						if (group[0].group[i].suitCard == group[0].group[j].suitCard)
 						{
@@ -2548,14 +2548,14 @@ namespace TorriVik.JalmeLin
 			{
 				for (int j = i + 1; j < group[0].group.Count; j++)
 				{
-					if ((group[0].group[i].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[i].rankCard != 14) && (int)group[0].group[i].suitCard < (int)group[0].group[j].suitCard || (group[0].group[j].rankCard == myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[j].rankCard == 14))
+					if ((group[0].group[i].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[i].rankCard != CardRank.JOKERS) && (int)group[0].group[i].suitCard < (int)group[0].group[j].suitCard || (group[0].group[j].rankCard == myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[j].rankCard == CardRank.JOKERS))
 					{
 						CardData tem = group[0].group[i];
 						CardData tem1 = group[0].group[j];
 						group[0].group[i] = tem1;
 						group[0].group[j] = tem;
 					}
-					else if ((group[0].group[i].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[i].rankCard != 14))
+					else if ((group[0].group[i].rankCard != myPlayerManager.gameManager.gameState.jockerCard.rankCard || group[0].group[i].rankCard != CardRank.JOKERS))
 					{
 						if (group[0].group[i].suitCard == group[0].group[j].suitCard)
 						{

@@ -226,7 +226,7 @@ namespace TorriVik.JalmeLin {
             }
 
             // FindIndex returns -1 when no rank-14 card remains, and indexing with -1 then throws.
-            int index = currentDeck.FindIndex(x => x.rankCard == 14);
+            int index = currentDeck.FindIndex(x => x.rankCard == CardRank.JOKERS);
             CardData card = new CardData((int) currentDeck[index].suitCard,
                 currentDeck[index].rankCard, true);
             currentDeck.RemoveAt(index);

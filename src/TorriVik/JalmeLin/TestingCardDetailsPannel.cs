@@ -46,7 +46,7 @@ namespace TorriVik.JalmeLin
                             {
                                 // Rank 14 may repeat once across all four groups; the flag is
                                 // reset only at the start of each call.
-                                if (data.rankCard == 14 && !avoid_firstjocker)
+                                if (data.rankCard == CardRank.JOKERS && !avoid_firstjocker)
                                 {
                                     avoid_firstjocker = true;
                                 }
@@ -71,7 +71,7 @@ namespace TorriVik.JalmeLin
                         {
                             if (cards.Exists(x => x.rankCard == data.rankCard && x.suitCard == data.suitCard))
                             {
-                                if (data.rankCard == 14 && !avoid_firstjocker)
+                                if (data.rankCard == CardRank.JOKERS && !avoid_firstjocker)
                                 {
                                     avoid_firstjocker = true;
                                 }
@@ -94,7 +94,7 @@ namespace TorriVik.JalmeLin
                         {
                             if (cards.Exists(x => x.rankCard == data.rankCard && x.suitCard == data.suitCard))
                             {
-                                if (data.rankCard == 14 && !avoid_firstjocker)
+                                if (data.rankCard == CardRank.JOKERS && !avoid_firstjocker)
                                 {
                                     avoid_firstjocker = true;
                                 }
@@ -117,7 +117,7 @@ namespace TorriVik.JalmeLin
                         {
                             if (cards.Exists(x => x.rankCard == data.rankCard && x.suitCard == data.suitCard))
                             {
-                                if (data.rankCard == 14 && !avoid_firstjocker)
+                                if (data.rankCard == CardRank.JOKERS && !avoid_firstjocker)
                                 {
                                     avoid_firstjocker = true;
                                 }
