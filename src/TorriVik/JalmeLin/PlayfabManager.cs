@@ -42,49 +42,49 @@ namespace TorriVik.JalmeLin
             _playFabPlayerIdCache = string.Empty;
             PlayFabControllerError pfErrro = default;
             if (string.IsNullOrWhiteSpace(registerDetails.emailId)) {
-                pfErrro.errorCode = 99000;
+                pfErrro.errorCode = (int)Constants.PlayFabError.EmailEmpty;
                 pfErrro.errorMessage = ("Email Id cannot be empty");
                 failureAction?.Invoke(pfErrro);
                 return;
             }
             if (!Regex.IsMatch(registerDetails.emailId, "^(?(\")(\".+?(?<!\\\\)\"@)|(([0-9a-z]((\\.(?!\\.))|[-!#\\$%&\'\\*\\+/=\\?\\^`{}|~\\w])*)(?<=[0-9a-z])@))(?([)([(\\d{1,3}.){3}\\d{1,3}])|(([0-9a-z][-0-9a-z]*[0-9a-z]*.)+[a-z0-9][-a-z0-9]{0,22}[a-z0-9]))$")) {
-                pfErrro.errorCode = 99001;
+                pfErrro.errorCode = (int)Constants.PlayFabError.EmailInvalid;
                 pfErrro.errorMessage = ("Email ID is not valid");
                 failureAction?.Invoke(pfErrro);
                 return;
             }
             if (string.IsNullOrWhiteSpace(registerDetails.passWord)) {
-                pfErrro.errorCode = 99003;
+                pfErrro.errorCode = (int)Constants.PlayFabError.PasswordEmpty;
                 pfErrro.errorMessage = ("Password cannot be empty");
                 failureAction?.Invoke(pfErrro);
                 return;
             }
             if (registerDetails.passWord.Length < 6) {
-                pfErrro.errorCode = 99004;
+                pfErrro.errorCode = (int)Constants.PlayFabError.PasswordInvalidLength;
                 pfErrro.errorMessage = ("Password must be between 6 - 12 characters".Replace("XXXX", 6.ToString()));
                 failureAction?.Invoke(pfErrro);
                 return;
             }
             if (string.IsNullOrWhiteSpace(registerDetails.mobileNo)) {
-                pfErrro.errorCode = 99007;
+                pfErrro.errorCode = (int)Constants.PlayFabError.PhoneNumberInvalid;
                 pfErrro.errorMessage = ("Mobile Number cannot be empty");
                 failureAction?.Invoke(pfErrro);
                 return;
             }
             if (registerDetails.mobileNo.Length < 10) {
-                pfErrro.errorCode = 99008;
+                pfErrro.errorCode = (int)Constants.PlayFabError.MobileNumberInvalid;
                 pfErrro.errorMessage = ("Mobile Number must be 10 digits".Replace("XXXX", 10.ToString()));
                 failureAction?.Invoke(pfErrro);
                 return;
             }
             if (string.IsNullOrWhiteSpace(registerDetails.userName)) {
-                pfErrro.errorCode = 99006;
+                pfErrro.errorCode = (int)Constants.PlayFabError.UserNameEmpty;
                 pfErrro.errorMessage = ("UserName cannot be empty");
                 failureAction?.Invoke(pfErrro);
                 return;
             }
             if (registerDetails.userName.Length < 6) {
-                pfErrro.errorCode = 99005;
+                pfErrro.errorCode = (int)Constants.PlayFabError.UserNameInvalidLength;
                 pfErrro.errorMessage = ("Username should be between 6-12 characters".Replace("XXXX", 6.ToString()));
                 failureAction?.Invoke(pfErrro);
                 return;
@@ -224,25 +224,25 @@ namespace TorriVik.JalmeLin
             _playFabPlayerIdCache = string.Empty;
             PlayFabControllerError pfErrro = default;
             if (string.IsNullOrWhiteSpace(emailId)) {
-                pfErrro.errorCode = 99000;
+                pfErrro.errorCode = (int)Constants.PlayFabError.EmailEmpty;
                 pfErrro.errorMessage = ("Email Id cannot be empty");
                 failureAction?.Invoke(pfErrro);
                 return;
             }
             if (!Regex.IsMatch(emailId, "^(?(\")(\".+?(?<!\\\\)\"@)|(([0-9a-z]((\\.(?!\\.))|[-!#\\$%&\'\\*\\+/=\\?\\^`{}|~\\w])*)(?<=[0-9a-z])@))(?([)([(\\d{1,3}.){3}\\d{1,3}])|(([0-9a-z][-0-9a-z]*[0-9a-z]*.)+[a-z0-9][-a-z0-9]{0,22}[a-z0-9]))$")) {
-                pfErrro.errorCode = 99001;
+                pfErrro.errorCode = (int)Constants.PlayFabError.EmailInvalid;
                 pfErrro.errorMessage = ("Email ID is not valid");
                 failureAction?.Invoke(pfErrro);
                 return;
             }
             if (string.IsNullOrWhiteSpace(password)) {
-                pfErrro.errorCode = 99003;
+                pfErrro.errorCode = (int)Constants.PlayFabError.PasswordEmpty;
                 pfErrro.errorMessage = ("Password cannot be empty");
                 failureAction?.Invoke(pfErrro);
                 return;
             }
             if (password.Length < 6) {
-                pfErrro.errorCode = 99004;
+                pfErrro.errorCode = (int)Constants.PlayFabError.PasswordInvalidLength;
                 pfErrro.errorMessage = ("Password must be between 6 - 12 characters".Replace("XXXX", 6.ToString()));
                 failureAction?.Invoke(pfErrro);
                 return;
@@ -268,13 +268,13 @@ namespace TorriVik.JalmeLin
             _playFabPlayerIdCache = string.Empty;
             PlayFabControllerError pfErrro = default;
             if (string.IsNullOrEmpty(mobileNo)) {
-                pfErrro.errorCode = 99007;
+                pfErrro.errorCode = (int)Constants.PlayFabError.PhoneNumberInvalid;
                 pfErrro.errorMessage = ("Mobile Number cannot be empty");
                 failureAction?.Invoke(pfErrro);
                 return;
             }
             if (mobileNo.Length < 10) {
-                pfErrro.errorCode = 99008;
+                pfErrro.errorCode = (int)Constants.PlayFabError.MobileNumberInvalid;
                 pfErrro.errorMessage = ("Mobile Number must be 10 digits".Replace("XXXX", 10.ToString()));
                 failureAction?.Invoke(pfErrro);
                 return;
@@ -342,7 +342,7 @@ namespace TorriVik.JalmeLin
         {
             PlayFabControllerError pfErrro = default;
             if (string.IsNullOrWhiteSpace(mobileNo)) {
-                pfErrro.errorCode = 99007;
+                pfErrro.errorCode = (int)Constants.PlayFabError.PhoneNumberInvalid;
                 pfErrro.errorMessage = ("Mobile Number cannot be empty");
                 failureAction?.Invoke(pfErrro);
                 return;
@@ -377,7 +377,7 @@ namespace TorriVik.JalmeLin
         public async void ValidateMobileECS(string mobileNo, Action<bool> onSuccess, Action<PlayFabControllerError> onFailed) {
             PlayFabControllerError pfErrro = default;
             if (string.IsNullOrWhiteSpace(mobileNo)) {
-                pfErrro.errorCode = 99007;
+                pfErrro.errorCode = (int)Constants.PlayFabError.PhoneNumberInvalid;
                 pfErrro.errorMessage = ("Mobile Number cannot be empty");
                 onFailed?.Invoke(pfErrro);
                 return;
@@ -447,7 +447,7 @@ namespace TorriVik.JalmeLin
         public async void ValidateMobileAndEmailECS(string mobileNo, string email, Action onSuccess, Action<PlayFabControllerError> onFailed) {
             PlayFabControllerError pfErrro = default;
             if (string.IsNullOrWhiteSpace(mobileNo)) {
-                pfErrro.errorCode = 99007;
+                pfErrro.errorCode = (int)Constants.PlayFabError.PhoneNumberInvalid;
                 pfErrro.errorMessage = ("Mobile Number cannot be empty");
                 onFailed?.Invoke(pfErrro);
                 return;
@@ -536,10 +536,10 @@ namespace TorriVik.JalmeLin
             PlayFabControllerError pfErrro = default;
             if (string.IsNullOrWhiteSpace(emailMobile)) {
                 if (isMobileOtp) {
-                    pfErrro.errorCode = 99007;
+                    pfErrro.errorCode = (int)Constants.PlayFabError.PhoneNumberInvalid;
                     pfErrro.errorMessage = ("Mobile Number cannot be empty");
                 } else {
-                    pfErrro.errorCode = 99000;
+                    pfErrro.errorCode = (int)Constants.PlayFabError.EmailEmpty;
                     pfErrro.errorMessage = ("Email Id cannot be empty");
                 }
                 failureAction?.Invoke(pfErrro);
@@ -547,14 +547,14 @@ namespace TorriVik.JalmeLin
             }
             
             if (isMobileOtp && emailMobile.Length < 10) {
-                pfErrro.errorCode = 99008;
+                pfErrro.errorCode = (int)Constants.PlayFabError.MobileNumberInvalid;
                 pfErrro.errorMessage = ("Mobile Number must be 10 digits".Replace("XXXX", 10.ToString()));
                 failureAction?.Invoke(pfErrro);
                 return;
             }
             
             if (!isMobileOtp &&!Regex.IsMatch(emailMobile, "^(?(\")(\".+?(?<!\\\\)\"@)|(([0-9a-z]((\\.(?!\\.))|[-!#\\$%&\'\\*\\+/=\\?\\^`{}|~\\w])*)(?<=[0-9a-z])@))(?([)([(\\d{1,3}.){3}\\d{1,3}])|(([0-9a-z][-0-9a-z]*[0-9a-z]*.)+[a-z0-9][-a-z0-9]{0,22}[a-z0-9]))$")) {
-                pfErrro.errorCode = 99001;
+                pfErrro.errorCode = (int)Constants.PlayFabError.EmailInvalid;
                 pfErrro.errorMessage = ("Email ID is not valid");
                 failureAction?.Invoke(pfErrro);
                 return;
@@ -590,10 +590,10 @@ namespace TorriVik.JalmeLin
             LoggerUtils.LogError(PlayFabSettings.staticPlayer.EntityToken);
             if (string.IsNullOrWhiteSpace(emailMobile)) {
                 if (isMobileOtp) {
-                    pfErrro.errorCode = 99007;
+                    pfErrro.errorCode = (int)Constants.PlayFabError.PhoneNumberInvalid;
                     pfErrro.errorMessage = ("Mobile Number cannot be empty");
                 } else {
-                    pfErrro.errorCode = 99000;
+                    pfErrro.errorCode = (int)Constants.PlayFabError.EmailEmpty;
                     pfErrro.errorMessage = ("Email Id cannot be empty");
                 }
                 failureAction?.Invoke(pfErrro);
@@ -601,14 +601,14 @@ namespace TorriVik.JalmeLin
             }
             
             if (isMobileOtp && emailMobile.Length < 10) {
-                pfErrro.errorCode = 99008;
+                pfErrro.errorCode = (int)Constants.PlayFabError.MobileNumberInvalid;
                 pfErrro.errorMessage = ("Mobile Number must be 10 digits".Replace("XXXX", 10.ToString()));
                 failureAction?.Invoke(pfErrro);
                 return;
             }
             
             if (!isMobileOtp &&!Regex.IsMatch(emailMobile, "^(?(\")(\".+?(?<!\\\\)\"@)|(([0-9a-z]((\\.(?!\\.))|[-!#\\$%&\'\\*\\+/=\\?\\^`{}|~\\w])*)(?<=[0-9a-z])@))(?([)([(\\d{1,3}.){3}\\d{1,3}])|(([0-9a-z][-0-9a-z]*[0-9a-z]*.)+[a-z0-9][-a-z0-9]{0,22}[a-z0-9]))$")) {
-                pfErrro.errorCode = 99001;
+                pfErrro.errorCode = (int)Constants.PlayFabError.EmailInvalid;
                 pfErrro.errorMessage = ("Email ID is not valid");
                 failureAction?.Invoke(pfErrro);
                 return;
@@ -679,10 +679,10 @@ namespace TorriVik.JalmeLin
             PlayFabControllerError pfErrro = default;
             if (string.IsNullOrWhiteSpace(emailMobile)) {
                 if (isMobileOtp) {
-                    pfErrro.errorCode = 99007;
+                    pfErrro.errorCode = (int)Constants.PlayFabError.PhoneNumberInvalid;
                     pfErrro.errorMessage = ("Mobile Number cannot be empty");
                 } else {
-                    pfErrro.errorCode = 99000;
+                    pfErrro.errorCode = (int)Constants.PlayFabError.EmailEmpty;
                     pfErrro.errorMessage = ("Email Id cannot be empty");
                 }
                 failureAction?.Invoke(pfErrro);
@@ -690,14 +690,14 @@ namespace TorriVik.JalmeLin
             }
             
             if (isMobileOtp && emailMobile.Length < 10) {
-                pfErrro.errorCode = 99008;
+                pfErrro.errorCode = (int)Constants.PlayFabError.MobileNumberInvalid;
                 pfErrro.errorMessage = ("Mobile Number must be 10 digits".Replace("XXXX", 10.ToString()));
                 failureAction?.Invoke(pfErrro);
                 return;
             }
             
             if (!isMobileOtp &&!Regex.IsMatch(emailMobile, "^(?(\")(\".+?(?<!\\\\)\"@)|(([0-9a-z]((\\.(?!\\.))|[-!#\\$%&\'\\*\\+/=\\?\\^`{}|~\\w])*)(?<=[0-9a-z])@))(?([)([(\\d{1,3}.){3}\\d{1,3}])|(([0-9a-z][-0-9a-z]*[0-9a-z]*.)+[a-z0-9][-a-z0-9]{0,22}[a-z0-9]))$")) {
-                pfErrro.errorCode = 99001;
+                pfErrro.errorCode = (int)Constants.PlayFabError.EmailInvalid;
                 pfErrro.errorMessage = ("Email ID is not valid");
                 failureAction?.Invoke(pfErrro);
                 return;
@@ -740,10 +740,10 @@ namespace TorriVik.JalmeLin
             
             if (string.IsNullOrWhiteSpace(emailMobile)) {
                 if (isMobileOtp) {
-                    pfErrro.errorCode = 99007;
+                    pfErrro.errorCode = (int)Constants.PlayFabError.PhoneNumberInvalid;
                     pfErrro.errorMessage = ("Mobile Number cannot be empty");
                 } else {
-                    pfErrro.errorCode = 99000;
+                    pfErrro.errorCode = (int)Constants.PlayFabError.EmailEmpty;
                     pfErrro.errorMessage = ("Email Id cannot be empty");
                 }
                 failureAction?.Invoke(pfErrro);
@@ -751,14 +751,14 @@ namespace TorriVik.JalmeLin
             }
             
             if (isMobileOtp && emailMobile.Length < 10) {
-                pfErrro.errorCode = 99008;
+                pfErrro.errorCode = (int)Constants.PlayFabError.MobileNumberInvalid;
                 pfErrro.errorMessage = ("Mobile Number must be 10 digits".Replace("XXXX", 10.ToString()));
                 failureAction?.Invoke(pfErrro);
                 return;
             }
             
             if (!isMobileOtp &&!Regex.IsMatch(emailMobile, "^(?(\")(\".+?(?<!\\\\)\"@)|(([0-9a-z]((\\.(?!\\.))|[-!#\\$%&\'\\*\\+/=\\?\\^`{}|~\\w])*)(?<=[0-9a-z])@))(?([)([(\\d{1,3}.){3}\\d{1,3}])|(([0-9a-z][-0-9a-z]*[0-9a-z]*.)+[a-z0-9][-a-z0-9]{0,22}[a-z0-9]))$")) {
-                pfErrro.errorCode = 99001;
+                pfErrro.errorCode = (int)Constants.PlayFabError.EmailInvalid;
                 pfErrro.errorMessage = ("Email ID is not valid");
                 failureAction?.Invoke(pfErrro);
                 return;
@@ -844,14 +844,14 @@ namespace TorriVik.JalmeLin
             PlayFabControllerError pfErrro = default;
         
             if (string.IsNullOrEmpty(emailId)) {
-                pfErrro.errorCode = 99000;
+                pfErrro.errorCode = (int)Constants.PlayFabError.EmailEmpty;
                 pfErrro.errorMessage = ("Email Id cannot be empty");
                 failureAction?.Invoke(pfErrro);
                 return;
             }
         
             if (!Regex.IsMatch(emailId, "^(?(\")(\".+?(?<!\\\\)\"@)|(([0-9a-z]((\\.(?!\\.))|[-!#\\$%&\'\\*\\+/=\\?\\^`{}|~\\w])*)(?<=[0-9a-z])@))(?([)([(\\d{1,3}.){3}\\d{1,3}])|(([0-9a-z][-0-9a-z]*[0-9a-z]*.)+[a-z0-9][-a-z0-9]{0,22}[a-z0-9]))$")) {
-                pfErrro.errorCode = 99001;
+                pfErrro.errorCode = (int)Constants.PlayFabError.EmailInvalid;
                 pfErrro.errorMessage = ("Email ID is not valid");
                 failureAction?.Invoke(pfErrro);
                 return;
