@@ -1299,10 +1299,8 @@ namespace TorriVik.JalmeLin
 
 				if (index1.Count != 0)
 				{
-					int jjj = 0;
 					for (int j = 0; j < cards.Length; j++)
 					{
-						jjj++;
 						int newindex = cards[j] - (group[0].group.Count - index1.Count) - 1;
 						if (newindex >= 0)
 						{
@@ -1322,7 +1320,7 @@ namespace TorriVik.JalmeLin
 							}
 							else if (index2[newindex] == 1)
 							{
-								if (jjj > 3)
+								if (j >= 3)
 								{
 									group[0].group.RemoveAt(group[0].group.Count - 1);
 									index--;
@@ -1336,7 +1334,7 @@ namespace TorriVik.JalmeLin
 							}
 							else if (index2[newindex] == 3)
 							{
-								if (jjj > 3)
+								if (j >= 3)
 								{
 									group[0].group.RemoveAt(group[0].group.Count - 1);
 									index--;

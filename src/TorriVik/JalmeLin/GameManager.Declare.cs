@@ -111,14 +111,14 @@ namespace TorriVik.JalmeLin
             currentdeclarepanel.transform.SetParent(GameHUD.instance.BotcardHolder);
             GameObject picturepanel1 = PoolManager.Instance.GetNewFromPool("BotCards");
             picturepanel1.transform.SetParent(currentdeclarepanel.transform);
-            GameObject cheventpanel = PoolManager.Instance.GetNewFromPool("BotCards");
+            GameObject botCardsRow = PoolManager.Instance.GetNewFromPool("BotCards");
             CardData originalCards;
 
             foreach (GroupCardData group in GetPlayerState("botid").declaredDeck)
             {
                 if (group.cardDataArray != null && group.cardDataArray.Length != 0)
                 {
-                    cheventpanel.transform.SetParent(currentdeclarepanel.transform);
+                    botCardsRow.transform.SetParent(currentdeclarepanel.transform);
                     foreach (CardData cardData in group.cardDataArray)
                     {
                         if (cardData.rankCard != Rank.None)
@@ -129,15 +129,15 @@ namespace TorriVik.JalmeLin
                             temp.GetComponent<CardDesign>().SetCardModel(cardData);
                             temp.GetComponent<CardDesign>().SetCardShadow(false);
                             temp.GetComponent<CardDesign>().SetCardSize(80, 112);
-                            temp.transform.SetParent(cheventpanel.transform);
+                            temp.transform.SetParent(botCardsRow.transform);
 
                         }
                     }
                     GameObject picturepanel = PoolManager.Instance.GetNewFromPool("BotCards");
-                    picturepanel.transform.SetParent(cheventpanel.transform);
-                    if (cheventpanel.transform.childCount == 0)
+                    picturepanel.transform.SetParent(botCardsRow.transform);
+                    if (botCardsRow.transform.childCount == 0)
                     {
-                        cheventpanel.gameObject.SetActive(false);
+                        botCardsRow.gameObject.SetActive(false);
                     }
                 }
             }
@@ -154,7 +154,7 @@ namespace TorriVik.JalmeLin
             temp1.GetComponent<CardDesign>().SetCardModel(originalCards);
             temp1.GetComponent<CardDesign>().SetCardShadow(false);
             temp1.GetComponent<CardDesign>().SetCardSize(80, 112);
-            temp1.transform.SetParent(cheventpanel.transform);
+            temp1.transform.SetParent(botCardsRow.transform);
             GameObject picturepanel5 = PoolManager.Instance.GetNewFromPool("BotCards");
             picturepanel5.transform.SetParent(currentdeclarepanel.transform);
             originalCards = discardbot;
@@ -164,7 +164,7 @@ namespace TorriVik.JalmeLin
             temp3.GetComponent<CardDesign>().SetCardModel(originalCards);
             temp3.GetComponent<CardDesign>().SetCardShadow(false);
             temp3.GetComponent<CardDesign>().SetCardSize(80, 112);
-            temp3.transform.SetParent(cheventpanel.transform);
+            temp3.transform.SetParent(botCardsRow.transform);
         }
 
         public void botDeclare(string playerID)
