@@ -112,7 +112,6 @@ namespace TorriVik.JalmeLin
             headerTxt.text = "";
             positiveTxt.text = "";
             negativeTxt.text = "";
-            this.gameObject.SetActive(false);
             if (onNegativeClickAction != null)
             {
                 // The action is cleared before it is called, so a callback that closes the dialog
