@@ -317,11 +317,6 @@ namespace TorriVik.JalmeLin {
                     {
                         kyctxt.text = "Update KYC";
                     }
-                    // Here kyc is checked as above, so it may be unassigned for the status
-                    // fallback.
-                    if (kyc != null) {
-                        kyc.interactable = true;
-                    }
 
                 }
             }
