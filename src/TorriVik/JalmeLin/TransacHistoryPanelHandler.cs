@@ -122,15 +122,8 @@ namespace TorriVik.JalmeLin
                 }
                 LoggerUtils.Log(body, LogLevel.Verbose);
                 JSONNode node = JSON.Parse(body);
-                // Code 201 is treated as a service-side failure and reported to the player.
-                if (node["code"] == 201)
-                {
-                    SingletonMonoBehaviour<GameController>.Instance.alertWindow.ShowMessage("Error Fetching Transaction History", "Error", "#FFFFFF", 0);
-                    SingletonMonoBehaviour<UIController>.Instance.HideLoading();
-                    return;
-                }
-                // Any code other than 200 or 201, or a body without success.data, is reported to
-                // the player the same way.
+                // Any code other than 200 (201 included), or a body without success.data, is a
+                // service-side failure and reported to the player.
                 if (!(node["code"] == 200) || !node.HasKey("success") || !node["success"].HasKey("data"))
                 {
                     SingletonMonoBehaviour<GameController>.Instance.alertWindow.ShowMessage("Error Fetching Transaction History", "Error", "#FFFFFF", 0);
