@@ -139,7 +139,7 @@ namespace PlayFab
         {
             var a = Find(x => Same(x.Email, r.Email) || Same(x.ContactEmail, r.Email));
             if (a == null) throw new BackendException(PlayFabErrorCode.AccountNotFound, "User not found");
-            Console.WriteLine("Email to " + r.Email + ": follow the link in this mail to reset your password (template " + r.EmailTemplateId + ")");
+            Console.WriteLine("Email to " + r.Email + ": follow the link in this mail to reset your password" + (r.EmailTemplateId == null ? "" : " (template " + r.EmailTemplateId + ")"));
             return new SendAccountRecoveryEmailResult();
         }
 

@@ -62,6 +62,22 @@ namespace Game.Tests
             string shown = TestHost.Run("type OTPVerificationHandler.register_OtpValEnterField " + Otp(sent),
                 "call OTPVerificationHandler.DoGetValidateMobileOTP", "wait 8", "show");
             Assert.Contains("ProfileName: player02", shown);
+
+            // With no connection the master login fails again: after its retry the form says so.
+            TestHost.Start();
+            Application.internetReachability = NetworkReachability.NotReachable;
+            try
+            {
+                LoginHandler.instance.isOtpNotNeed = false;
+                string said = Register("player03", "player03@example.com", "9876543212") + Register("player03", "player03@example.com", "9876543212");
+                for (var clock = System.Diagnostics.Stopwatch.StartNew(); !said.Contains("Couldn't connect") && clock.Elapsed.TotalSeconds < 20; System.Threading.Thread.Sleep(5))
+                {
+                    Engine.Step();
+                    said += TestHost.Run();
+                }
+                Assert.Contains("Couldn't connect to server, Please try again later.", said);
+            }
+            finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
         }
 
         [Fact]
@@ -221,6 +237,14 @@ namespace Game.Tests
             TestHost.Start(freshData: false);
             Assert.Contains("= Invalid username or password", TestHost.Run("type LoginPannel.email player03@example.com",
                 "type LoginPannel.password wrongpass", "call LoginPannel.LoginClick", "call UIController.notiText.get_text"));
+            Application.internetReachability = NetworkReachability.NotReachable;   // a failed request shows its error
+            try
+            {
+                Assert.Contains("= Cannot resolve destination host", TestHost.Run("wait 3", "call LoginPannel.LoginClick", "call UIController.notiText.get_text"));
+                Assert.Contains("= Cannot resolve destination host", TestHost.Run("wait 3", "type RegisterPannel.userName player04", "type RegisterPannel.email player04@example.com",
+                    "type RegisterPannel.phoneNumber 9876543213", "type RegisterPannel.password secret123", "call RegisterPannel.RegisterClick", "call UIController.notiText.get_text"));
+            }
+            finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
             Assert.Contains("[mainmenu] MainMenuHandler", TestHost.Run("type LoginPannel.password secret123", "call LoginPannel.LoginClick", "wait 2", "show"));
         }
 

@@ -96,12 +96,15 @@ namespace Game.Tests
         {
             Guest();
             var rival = Rival();
-            bool referred = false, claimed = false, spun = false, watched = false;
+            bool referred = false, claimed = false, spun = false;
+            int watched = 0;
             PF.ValidateReferralCode(rival.PlayFabId, () => referred = true, e => { });
             PF.ValidateDailyBonusRewardsECS(true, () => claimed = true, e => { });
             PF.AddSpinWheelBonus(50, () => spun = true, e => { });
-            PF.UpdateRewardStaticsECS(() => watched = true, e => { });
-            Until(() => referred && claimed && spun && watched && GameController.Instance.CurrentPlayerData.GetSilverVal() == 11000);   // 10000 and twice the daily 500
+            PF.UpdateRewardStaticsECS(() => watched++, e => { });
+            Until(() => referred && claimed && spun && watched > 0 && GameController.Instance.CurrentPlayerData.GetSilverVal() == 11000);   // 10000 and twice the daily 500
+            TestHost.Run("wait 2");
+            Assert.Equal(1, watched);   // told once
             Assert.Equal(150, GameController.Instance.CurrentPlayerData.GetGoldVal());   // sign-up 100 and the spin's 50
         }
 
@@ -109,6 +112,10 @@ namespace Game.Tests
         public void Profile_calls_answer_the_server_time_and_whether_the_contact_email_is_verified()
         {
             string me = Guest();
+            bool? verified = null;
+            PF.GetContactEmailVerifyStatus(v => verified = v, e => { });   // no contact email yet
+            Until(() => verified != null);
+            Assert.False(verified);
             bool init = false, mailed = false;
             DateTime? now = null;
             PF.InitPlayerData(() => init = true, e => { });
@@ -116,7 +123,7 @@ namespace Game.Tests
             PlayFabClientAPI.AddOrUpdateContactEmail(new AddOrUpdateContactEmailRequest { EmailAddress = "guest@example.com" }, _ => mailed = true, _ => { });   // as registration does
             Until(() => init && mailed && now != null);
             Assert.InRange(now.Value, DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow);
-            bool? verified = null;
+            verified = null;
             PF.GetContactEmailVerifyStatus(v => verified = v, e => { });
             Until(() => verified != null);
             Assert.False(verified);

@@ -42,9 +42,11 @@ namespace TorriVik.JalmeLin
             {
 
                 yield return www.SendWebRequest();
-                // The body is parsed whether or not the request succeeded, so a network error
-                // reaches LoginResponse as whatever text was received.
-                LoginResponse(www.downloadHandler.text);
+                // A failed request shows its error; only an answer is parsed.
+                if (www.result != UnityWebRequest.Result.Success)
+                    SingletonMonoBehaviour<UIController>.Instance.showNotification(www.error);
+                else
+                    LoginResponse(www.downloadHandler.text);
 
             }
             yield return null;

@@ -17,6 +17,8 @@ namespace TorriVik.JalmeLin
     {
         //Set it true if you want to Generate PlayStreamEvents
         public bool ToGeneratePlayStreamEvent;
+        //The title's account recovery email template; left empty, the backend sends its own recovery mail
+        public string AccountRecoveryEmailTemplateId;
         public string _playFabPlayerIdCache;
         private void Awake()
         {
@@ -389,7 +391,23 @@ namespace TorriVik.JalmeLin
                 PlayFabManager.Instance.MasterLogin();
                 LoggerUtils.Log("exit master login");
             }
-
+            int count = 0, masterLogins = 0;
+            while (string.IsNullOrWhiteSpace(PlayFabSettings.staticPlayer.EntityToken)) {
+                await Task.Delay(1000);
+                count++;
+                if (count > 5) {
+                    // The master login is tried once more; if it fails again, the caller is told.
+                    if (++masterLogins > 1) {
+                        pfErrro.errorCode = -1;
+                        pfErrro.errorMessage = ("Couldn't connect to server, Please try again later.");
+                        onFailed?.Invoke(pfErrro);
+                        return;
+                    }
+                    count = 0;
+                    PlayFabManager.Instance.MasterLogin();
+                    LoggerUtils.LogError("Callled MAster Login");
+                }
+            }
             
             ExecuteFunctionRequest request = new ExecuteFunctionRequest() {
                 Entity=new EntityKey() {
@@ -465,11 +483,18 @@ namespace TorriVik.JalmeLin
                 PlayFabManager.Instance.MasterLogin();
                 LoggerUtils.Log("exit master login");
             }
-            int count = 0;
+            int count = 0, masterLogins = 0;
             while (string.IsNullOrWhiteSpace(PlayFabSettings.staticPlayer.EntityToken)) {
                 await Task.Delay(1000);
                 count++;
                 if (count > 5) {
+                    // The master login is tried once more; if it fails again, the caller is told.
+                    if (++masterLogins > 1) {
+                        pfErrro.errorCode = -1;
+                        pfErrro.errorMessage = ("Couldn't connect to server, Please try again later.");
+                        onFailed?.Invoke(pfErrro);
+                        return;
+                    }
                     count = 0;
                     PlayFabManager.Instance.MasterLogin();
                     LoggerUtils.LogError("Callled MAster Login");
@@ -859,7 +884,7 @@ namespace TorriVik.JalmeLin
             PlayFabClientAPI.SendAccountRecoveryEmail(new SendAccountRecoveryEmailRequest() {
                 TitleId= PlayFabSettings.TitleId,
                 Email = emailId,
-                EmailTemplateId = "YOUR_EMAIL_TEMPLATE_ID"
+                EmailTemplateId = string.IsNullOrEmpty(AccountRecoveryEmailTemplateId) ? null : AccountRecoveryEmailTemplateId
             }, result => {
                 successAction?.Invoke();
             }, error => {
@@ -1456,6 +1481,11 @@ namespace TorriVik.JalmeLin
                     GeneratePlayStreamEvent = ToGeneratePlayStreamEvent
                 };
             PlayFabCloudScriptAPI.ExecuteFunction(request, result => {
+                    if (result.Error != null) {
+                        pfErrro.errorMessage = ("Something went wrong, please try again later!");
+                        failureAction?.Invoke(pfErrro);
+                        return;
+                    }
                     JSONNode data = JSONNode.Parse(result.FunctionResult.ToString());
                     if (data["code"] == 200) {
                         successAction?.Invoke();
@@ -1568,12 +1598,17 @@ namespace TorriVik.JalmeLin
                 };
             PlayFabCloudScriptAPI.ExecuteFunction(request, async (result) =>
             {
+                if (result.Error != null) {
+                    pfErrro.errorCode = -1;
+                    pfErrro.errorMessage = ("Something went wrong, please try again later!");
+                    failureAction?.Invoke(pfErrro);
+                    return;
+                }
                 await Task.Delay(1000);
                 JSONNode data = GameController.Instance.CleanPlayFabFromJson(result.FunctionResult.ToString());
                 
-                GameController.Instance.CurrentPlayerData.SetPlayerDetailsData(data.ToString(), () => {
-                    successAction?.Invoke();
-                });
+                // Success is told once, after the statistics below.
+                GameController.Instance.CurrentPlayerData.SetPlayerDetailsData(data.ToString(), () => { });
                 PlayFabClientAPI.GetPlayerStatistics(new GetPlayerStatisticsRequest() {
                     StatisticNames = new List<string>
                     {
@@ -2131,7 +2166,9 @@ namespace TorriVik.JalmeLin
         public void GetContactEmailVerifyStatus(Action<bool> successAction, Action<PlayFabControllerError> failureAction) {
             PlayFabControllerError pfErrro = default;
             PlayFabClientAPI.GetPlayerProfile(new GetPlayerProfileRequest() { ProfileConstraints = new PlayerProfileViewConstraints() { ShowContactEmailAddresses = true} }, result => {
-                successAction?.Invoke(result.PlayerProfile.ContactEmailAddresses[0].VerificationStatus == EmailVerificationStatus.Confirmed);
+                // A player with no contact email has none verified.
+                var emails = result.PlayerProfile.ContactEmailAddresses;
+                successAction?.Invoke(emails != null && emails.Count > 0 && emails[0].VerificationStatus == EmailVerificationStatus.Confirmed);
             }, error => {
                 pfErrro.errorCode = (int)error.Error;
                 pfErrro.errorMessage = (error.ErrorMessage);

@@ -39,9 +39,12 @@ namespace TorriVik.JalmeLin
             {
 
                 yield return www.SendWebRequest();
-                // The response is handled even if the request failed; the status check in
-                // RegisterResponse decides what follows.
-                RegisterResponse(www.downloadHandler.text);
+                // A failed request shows its error; only an answer goes on to the status check in
+                // RegisterResponse.
+                if (www.result != UnityWebRequest.Result.Success)
+                    SingletonMonoBehaviour<UIController>.Instance.showNotification(www.error);
+                else
+                    RegisterResponse(www.downloadHandler.text);
 
             }
             yield return null;
