@@ -122,6 +122,18 @@ namespace Game.Tests
             string url = saved.Split("\"PhotoPicUrl\":\"")[1].Split('"')[0];
             Assert.NotNull(WebServiceStandIn.GetUploadedFile(url));
             Assert.Contains("kycStatus: PENDING FOR APPROVAL", TestHost.Run("wait 2", "call WalletHandeler.ShowMe", "show"));
+
+            // The operator approves the PAN card and asks for the Aadhaar card again; this scene has no image to tick the PAN card.
+            PlayFabBackend.SetUserData(id, "KYCDetails", "{\"Data\":[{\"CardNumber\":\"ABCDE1234F\",\"CardType\":0,\"CardStatus\":2},"
+                + "{\"CardNumber\":\"234567890123\",\"CardType\":1,\"CardStatus\":3}]}", true);
+            TestHost.Start(freshData: false);
+            Login();
+            typeof(KycVerificationHandler).GetField("panCardCam", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(Scene.Get(typeof(KycVerificationHandler)), null);
+            TestHost.Run("call WalletHandeler.OnKycClicked", "type KycVerificationHandler.aadhaarCardTxt 234567890123", "click KycVerificationHandler.aadhaarBtn");
+            Assert.Contains("KYC uploaded successfully", Quick("click KycVerificationHandler.submitBtn") + WaitFor("KYC uploaded successfully"));
+            var cards = Newtonsoft.Json.Linq.JObject.Parse(PlayFabBackend.GetUserDataValue(id, "KYCDetails", true))["Data"];
+            Assert.Equal(new[] { "ABCDE1234F 0 2", "234567890123 1 1" }, cards.Select(c => c["CardNumber"] + " " + c["CardType"] + " " + c["CardStatus"]));
         }
 
         [Fact]

@@ -215,10 +215,10 @@ namespace TorriVik.JalmeLin
                     {
                         panUploadBtn.SetActive(false);
                         if (panCardCam)
+                        {
                             panCardCam.gameObject.SetActive(true);
-                        // This line runs even when panCardCam is missing, unlike the guarded line
-                        // above it.
-                        panCardCam.sprite = tick;
+                            panCardCam.sprite = tick;
+                        }
                         panUploadMessage.text = "Image Uploaded";
                         isPanDone = 1;
                         panIdTxt.interactable = false;
@@ -241,8 +241,10 @@ namespace TorriVik.JalmeLin
                         aadharUploadBtn.SetActive(false);
 
                         if (aadhaarCam)
+                        {
                             aadhaarCam.gameObject.SetActive(true);
-                        aadhaarCam.sprite = tick;
+                            aadhaarCam.sprite = tick;
+                        }
                         aadharUploadMessage.text = "Image Uploaded";
                         isAadhaarDone = 1;
                         aadhaarCardTxt.interactable = false;
@@ -457,9 +459,8 @@ namespace TorriVik.JalmeLin
                                     isPanDone = 0;
                                     yield break;
                                 }
-                                // Overwrites the array in place. count never passes i, so no entry
-                                // that is still unread is overwritten.
-                                models[count] = kYCDetails;
+                                // Each card keeps its own place in the array.
+                                models[i] = kYCDetails;
                                 count++;
                             }
                         }
@@ -480,7 +481,7 @@ namespace TorriVik.JalmeLin
                                     isAadhaarDone = 0;
                                     yield break;
                                 }
-                                models[count] = kYCDetails;
+                                models[i] = kYCDetails;
                                 count++;
                             }
                         }
