@@ -10,13 +10,26 @@ using UnityEngine.UI;
 [System.Serializable]
 public class InvertedMaskUI : Image
 {
+    Material invertedMaterial, invertedFrom;
+
+    /// <summary>
+    /// The inverted copy is made again only when the base material changes, and the old copy is
+    /// destroyed, so rebuilds do not leave materials behind.
+    /// </summary>
     public override Material materialForRendering
     {
         get
         {
-            Material material = new Material(base.materialForRendering);
-            material.SetInt("_StencilComp", (int)UnityEngine.Rendering.CompareFunction.NotEqual);
-            return material;
+            Material baseMaterial = base.materialForRendering;
+            if (invertedMaterial == null || invertedFrom != baseMaterial)
+            {
+                if (invertedMaterial != null)
+                    Destroy(invertedMaterial);
+                invertedFrom = baseMaterial;
+                invertedMaterial = new Material(baseMaterial);
+                invertedMaterial.SetInt("_StencilComp", (int)UnityEngine.Rendering.CompareFunction.NotEqual);
+            }
+            return invertedMaterial;
         }
     }
 }

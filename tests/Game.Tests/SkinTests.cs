@@ -144,6 +144,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void The_inverted_mask_keeps_one_inverted_material_until_its_base_changes()
+        {
+            TestHost.Start();
+            var mask = One<InvertedMaskUI>();
+            Material first = mask.materialForRendering;
+            Assert.Same(first, mask.materialForRendering);
+            mask.material = new Material(Shader.Find("UI/Masked"));
+            Assert.NotSame(first, mask.materialForRendering);
+            TestHost.Run("wait 0.05");
+            Assert.True(first == null);   // the old copy is destroyed
+        }
+
+        [Fact]
         public void A_tap_shows_the_touch_effect_for_half_a_second_and_the_layout_follows_the_orientation()
         {
             TestHost.Start();
