@@ -461,7 +461,10 @@ namespace TorriVik.JalmeLin
                         }
                         else
                         {
-                            GetPlayerUI(item.playerData.playerID).avatharTimer.fillAmount = 0;
+                            // As above, a player with no UI has no timer to clear.
+                            PlayerUI player = GetPlayerUI(item.playerData.playerID);
+                            if (player != null)
+                                player.avatharTimer.fillAmount = 0;
                         }
                     }
                     if (currentResponse == 0)

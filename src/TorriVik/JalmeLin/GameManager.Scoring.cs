@@ -590,7 +590,7 @@ namespace TorriVik.JalmeLin
                                     winner.playerData.playerName + " win the game");
                                 gameState.winnerPlayerID = winner.playerData.playerID;
                                 var earning = (float)gameState.totalPot * SingletonMonoBehaviour<GameController>.Instance.CurrentPlayerData.GetCommissionPercentage();
-                                AddWinningAmount(gameState.totalPot, winnerPlayer.playerData.playerID);
+                                AddWinningAmount(gameState.totalPot, winner.playerData.playerID);
                                 winnerPlayer = GetPlayerState(winner.playerData.playerID);
                                 var terminatelog = new MatchTerminateLog();
                                 var winnerDetailsList = new List<winnerDetails>();
