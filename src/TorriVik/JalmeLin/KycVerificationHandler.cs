@@ -433,7 +433,6 @@ namespace TorriVik.JalmeLin
                 yield return new WaitForSeconds(1f);
                 KYCDetailsModel[] models = new KYCDetailsModel[0];
                 models = GameController.Instance.CurrentPlayerData.GetKYCDetails();
-                int count = 0;
                 Debug.Log(models.Length + "&&&&&&&&&&&&&&&&&&&&&&&&&&&&&&&");
                 for (int i = 0; i < models.Length; i++)
                 {
@@ -461,7 +460,6 @@ namespace TorriVik.JalmeLin
                                 }
                                 // Each card keeps its own place in the array.
                                 models[i] = kYCDetails;
-                                count++;
                             }
                         }
                     }
@@ -482,7 +480,6 @@ namespace TorriVik.JalmeLin
                                     yield break;
                                 }
                                 models[i] = kYCDetails;
-                                count++;
                             }
                         }
                     }
